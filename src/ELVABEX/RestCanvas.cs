@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using ELVABEX;
+using Pixelplacement;
+using UnityEngine.UI;
+using TMPro;
+using MEC;
+
+
+
+namespace ELVABEX
+{
+    public class RestCanvas : MonoBehaviour
+    {
+        void Start()
+        {
+        }
+
+        /// <summary>
+        /// Starts the rest music in Awake so it plays before any Start methods run.
+        /// </summary>
+        void Awake()
+        {
+            SoundManager.Instance.PlayRestMusic();
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+        }
+
+        public void Continue()
+        {
+            // Level progression is handed to GuiController; this canvas keeps no state of its own.
+            GuiController.Instance.MoveToNextLevel();
+        }
+    }
+}

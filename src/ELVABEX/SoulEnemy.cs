@@ -1,0 +1,28 @@
+using UnityEngine;
+using Pixelplacement;
+
+namespace ELVABEX
+{
+    public class SoulEnemy : MonoBehaviour
+    {
+        /// <summary>
+        /// The buff is applied once on spawn and again after every turn end. Subclasses supply the
+        /// buff by overriding AppplyBuff.
+        /// </summary>
+        void Start()
+        {
+            Singleton<GuiController>.Instance.CellGrid.TurnEnded += CellGrid_TurnEnded;
+
+            AppplyBuff();
+        }
+
+        private void CellGrid_TurnEnded(object sender, System.EventArgs e)
+        {
+            AppplyBuff();
+        }
+
+        public virtual void AppplyBuff()
+        {
+        }
+    }
+}
