@@ -15,6 +15,7 @@ namespace ELVABEX
         Forest,
         Graveyard,
         InsideMonster,
+        BottomLand,
     }
 
     /// <summary>
@@ -25,6 +26,7 @@ namespace ELVABEX
         Attack,
         Defense,
         Magic,
+        Random,
     }
 
     /// <summary>
@@ -955,5 +957,13 @@ namespace ELVABEX
         /// 每个有重合的宝箱会闪耀
         /// </summary>
         MAGIC_NATURE_10
+    }
+
+    public enum HeroEnum
+    {
+        Wizard,
+        Knight,
+        Barbarian,
+        Dwarf,
     }
 }
