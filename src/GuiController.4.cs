@@ -388,6 +388,7 @@ public partial class GuiController : Singleton<GuiController>
     private IEnumerator<float> ShowLevelCompletePanel()
     {
         ES3.Save<int>("savedSceneIndex", GameManager.Instance.LevelSelectSceneIndex, "elvabex.es3");
+        GameManager.Instance.AddPlayedLevel();
         // A stored best of 0 means no record yet, so any turn count is saved. For example, best 12
         // with 9 turns saves 9, and best 0 with 20 turns saves 20.
         if (TurnCount < BestRecordTurnCount || BestRecordTurnCount == 0)

@@ -538,6 +538,10 @@ public class Hero : MyUnit
         {
             this.name = "Barbarian";
         }
+        else if (this.name.ToLower().Contains("Dwarf".ToLower()))
+        {
+            this.name = "Dwarf";
+        }
         // Hero Experience
         if (ES3.KeyExists(this.name + "Experience", "elvabex.es3"))
         {
@@ -5049,6 +5053,9 @@ public class Hero : MyUnit
                 break;
             case RelicEnum.Anger_Defense:
                 isRelicAnger_Defense = true;
+                break;
+            case RelicEnum.Anger_Action:
+                isRelicAnger_Action = true;
                 break;
             case RelicEnum.Focus:
                 isRelicFocus = true;

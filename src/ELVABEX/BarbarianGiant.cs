@@ -85,9 +85,6 @@ namespace ELVABEX
         }
 
         ES3.Save("BarbarianLEVEL", Level,"elvabex.es3");
-        // CurrentHitPoints is saved as it was before base.Initialize runs, not refreshed from the
-        // new TotalHitPoints.
-        ES3.Save("BarbarianCurrentHitPoints", CurrentHitPoints, "elvabex.es3");
         ES3.Save("BarbarianTotalHitPoints", TotalHitPoints, "elvabex.es3");
         ES3.Save("BarbarianMovementPoints", MovementPoints, "elvabex.es3");
         ES3.Save("BarbarianAttackFactor", AttackFactor, "elvabex.es3");

@@ -119,7 +119,7 @@ namespace ELVABEX
                 if (es == null)
                     continue;
                 yield return new WaitForSeconds(spawnWiatTime);
-                es.Spawn();
+                MEC.Timing.RunCoroutine(es.Spawn());
             }
 
             // Parsed as (2 * Length) - 1: with 3 spawns this waits 5 more seconds.

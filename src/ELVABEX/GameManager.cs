@@ -670,6 +670,24 @@ namespace ELVABEX
     }
 
     /// <summary>
+    /// A won level adds one to the saved play count of its kind; other kinds are not counted.
+    /// </summary>
+    public void AddPlayedLevel()
+    {
+      string key = null;
+      switch (this.LevelType)
+      {
+        case LevelType.MinorEnemy: key = Constant.PLAYED_NUM_MINOR_ENEMY_LEVEL; break;
+        case LevelType.EliteEnemy: key = Constant.PLAYED_NUM_ELITE_ENEMY_LEVEL; break;
+        case LevelType.Treasure: key = Constant.PLAYED_NUM_TREASURE_ENEMY_LEVEL; break;
+        case LevelType.MiniBoss: key = Constant.PLAYED_NUM_MINIBOSS_LEVEL; break;
+        case LevelType.Boss: key = Constant.PLAYED_NUM_BOSS_LEVEL; break;
+      }
+      if (key == null) return;
+      ES3.Save<int>(key, ES3.Load<int>(key, "elvabex.es3", 0) + 1, "elvabex.es3");
+    }
+
+    /// <summary>
     /// The saved level rises by one step when the current level kind's play count hits a threshold.
     /// The result is saved on every call, so each scene load can raise it again.
     /// </summary>
@@ -1066,8 +1084,8 @@ namespace ELVABEX
     }
 
     /// <summary>
-    /// Only living heroes are saved. The keys are HeroName followed by a suffix, so a hero's name
-    /// must stay stable for its saved data to load again.
+    /// Only living heroes are saved. The keys are the hero's object name (as Hero.Initialize
+    /// normalises it) followed by a suffix, as Hero.Initialize reads them.
     /// </summary>
     public void SaveHeroValues()
     {
@@ -1076,9 +1094,9 @@ namespace ELVABEX
       {
         Hero hero = item.GetComponent<Hero>();
         if (hero == null) continue;
-        ES3.Save<int>(hero.HeroName + "Experience", hero.Experience, "elvabex.es3");
-        ES3.Save<int>(hero.HeroName + "LEVEL", hero.Level, "elvabex.es3");
-        ES3.Save<int>(hero.HeroName + "CurrentHitPoints", hero.CurrentHitPoints, "elvabex.es3");
+        ES3.Save<int>(hero.name + "Experience", hero.Experience, "elvabex.es3");
+        ES3.Save<int>(hero.name + "LEVEL", hero.Level, "elvabex.es3");
+        ES3.Save<int>(hero.name + "CurrentHitPoints", hero.CurrentHitPoints, "elvabex.es3");
       }
     }
   }

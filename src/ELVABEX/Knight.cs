@@ -106,7 +106,6 @@ namespace ELVABEX
             // save.
             ES3.Save<int>("KnightLEVEL", Level, "elvabex.es3");
 
-            ES3.Save<int>("KnightCurrentHitPoints", CurrentHitPoints, "elvabex.es3");
             ES3.Save<int>("KnightTotalHitPoints", TotalHitPoints, "elvabex.es3");
             ES3.Save<int>("KnightMovementPoints", MovementPoints, "elvabex.es3");
             ES3.Save<int>("KnightAttackFactor", AttackFactor, "elvabex.es3");

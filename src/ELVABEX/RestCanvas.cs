@@ -21,6 +21,7 @@ namespace ELVABEX
         /// </summary>
         void Awake()
         {
+            StaticInfoManager.IsOnRestSite = true;
             SoundManager.Instance.PlayRestMusic();
         }
 

@@ -87,7 +87,6 @@ namespace ELVABEX
             // Writes back the level and derived stats so other code can read them from the save
             // file; AttackRange is not saved.
             ES3.Save("WizardLEVEL", Level, "elvabex.es3");
-            ES3.Save("WizardCurrentHitPoints", CurrentHitPoints, "elvabex.es3");
             ES3.Save("WizardTotalHitPoints", TotalHitPoints, "elvabex.es3");
             ES3.Save("WizardMovementPoints", MovementPoints, "elvabex.es3");
             ES3.Save("WizardAttackFactor", AttackFactor, "elvabex.es3");
