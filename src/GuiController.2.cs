@@ -1023,7 +1023,7 @@ public partial class GuiController : Pixelplacement.Singleton<GuiController>
 		if (unit.TotalAttackFactor <= 0)
 			unit.TotalAttackFactor = 1;
 
-		if (unit.attackType == MyUnit.AttackType.Attack)
+		if (unit.attackType == AttackType.Brute)
 		{
 			unit.ShowAttackOrDefendNum(true, unit.AttackFactor);
 		}

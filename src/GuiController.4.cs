@@ -173,7 +173,7 @@ public partial class GuiController : Singleton<GuiController>
         Timing.RunCoroutine(DisableCollider(unitColider, 2f));
         // The unit on the centre cell is added separately. A null added here when it lacks MyUnit
         // is skipped by the loop below.
-        var units = Singleton<GuiController>.Instance.FetchUnitsAroundCell(cell);
+        var units = Singleton<GuiController>.Instance.FetchUnitsAroundCell(cell, 1);
         GameObject cellUnit = cell.UnitOnCell;
         if (cellUnit != null)
         {

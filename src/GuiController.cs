@@ -378,11 +378,6 @@ public partial class GuiController : Singleton<GuiController>
     private bool isCursorMoving = false;
     private List<GameObject> bezierGos;
 
-    [HideInInspector]
-    public CellType RandomCellType; // å¼åµæ¹å , å°é¢ç±»å
-
-    private int mainCamOrthoSize;    // ä¸»ç¸æºæ­£äº¤å¤§å°
-
     void Start()
     {
         InitNumPool(Num1, 10);

@@ -222,11 +222,11 @@ public class MagicProjectileScript : MonoBehaviour {
                             GuiController.Instance.ShowOilExplosionEffect(exUnit.transform.position);
                         }
                         if (exUnit.GetComponent<AcidBarrel>() != null) {
-                            GuiController.Instance.ShowAcidOnGround(exUnit);
+                            GuiController.Instance.ShowAcidOnGround(exUnit.Cell);
                             GuiController.Instance.ShowAcidExplosionEffect(exUnit.transform.position);
                         }
                         if (exUnit.GetComponent<WaterBarrel>() != null) {
-                            GuiController.Instance.ShowWaterOnGround(exUnit);
+                            GuiController.Instance.ShowWaterOnGround(exUnit.Cell);
                             GuiController.Instance.ShowWaterExplosionEffect(exUnit.transform.position);
                         }
 
@@ -473,7 +473,7 @@ public class MagicProjectileScript : MonoBehaviour {
             fireGrid.IgniterUpdate(explosionUnit.m_firePrefab, gameObject.transform.position, 2, 2);
         }
         else {
-            GuiController.Instance.ShowBurnFireEffect(explosionUnit);
+            GuiController.Instance.ShowBurnFireEffect(explosionUnit, 1);
         }
 
         var dest = explosionUnit.GetComponent<DestroyIt.Destructible>();

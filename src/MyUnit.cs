@@ -492,7 +492,7 @@ public class MyUnit : Unit
         if (!(this is Hero) && !GetComponent<Hostage>())
         {
             Singleton<GuiController>.Instance.ShowEnemySelectEffect(gameObject.transform.position);
-            Singleton<GuiController>.Instance.ShowAttackRangeHighlighted(Cell);
+            Singleton<GuiController>.Instance.ShowAttackRangeHighlighted(Cell, true);
             if (!InputManager.Instance.ForceAttackMode)
             {
                 if (gameObject.tag == "Enemy")
@@ -730,7 +730,7 @@ public class MyUnit : Unit
 
     bool IsReadyToCrouch()
     {
-        var stoppableObstacles = Singleton<GuiController>.Instance.FetchStoppableObstaclesAround(this);
+        var stoppableObstacles = Singleton<GuiController>.Instance.FetchStoppableObstaclesAround(this, 1);
         if (stoppableObstacles == null || stoppableObstacles.Count == 0)
         {
             return false;

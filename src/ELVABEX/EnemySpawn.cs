@@ -258,7 +258,7 @@ namespace ELVABEX
             }
             foreach (MyUnit unit in listEnemy)
             {
-                if (unit.attackType == MyAttackType.Melee)
+                if (unit.attackType == AttackType.Melee)
                     return false;
             }
             return true;
@@ -282,7 +282,7 @@ namespace ELVABEX
             unTaken = GuiController.Instance.CellGrid.Cells.FindAll
             (h => h.GetComponent<Cell>().IsTaken == false
             && h.GetComponent<Cell>().IsTrap == false
-            && h.GetComponent<Cell>().cellType == CellType.none
+            && h.GetComponent<Cell>().cellType == CellType.None
             && h.GetComponent<Cell>().IsTakenByGoalTarget == false
             && h.GetComponent<Cell>().GetNeighbours(HexagonGridDirections).Count == 6
             && h.GetComponent<Cell>().GetDistance(randomTargetUnit.Cell) >= EnemySpawnDistFrom

@@ -96,14 +96,14 @@ public class ExplosionUnit : MyUnit {
         Destructible d = GetComponent<Destructible>();
         Singleton<VirtualCameraManager>.Instance.ShakeCamera();
         d.ApplyDamage(1000);
-        Pixelplacement.Singleton<GuiController>.Instance.ShowAcidOnGround(this);
+        Pixelplacement.Singleton<GuiController>.Instance.ShowAcidOnGround(this.Cell);
     }
     IEnumerator<float> TriggerWater() {
         yield return Timing.WaitForSeconds(1.5f);
         Destructible d = GetComponent<Destructible>();
         Singleton<VirtualCameraManager>.Instance.ShakeCamera();
         d.ApplyDamage(1000);
-        Pixelplacement.Singleton<GuiController>.Instance.ShowWaterOnGround(this);
+        Pixelplacement.Singleton<GuiController>.Instance.ShowWaterOnGround(this.Cell);
     }
     IEnumerator<float> TriggerOil() {
         yield return Timing.WaitForSeconds(1.5f);

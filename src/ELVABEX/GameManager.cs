@@ -1089,7 +1089,7 @@ namespace ELVABEX
     /// </summary>
     public void SaveHeroValues()
     {
-      List<MyUnit> heroes = GuiController.Instance.FetchAllHeroes(isAlive: true);
+      List<MyUnit> heroes = GuiController.Instance.FetchAllHeroes();
       foreach (var item in heroes)
       {
         Hero hero = item.GetComponent<Hero>();

@@ -60,7 +60,7 @@ namespace ELVABEX
                     {
                         break;
                     }
-                    if (!cell.IsTaken && cell.cellType == CellType.Path)
+                    if (!cell.IsTaken && cell.cellType == CellType.None)
                     {
                         rebornAmt++;
                         Timing.RunCoroutine(SpawnGolem(cell, enemyOriginHP, RebornFactor));

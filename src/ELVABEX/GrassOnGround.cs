@@ -128,7 +128,7 @@ namespace ELVABEX
                     }
                     var hero = e.Attacker.GetComponent<Hero>();
 
-                    Singleton<GuiController>.Instance.ShowBurnFireEffect(myUnit, 1, true, true, burn: true);
+                    Singleton<GuiController>.Instance.ShowBurnFireEffect(myUnit, 1, true, true, isGroundFire: true);
                     if (hero == null)
                     {
                         break;

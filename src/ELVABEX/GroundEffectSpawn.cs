@@ -133,7 +133,7 @@ namespace ELVABEX
             var cannidates = GuiController.Instance.CellGrid.Cells.FindAll((Predicate<Cell>)delegate (Cell h)
             {
                 return !h.GetComponent<Cell>().IsTaken && !h.GetComponent<Cell>().IsTrap
-                && h.GetComponent<Cell>().cellType == CellType.None && h.GetComponent<Cell>().PosType == CellPosType.None
+                && h.GetComponent<Cell>().cellType == CellType.None && h.GetComponent<Cell>().PosType == CellPosType.Normal
                 && !h.GetComponent<Cell>().IsTakenByGoalTarget
                 &&  (h.GetComponent<Cell>().GetDistance(randomTargetUnit.Cell) >= this.GroundEffectSpawnDistFrom)
                 && (h.GetComponent<Cell>().GetDistance(randomTargetUnit.Cell) <= this.GroundEffectSpawnDistTo) 

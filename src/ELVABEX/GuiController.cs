@@ -7,10 +7,8 @@ using Newtonsoft.Json;
 using Pixelplacement;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using ELVABEX;
 
-
-namespace  ELVABEX
-{
 
     public partial class GuiController : Singleton<GuiController>
     {
@@ -175,7 +173,7 @@ namespace  ELVABEX
             yield return Timing.WaitForOneFrame;
 
             // Try to get PlayerUI from the canvas - it might be deep in the hierarchy
-            var playerUI = InventoryCanvas.GetComponentInChildren<ELVABEX.PlayerUI>(true);
+            var playerUI = InventoryCanvas.GetComponentInChildren<PlayerUI>(true);
 
             if (playerUI != null)
             {
@@ -187,7 +185,7 @@ namespace  ELVABEX
                 Debug.LogWarning("[GuiController] PlayerUI not found in InventoryCanvas! Trying again...");
                 // Try one more time after a frame delay
                 yield return Timing.WaitForOneFrame;
-                playerUI = InventoryCanvas.GetComponentInChildren<ELVABEX.PlayerUI>(true);
+                playerUI = InventoryCanvas.GetComponentInChildren<PlayerUI>(true);
                 if (playerUI != null)
                 {
                     Debug.Log("[GuiController] Found PlayerUI on second attempt, refreshing equipment display");
@@ -792,7 +790,7 @@ namespace  ELVABEX
             ShowBurnFireEffectByCell(cell, burnDist, isCurrentUnitIncluded, useRandomFactor, isGroundFire);
         }
 
-        public void ShowBurnFireEffectByCell(Cell cell, int burnDist, bool isCurrentUnitIncluded = true, bool useRandomFactor = true, bool isGroundFire = true)
+        public void ShowBurnFireEffectByCell(Cell cell, int burnDist = 0, bool isCurrentUnitIncluded = true, bool useRandomFactor = true, bool isGroundFire = true)
         {
             Timing.RunCoroutine(DelayBurnEffect(cell, burnDist, isCurrentUnitIncluded, useRandomFactor, isGroundFire));
         }
@@ -958,4 +956,3 @@ namespace  ELVABEX
     }
 
 
-}

@@ -334,7 +334,7 @@ namespace ELVABEX
                 {
                     knight = aHero;
                 }
-                else if (aHero is global::BarbarianGiant)
+                else if (aHero is BarbarianGiant)
                 {
                     giant = aHero;
                 }

@@ -187,7 +187,7 @@ namespace ELVABEX
         /// </summary>
         bool IsRelicTreasureEnable()
         {
-            MyUnit[] heroes = Singleton<GuiController>.Instance.FetchAllHeroes(false);
+            var heroes = Singleton<GuiController>.Instance.FetchAllHeroes(false);
 
             foreach (MyUnit unit in heroes)
             {
@@ -209,7 +209,7 @@ namespace ELVABEX
 
         bool IsRelicTreasureReputationEnable()
         {
-            MyUnit[] heroes = Singleton<GuiController>.Instance.FetchAllHeroes(false);
+            var heroes = Singleton<GuiController>.Instance.FetchAllHeroes(false);
 
             foreach (MyUnit unit in heroes)
             {

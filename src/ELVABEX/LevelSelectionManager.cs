@@ -346,6 +346,7 @@ namespace ELVABEX
     }
 
 
+#if false
     public class Level
     {
         public int BuildIndex { get; set; }
@@ -357,4 +358,5 @@ namespace ELVABEX
             IsLoaded = isLoaded;
         }
     }
+#endif
 }

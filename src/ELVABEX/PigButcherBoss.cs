@@ -120,7 +120,7 @@ namespace ELVABEX
                 this.bossUnit.AttackFactor *= 2;
                 // The new attack number is shown only for physical attackers, though the factor
                 // doubles for all of them.
-                if(this.bossUnit.attackType == Enums.AttackType.PHYSICAL_DAMAGE)
+                if(this.bossUnit.attackType == AttackType.Physical)
                 {
                     this.bossUnit.ShowAttackOrDefendNum(true, this.bossUnit.AttackFactor);
                 }

@@ -123,7 +123,7 @@ namespace ELVABEX
             // 将选中的按钮的具体介绍显示在右侧按钮区
             if (DisplayRewardPanel != null) DisplayRewardPanel.GetComponent<RewardDisplay>().DisplayReward(selectedRewardItem);
             
-            if (RewardScroll != null) RewardScroll.GetComponent<HorizontalScrollSnap>().ChangeToPage(selectedRewardItem);
+            if (RewardScroll != null) RewardScroll.GetComponent<HorizontalScrollSnap>().GoToScreen(selectedRewardItem.PageIndex);
             
             // 如果选中的item是magic/potion类型，缩小隐藏该按钮
             if (selectedRewardItem.rewardType == RewardType.Magic || selectedRewardItem.rewardType == RewardType.Potion)

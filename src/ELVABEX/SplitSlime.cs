@@ -71,7 +71,7 @@ namespace ELVABEX
                 {
                     // Occupancy is checked now, at death. The spawn itself only happens 2 seconds
                     // later.
-                    if (!c.IsTaken && c.cellType == CellType.Walkable)
+                    if (!c.IsTaken && c.cellType == CellType.None)
                     {
                         SpawnedNumber++;
                         

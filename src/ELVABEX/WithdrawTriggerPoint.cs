@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ELVABEX
+{
+    /// <summary>
+    /// Marks the spot that rescued hostages walk to.
+    /// </summary>
+    public class WithdrawTriggerPoint : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the outline child of a hex cell, whose images show the cell's marks.
+/// </summary>
+public class HexagonOutline : MonoBehaviour
+{
+}
