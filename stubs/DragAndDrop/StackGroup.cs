@@ -6,7 +6,7 @@ public class StackGroup : MonoBehaviour
 {
     public void AddItemFromPrefab(StackItem prefab, int amount)
     {
-        if (prefab == null || amount <= 0)
+        if (prefab == null)
         {
             return;
         }
@@ -24,7 +24,12 @@ public class StackGroup : MonoBehaviour
 
     public void RemoveItem(StackItem item, int amount)
     {
-        if (item == null || item.GetComponentInParent<StackGroup>() != this)
+        Transform t = item != null ? item.transform : null;
+        while (t != null && t != transform)
+        {
+            t = t.parent;
+        }
+        if (t == null)
         {
             return;
         }
