@@ -31,8 +31,8 @@ public class InventoryCanvas : MonoBehaviour
     }
 
     /// <summary>
-    /// Start button: saves what each hero carries, gives it to the heroes, then starts the battle
-    /// and the level build ("FinishEquip").
+    /// Start button: saves what each hero carries, starts the level build ("FinishEquip", which
+    /// spawns the heroes), then gives the heroes what they carry and starts the battle.
     /// </summary>
     public void StartBattle()
     {
@@ -41,9 +41,9 @@ public class InventoryCanvas : MonoBehaviour
         {
             saveLoad.Save();
         }
+        EventManager.EmitEvent("FinishEquip");
         EquipHeroes();
         Singleton<GuiController>.Instance.StartGame();
-        EventManager.EmitEvent("FinishEquip");
     }
 
     /// <summary>

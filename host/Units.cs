@@ -1,0 +1,146 @@
+using ELVABEX;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// Unit prefabs as the art made them: the unit on the root with its collider, and the model
+    /// as a child with the Animator and the AnimationEventHandler that the clips' events call.
+    /// </summary>
+    internal static class Units
+    {
+        /// <summary>
+        /// Clip name, length, then the animation events (function, time) the art placed on it.
+        /// The clip names are the triggers the code sets.
+        /// </summary>
+        static readonly object[][] Clips =
+        {
+            new object[] { Constant.ANIMATION_IDLE, 1f, "StartIdle", 0f },
+            new object[] { Constant.ANIMATION_RUN, 0.6f, "FootL", 0.15f, "FootR", 0.45f },
+            new object[] { Constant.ANIMATION_ATTACK01, 1f, "Hit", 0.4f },
+            new object[] { Constant.ANIMATION_MELEE_ATTACK, 1f, "Hit", 0.3f },
+            new object[] { Constant.ANIMATION_ATTACKGround, 1f, "Hit", 0.4f },
+            new object[] { Constant.ANIMATION_ATTACK_No_Target, 1f },
+            new object[] { Constant.ANIMATION_GETHIT, 0.5f, "GetHit", 0.1f },
+            new object[] { Constant.ANIMATION_BLOCK, 0.5f, "Block", 0.1f },
+            new object[] { Constant.ANIMATION_DIE, 1.5f, "StartDie", 0.1f, "MidDie", 0.6f, "Die", 1.2f },
+            new object[] { Constant.ANIMATION_BOOST, 1f },
+            new object[] { Constant.ANIMATION_CROUCH, 0.5f },
+            new object[] { Constant.ANIMATION_GETUP, 1f },
+            new object[] { Constant.ANIMATION_JUMP, 0.5f },
+            new object[] { Constant.ANIMATION_SUMMON, 1f },
+            new object[] { Constant.ANIMATION_CLIMB, 1f },
+            new object[] { Constant.ANIMATION_CLIMB_DOWN, 1f, "EndClimbingLadderBottom", 1f },
+            new object[] { Constant.ANIMATION_CLIMB_OUT_GROUND, 1f, "StartIdle", 1f },
+            new object[] { Constant.ANIMATION_CLIMB_OUT_GROUND1, 1f, "StartIdle", 1f },
+            new object[] { Constant.ANIMATION_CLIMB_OUT_GROUND2, 1f, "StartIdle", 1f },
+            new object[] { Constant.ANIMATION_CLIMB_OUT_GROUND3, 1f, "StartIdle", 1f },
+            new object[] { Constant.ANIMATION_TAUNT1, 1f },
+            new object[] { Constant.ANIMATION_TAUNT2, 1f },
+            new object[] { Constant.ANIMATION_TAUNT3, 1f },
+            new object[] { Constant.ANIMATION_CHEER1, 1f },
+            new object[] { Constant.ANIMATION_CHEER2, 1f },
+            new object[] { Constant.ANIMATION_CHEER3, 1f },
+            new object[] { Constant.ANIMATION_DANCE, 1f },
+            new object[] { Constant.ANIMATION_STAND_UP, 1f },
+        };
+
+        public static RuntimeAnimatorController Controller()
+        {
+            var controller = new RuntimeAnimatorController { name = "UnitController" };
+            var clips = new AnimationClip[Clips.Length];
+            for (int i = 0; i < Clips.Length; i++)
+            {
+                object[] c = Clips[i];
+                clips[i] = new AnimationClip { name = (string)c[0], length = (float)c[1] };
+                for (int e = 2; e < c.Length; e += 2)
+                {
+                    clips[i].AddEvent(new AnimationEvent { functionName = (string)c[e], time = (float)c[e + 1] });
+                }
+            }
+            controller.animationClips = clips;
+            return controller;
+        }
+
+        /// <summary>
+        /// Stats here are the prefab's; each hero class sets its own by level when it starts.
+        /// </summary>
+        public static GameObject Hero<T>(string name, RuntimeAnimatorController controller, int hp) where T : Hero
+        {
+            var go = Unit<T>(name, Constant.PLAYER_TAG, controller);
+            var hero = go.GetComponent<T>();
+            hero.CurrentHitPoints = hp;
+            hero.ActionPoints = 1;
+            hero.MovementPoints = 4;
+            hero.AttackRange = 2;
+            hero.AttackFactor = 1;
+            hero.attackType = AttackType.Brute;
+            return go;
+        }
+
+        public static GameObject Enemy(string name, RuntimeAnimatorController controller, int hp, int attack, int range, int move, DarkEnergyLevel level)
+        {
+            var go = Unit<MyUnit>(name, Constant.ENEMY_TAG, controller);
+            go.AddComponent<HumaoidEnemy>();
+            var unit = go.GetComponent<MyUnit>();
+            unit.CurrentHitPoints = hp;
+            unit.AttackFactor = attack;
+            unit.AttackRange = range;
+            unit.MovementPoints = move;
+            unit.ActionPoints = 1;
+            unit.darkEnergyLevel = level;
+            unit.attackType = range > 1 ? AttackType.Physical : AttackType.Melee;
+            unit.UnitName = name;
+            unit.AttackEffectPrefab = AttackEffect(name + "AttackEffect");
+            return go;
+        }
+
+        static GameObject Unit<T>(string name, string tag, RuntimeAnimatorController controller) where T : MyUnit
+        {
+            var go = Make.Prefab(name);
+            go.tag = tag;
+            var unit = go.AddComponent<T>();
+            unit.MovementSpeed = 4f;
+            go.AddComponent<Renderer>();
+            var body = go.AddComponent<CapsuleCollider>();
+            body.height = 3f;
+            var model = Make.Go("Model", go.transform);
+            model.AddComponent<Animator>().runtimeAnimatorController = controller;
+            Make.Add<SkinnedMeshRenderer>("Body", model.transform);
+            var events = model.AddComponent<AnimationEventHandler>();
+            events.ProjectilePrefab = Projectile(name + "Projectile");
+            events.MeleeProjectilePrefab = Projectile(name + "MeleeProjectile");
+            events.SlashObj = Make.Add<ParticleSystem>("Slash", model.transform).gameObject;
+            Make.Fill(events);
+            Make.Fill(unit);
+            return go;
+        }
+
+        /// <summary>
+        /// An enemy's blow on a cell of its attack line: a trap whose trigger hurts the unit on it.
+        /// </summary>
+        static GameObject AttackEffect(string name)
+        {
+            var go = Make.Effect(name);
+            go.AddComponent<Trap>();
+            go.AddComponent<SphereCollider>().isTrigger = true;
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            return go;
+        }
+
+        /// <summary>
+        /// A shot: its trigger reaches the defender's body when the tween brings it there.
+        /// </summary>
+        static GameObject Projectile(string name)
+        {
+            var go = Make.Prefab(name);
+            var shot = go.AddComponent<MagicProjectileScript>();
+            var trigger = go.AddComponent<SphereCollider>();
+            trigger.isTrigger = true;
+            trigger.radius = 5f;
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            Make.Fill(shot);
+            return go;
+        }
+    }
+}

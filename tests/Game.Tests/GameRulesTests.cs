@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using ELVABEX;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Rules of the game's own code that the map and the battles rest on.
+    /// </summary>
+    public class GameRulesTests : GameTest
+    {
+        static LevelSelectionManager OpenMap()
+        {
+            SceneManager.LoadScene(1);
+            Frames(1);
+            return LevelSelectionManager.Instance;
+        }
+
+        static string ActiveScene
+        {
+            get { return SceneManager.GetActiveScene().name; }
+        }
+
+        // The build's scenes are sorted by name into kinds; a pick of a kind loads one of its scenes,
+        // of the current stage for the staged kinds, of any stage for the final boss.
+        [Theory]
+        [InlineData(LevelType.MinorEnemy, "Level01_Minor")]
+        [InlineData(LevelType.EliteEnemy, "Level01_Elite")]
+        [InlineData(LevelType.Treasure, "Level01_Treasure")]
+        [InlineData(LevelType.MiniBoss, "Level01_Boss")]
+        [InlineData(LevelType.Boss, "Level05_Final_Boss")]
+        [InlineData(LevelType.Rest, "Rest")]
+        [InlineData(LevelType.Store, "Store")]
+        public void PickLoadsSceneOfThatKind(LevelType kind, string scene)
+        {
+            OpenMap().MoveToRandomSceneByType(kind);
+            Assert.Equal(scene, ActiveScene);
+        }
+
+        [Fact]
+        public void MiniBossPickAdvancesSavedStage()
+        {
+            OpenMap().MoveToRandomSceneByType(LevelType.MiniBoss);
+            Assert.Equal(2, PlayerPrefs.GetInt("Stage", 1));
+        }
+
+        // Stage 1 holds one minor level: once it is played, the next minor pick moves on to stage 2.
+        [Fact]
+        public void UsedUpStageMovesOnToNextStage()
+        {
+            OpenMap().MoveToRandomSceneByType(LevelType.MinorEnemy);
+            LevelSelectionManager.Instance.MoveToRandomSceneByType(LevelType.MinorEnemy);
+            Assert.Equal("Level02_Minor", ActiveScene);
+            Assert.Equal(2, PlayerPrefs.GetInt("Stage", 1));
+        }
+
+        // Wins of a kind raise the saved enemy level that the next level of that kind starts with:
+        // minor levels every second win; rest sites are not counted.
+        [Theory]
+        [InlineData(LevelType.MinorEnemy, 1, EnemyLevelUp.None)]
+        [InlineData(LevelType.MinorEnemy, 2, EnemyLevelUp.LevelUp1)]
+        [InlineData(LevelType.Rest, 1, EnemyLevelUp.None)]
+        public void WinsRaiseEnemyLevel(LevelType kind, int wins, EnemyLevelUp expected)
+        {
+            var game = new GameObject("GameManager").AddComponent<GameManager>();
+            game.LevelType = kind;
+            for (int i = 0; i < wins; i++)
+            {
+                game.AddPlayedLevel();
+            }
+            game.UpdateEnemyLevel();
+            Assert.Equal(expected, ES3.Load("EnemyLevel", "elvabex.es3", EnemyLevelUp.None));
+        }
+
+        // The difficulty sets the enemies' base strength (Easy 0.65, Normal 1, Elite 1.2); on Normal
+        // and Elite each battle's result nudges it 30% of the way to a step up or down.
+        [Theory]
+        [InlineData(2, 3, 10, 0, 0, 1.03f)]    // quick and unhurt: excellent
+        [InlineData(2, 12, 10, 0, 20, 1.03f)]  // well under the best record: excellent
+        [InlineData(2, 8, 5, 0, 0, 1.015f)]    // good
+        [InlineData(2, 15, 10, 0, 0, 1f)]      // average
+        [InlineData(2, 25, 10, 0, 0, 0.97f)]   // slow: poor
+        [InlineData(2, 3, 10, 2, 0, 0.97f)]    // two of three hostages lost: poor
+        [InlineData(3, 3, 10, 0, 0, 1.236f)]   // Elite
+        [InlineData(1, 3, 10, 0, 0, 0.65f)]    // Easy ignores the battle results
+        public void BattleResultSetsEnemyStrength(int difficulty, int turns, int heroHp, int hostagesLost, int bestRecord, float factor)
+        {
+            var game = new GameObject("GameManager").AddComponent<GameManager>();
+            game._GameDifficulty = game.GetGameDifficulty(difficulty);
+            var heroes = new List<GameObject> { UnitWith(heroHp) };
+            List<GameObject> hostages = null;
+            if (hostagesLost > 0)
+            {
+                hostages = new List<GameObject> { UnitWith(10) };
+                for (int i = 0; i < hostagesLost; i++)
+                {
+                    hostages.Add(UnitWith(0));
+                }
+            }
+            DynamicDifficultyManager.Instance.EvaluateBattlePerformance(turns, heroes, bestRecord, hostages);
+            Assert.Equal(factor, game.EnemyStatFactor, 3);
+        }
+
+        static GameObject UnitWith(int hp)
+        {
+            var unit = new GameObject("Unit").AddComponent<MyUnit>();
+            unit.TotalHitPoints = 10;
+            unit.CurrentHitPoints = hp;
+            return unit.gameObject;
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using ELVABEX;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// What the save keeps between runs: whether the menu offers Continue, and the run's difficulty.
+    /// </summary>
+    public class SaveRulesTests : GameTest
+    {
+        const string File = "elvabex.es3";
+
+        static void Click(string button)
+        {
+            GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
+            Frames(1);
+        }
+
+        // Opens the main menu and clicks the buttons in turn; a difficulty's Start saves the run
+        // and opens the map.
+        static void Menu(params string[] buttons)
+        {
+            SceneManager.LoadScene(0);
+            Frames(1);
+            foreach (string button in buttons)
+            {
+                Click(button);
+            }
+        }
+
+        [Theory]
+        [InlineData(false, false, false)]  // no run yet
+        [InlineData(true, false, true)]    // a run under way
+        [InlineData(true, true, false)]    // the run ended in game over
+        public void ContinueShowsOnlyForRunUnderWay(bool newGame, bool gameOver, bool shown)
+        {
+            if (newGame)
+            {
+                Menu("NewGame", "Normal", "Start");
+            }
+            if (gameOver)
+            {
+                // What the game-over panel writes.
+                ES3.DeleteFile(File);
+                ES3.Save("isGameOver", true, File);
+            }
+            Menu();
+            Assert.Equal(shown, MainMenu.Instance.ContinueButton.activeSelf);
+        }
+
+        // A level starts on the difficulty chosen for the run (Normal when none is saved), and
+        // leaving it keeps that difficulty's share of the coins.
+        [Theory]
+        [InlineData(null, GameDifficulty.Normal, 70)]
+        [InlineData("Easy", GameDifficulty.Easy, 80)]
+        [InlineData("Elite", GameDifficulty.Elite, 50)]
+        public void LevelPlaysOnSavedDifficulty(string difficulty, GameDifficulty expected, int coinsKept)
+        {
+            if (difficulty != null)
+            {
+                Menu("NewGame", difficulty, "Start");
+            }
+            ES3.Save("Coins", 100, File);
+            SceneManager.LoadScene("Level01_Minor");
+            Frames(1);
+            GameManager.Instance.ExitLevel();
+            Assert.Equal(expected, GameManager.Instance._GameDifficulty);
+            Assert.Equal(coinsKept, ES3.Load("Coins", File, 0));
+        }
+
+        [Fact]
+        public void NewGameDropsLastRunsCoins()
+        {
+            ES3.Save("Coins", 250, File);
+            Menu("NewGame", "ConfirmNewStart", "Normal", "Start");
+            Assert.Equal(0, ES3.Load("Coins", File, 0));
+        }
+    }
+}

@@ -1,0 +1,166 @@
+using System;
+using System.Linq;
+using ELVABEX;
+using Map;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Issue 9: saved hero stats, played-level counters, experience, rest, relics and the Evil
+    /// God's summons, each on the path the game takes.
+    /// </summary>
+    public class SlipTests : GameTest
+    {
+        public SlipTests()
+        {
+            StaticInfoManager.DoCreateNewMap = false;
+            StaticInfoManager.ClearInventoryAndEquipment = false;
+            StaticInfoManager.IsOnRestSite = false;
+            MapPlayerTracker.CurrentNodePoint = null;
+        }
+
+        static void FramesUntil(Func<bool> done, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
+            {
+                Frames(1);
+            }
+        }
+
+        static bool PlayersTurn(GuiController gui)
+        {
+            return gui.CellGrid.CurrentPlayer is HumanPlayer && !GameManager.Instance.IsEnemyTurn
+                && gui.HudCanvas.gameObject.activeInHierarchy && !gui.TurnInfoFadeInCanvas.isActiveAndEnabled;
+        }
+
+        // Opens a battle and presses the equip screen's start button: HeroSpawn clones each hero
+        // prefab ("Knight(Clone)") and initialises it. The scene has no Dwarf: one is added, with
+        // its action button.
+        static GuiController StartBattle(string scene = "Level01_Minor", bool dwarf = false)
+        {
+            SceneManager.LoadScene(scene);
+            Frames(2);
+            if (dwarf)
+            {
+                var spawn = Object.FindObjectOfType<HeroSpawn>();
+                var prefab = new GameObject(Constant.DWARF);
+                prefab.transform.SetParent(spawn.HeroPrefabs[0].transform.parent, false);
+                prefab.tag = Constant.PLAYER_TAG;
+                prefab.AddComponent<Renderer>();
+                var d = prefab.AddComponent<Dwarf>();
+                d.MovementSpeed = 4f;
+                d.TotalHitPoints = d.CurrentHitPoints = 3;
+                spawn.HeroPrefabs.Add(prefab);
+                var order = HeroActionOrder.Instance;
+                order.DwarfActionButton = order.GetComponentsInChildren<Button>(true).Single(b => b.name == "DwarfButton");
+            }
+            var gui = GuiController.Instance;
+            gui.InventoryCanvas.transform.Find("StartBattle").GetComponent<Button>().onClick.Invoke();
+            return gui;
+        }
+
+        static Hero HeroNamed(GuiController gui, string name)
+        {
+            return gui.FetchAllHeroes().OfType<Hero>().Single(h => h.name == name);
+        }
+
+        [Theory]
+        [InlineData(Constant.KNIGHT)]
+        [InlineData(Constant.WIZARD)]
+        [InlineData(Constant.BARBARIAN)]
+        [InlineData(Constant.DWARF)]
+        public void HeroStatsComeBackAsSaved(string name)
+        {
+            var hero = HeroNamed(StartBattle(dwarf: true), name);
+            hero.Level = 3;
+            hero.Experience = 1234;
+            hero.CurrentHitPoints = 1;
+            GameManager.Instance.SaveHeroValues();
+
+            hero = HeroNamed(StartBattle(dwarf: true), name);
+            Assert.Equal(new[] { 3, 1234, 1 }, new[] { hero.Level, hero.Experience, hero.CurrentHitPoints });
+        }
+
+        // An elite win counts; the next elite level starts its enemies one level up.
+        [Fact]
+        public void WonLevelCountsAndEnemiesLevelUp()
+        {
+            StartBattle("Level01_Elite").ShowLevelCompleteUI();
+            Assert.Equal(1, GameManager.Instance.FetchNumOfPlayedLevel());
+
+            SceneManager.LoadScene("Level02_Elite");
+            Frames(1);
+            Assert.Equal(EnemyLevelUp.LevelUp1, GameManager.Instance.EnemyLevel);
+        }
+
+        // A hero stopped on a chest gains its experience, which the results screen's total holds.
+        [Fact]
+        public void ChestExperienceCountsInLevelTotal()
+        {
+            var gui = StartBattle();
+            FramesUntil(() => PlayersTurn(gui), 60 * 30);
+            int total = gui.CellGrid.TotalExpGained;
+            var chest = new GameObject("Chest");
+            chest.transform.position = gui.FetchAllHeroes()[0].transform.position;
+            chest.AddComponent<BoxCollider>().isTrigger = true;
+            chest.AddComponent<GoldCoinsChest>();
+            Frames(3);
+            Assert.Equal(total + 200, gui.CellGrid.TotalExpGained);
+        }
+
+        [Fact]
+        public void RestSiteHealsInNextBattle()
+        {
+            HeroNamed(StartBattle(), Constant.KNIGHT).CurrentHitPoints = 1;
+            GameManager.Instance.SaveHeroValues();
+            SceneManager.LoadScene("Rest");
+            Frames(1);
+            Assert.True(StaticInfoManager.IsOnRestSite);
+
+            var knight = HeroNamed(StartBattle(), Constant.KNIGHT);
+            Assert.Equal(knight.TotalHitPoints, knight.CurrentHitPoints);
+        }
+
+        // The relic, carried in the Knight's equipment, gives one action point on the first hit.
+        [Fact]
+        public void AngerActionRelicGivesActionWhenHit()
+        {
+            SceneManager.LoadScene("Level01_Minor");
+            Frames(2);
+            var inventory = GuiController.Instance.InventoryCanvas;
+            var relic = inventory.GetComponent<SaveLoad>().ItemPrefabs.First(i => i.GetComponent<DummyEquipment>().relic1 != RelicEnum.None);
+            relic.GetComponent<DummyEquipment>().relic1 = RelicEnum.Anger_Action;
+            inventory.GetComponentInChildren<PlayerUI>(true).KnightEquipment.GetComponent<StackGroup>().AddItemFromPrefab(relic, 1);
+            inventory.transform.Find("StartBattle").GetComponent<Button>().onClick.Invoke();
+
+            var knight = HeroNamed(GuiController.Instance, Constant.KNIGHT);
+            Assert.True(knight.isRelicAnger_Action);
+            knight.Defend(HeroNamed(GuiController.Instance, Constant.WIZARD), 1);
+            Assert.Single(knight.Buffs, b => b.GetType().Name == "ActionPointBuff");
+        }
+
+        // An Evil God summoning at the player's turn spawns enemies into the cells its spawner
+        // marked at the end of the enemies' turn.
+        [Fact]
+        public void EvilGodSummonSpawnsEnemies()
+        {
+            var gui = StartBattle();
+            FramesUntil(() => PlayersTurn(gui), 60 * 30);
+            var god = gui.FetchAllEnemeies()[0].gameObject.AddComponent<EvilGod>();
+            god.TurnModToTriggerSpawn = 1;
+            god.spawns = Object.FindObjectsOfType<EnemySpawn>();
+            Frames(1);
+            gui.NextButton.GetComponent<Button>().onClick.Invoke();
+            FramesUntil(() => !PlayersTurn(gui), 30 * 10);
+            FramesUntil(() => PlayersTurn(gui), 60 * 30);
+            int enemies = gui.FetchAllEnemeies().Count;
+            Frames(30 * 5);
+            Assert.True(gui.FetchAllEnemeies().Count > enemies);
+        }
+    }
+}
