@@ -1207,7 +1207,7 @@ public abstract class Unit : MonoBehaviour {
 		this.Cell = destinationCell;
 		// A MovementSpeed of 0 teleports the unit and spends no movement points.
 		if (MovementSpeed > 0) {
-			MovementPoints -= path.Count;
+			MovementPoints -= totalCost;
 			MovementAnimation(path);
 		} else {
 			transform.position = this.Cell.transform.position;

@@ -1,0 +1,136 @@
+using System.Linq;
+using ELVABEX;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Spells, trap kills and start cells: the GuiController members of src/GuiController.6.cs as
+    /// heroes and traps reach them in a battle.
+    /// </summary>
+    public class MagicTests : GameTest
+    {
+        /// <summary>
+        /// A minor level picked on the map and started from the equip screen, up to the player's
+        /// first turn: the heroes stand on their start cells, the enemies have come, the HUD shows.
+        /// </summary>
+        static GuiController StartBattle()
+        {
+            SceneManager.LoadScene(1);
+            Frames(1);
+            LevelSelectionManager.Instance.MoveToRandomSceneByType(LevelType.MinorEnemy);
+            Frames(3);
+            Click("StartBattle");
+            var gui = GuiController.Instance;
+            for (int i = 0; i < 60 && !gui.HudCanvas.gameObject.activeInHierarchy; i++)
+            {
+                Frames(30);
+            }
+            return gui;
+        }
+
+        /// <summary>
+        /// Clicks the active button of that name inside the next frame, as Unity delivers input.
+        /// </summary>
+        static void Click(string button)
+        {
+            InFrame(() => GameObject.Find(button).GetComponent<Button>().onClick.Invoke());
+        }
+
+        static void InFrame(System.Action action)
+        {
+            System.Action once = null;
+            once = () =>
+            {
+                EngineLoop.PluginUpdate -= once;
+                action();
+            };
+            EngineLoop.PluginUpdate += once;
+            Frames(1);
+        }
+
+        static T HeroOf<T>(GuiController gui) where T : Hero
+        {
+            return (T)gui.FetchAllHeroes().First(h => h is T);
+        }
+
+        // A wizard carrying the spell: his action button selects him, the spell's button arms it
+        // and a click on a free cell casts it there (Hero.UseMagic). Each element leaves its
+        // ground: a cell type, or for storm and light the effect object laid on the cell.
+        [Theory]
+        [InlineData(MagicEnum.MAGIC_FIRE_1, "Spell_Fire_1", CellType.OnFire, null)]
+        [InlineData(MagicEnum.MAGIC_ICE_1, "Spell_Ice_1", CellType.OnIce, null)]
+        [InlineData(MagicEnum.WATER_RAIN, "Magic5", CellType.OnWater, null)]
+        [InlineData(MagicEnum.STONE_SPIKE, "Magic14", CellType.OnStoneSpike, null)]
+        [InlineData(MagicEnum.MAGIC_STORM_1, "Spell_Storm_1", CellType.None, "LightningOnGroundPrefab")]
+        [InlineData(MagicEnum.MAGIC_LIGHT_1, "Spell_Light_1", CellType.None, "LightOnGroundPrefab")]
+        public void SpellLeavesItsGroundOnTargetCell(MagicEnum magic, string button, CellType type, string groundPrefab)
+        {
+            var gui = StartBattle();
+            var wizard = HeroOf<Wizard>(gui);
+            wizard.Magic1 = magic;
+            Click("WizardButton");
+            Click(button);
+            var cell = gui.CellGrid.Cells.First(c => !c.IsTaken && c.GetDistance(wizard.Cell) == 2);
+            InFrame(() => cell.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver));
+            Frames(60);
+
+            Assert.Equal(type, cell.cellType);
+            if (groundPrefab != null)
+            {
+                var prefab = (GameObject)typeof(GuiController).GetField(groundPrefab).GetValue(gui);
+                Assert.True(prefab != null, "the battle scene holds no " + groundPrefab);
+                Vector3 at = cell.transform.position;
+                Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == prefab.name + "(Clone)"
+                    && Mathf.Abs(t.position.x - at.x) < 0.01f && Mathf.Abs(t.position.z - at.z) < 0.01f);
+            }
+        }
+
+        // A trap that kills a unit leaves blood on the unit's cell (Unit.KillByTrap); on spear
+        // ground the trap asks for the blood once more (Trap.TriggerDieEffect).
+        [Theory]
+        [InlineData(CellType.None)]
+        [InlineData(CellType.OnSpear)]
+        public void TrapKillLeavesBloodOnUnitsCell(CellType ground)
+        {
+            var gui = StartBattle();
+            var knight = HeroOf<Knight>(gui);
+            var cell = knight.Cell;
+            cell.cellType = ground;
+            var trap = new GameObject("Trap").AddComponent<Trap>();
+            trap.HitDamage = 10;
+            trap.transform.SetParent(cell.transform, false);
+            InFrame(() => trap.gameObject.SendMessage("OnTriggerEnter", knight.GetComponent<Collider>()));
+
+            Assert.True(knight.IsDead);
+            Assert.Equal(CellType.OnBlood, cell.cellType);
+        }
+
+        // The heroes run from their shared spawn cell to start cells of their own; a start cell is
+        // never taken, and with none free there is none.
+        [Fact]
+        public void HeroStartCellIsNeverTaken()
+        {
+            var gui = StartBattle();
+            var heroes = gui.FetchAllHeroes();
+            Assert.Equal(3, heroes.Select(h => h.Cell).Distinct().Count());
+
+            var wizard = HeroOf<Wizard>(gui);
+            var cells = gui.CellGrid.Cells;
+            for (int i = 0; i < cells.Count; i++)
+            {
+                cells[i].IsTaken |= i % 5 != 3;
+            }
+            for (int i = 0; i < 50; i++)
+            {
+                var start = gui.FetchRandomHeroStartCell(wizard);
+                Assert.True(start != null && !start.IsTaken);
+            }
+            cells.ForEach(c => c.IsTaken = true);
+            Assert.Null(gui.FetchRandomHeroStartCell(wizard));
+        }
+    }
+}
