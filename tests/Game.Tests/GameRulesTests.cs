@@ -23,22 +23,8 @@ namespace Game.Tests
             get { return SceneManager.GetActiveScene().name; }
         }
 
-        // The build's scenes are sorted by name into kinds; a pick of a kind loads one of its scenes,
-        // of the current stage for the staged kinds, of any stage for the final boss.
-        [Theory]
-        [InlineData(LevelType.MinorEnemy, "Level01_Minor")]
-        [InlineData(LevelType.EliteEnemy, "Level01_Elite")]
-        [InlineData(LevelType.Treasure, "Level01_Treasure")]
-        [InlineData(LevelType.MiniBoss, "Level01_Boss")]
-        [InlineData(LevelType.Boss, "Level05_Final_Boss")]
-        [InlineData(LevelType.Rest, "Rest")]
-        [InlineData(LevelType.Store, "Store")]
-        public void PickLoadsSceneOfThatKind(LevelType kind, string scene)
-        {
-            OpenMap().MoveToRandomSceneByType(kind);
-            Assert.Equal(scene, ActiveScene);
-        }
-
+        // The scene of each kind that a pick loads is checked from the map's nodes (FlowTests).
+        // A mini-boss pick moves the run on to the next stage.
         [Fact]
         public void MiniBossPickAdvancesSavedStage()
         {

@@ -31,24 +31,17 @@ namespace Game.Tests
             }
         }
 
-        [Theory]
-        [InlineData(false, false, false)]  // no run yet
-        [InlineData(true, false, true)]    // a run under way
-        [InlineData(true, true, false)]    // the run ended in game over
-        public void ContinueShowsOnlyForRunUnderWay(bool newGame, bool gameOver, bool shown)
+        // A run that ended in game over offers no Continue (StartTests covers no run and a run
+        // under way).
+        [Fact]
+        public void ContinueHiddenAfterGameOver()
         {
-            if (newGame)
-            {
-                Menu("NewGame", "Normal", "Start");
-            }
-            if (gameOver)
-            {
-                // What the game-over panel writes.
-                ES3.DeleteFile(File);
-                ES3.Save("isGameOver", true, File);
-            }
+            Menu("NewGame", "Normal", "Start");
+            // What the game-over panel writes.
+            ES3.DeleteFile(File);
+            ES3.Save("isGameOver", true, File);
             Menu();
-            Assert.Equal(shown, MainMenu.Instance.ContinueButton.activeSelf);
+            Assert.False(MainMenu.Instance.ContinueButton.activeSelf);
         }
 
         // A level starts on the difficulty chosen for the run (Normal when none is saved), and
