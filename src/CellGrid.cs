@@ -17,8 +17,9 @@ public class CellGrid : MonoBehaviour
     public event EventHandler GameFailed;
     public event EventHandler GameWinned;
     /// <summary>
-    /// Raised when a human player's turn begins; TurnEnded when it ends. The AI turns in between
-    /// raise NaiveAIStarted instead.
+    /// Raised when a human player's turn begins; an AI player's turn raises NaiveAIStarted. TurnEnded
+    /// closes a round: it is raised when the board comes back to the human player, just before
+    /// TurnStarted, so hero buttons are reset and TurnCount goes up once a round.
     /// </summary>
     public event EventHandler TurnStarted;
     public event EventHandler TurnEnded;
@@ -50,6 +51,7 @@ public class CellGrid : MonoBehaviour
 
     private List<Player> _players = new List<Player>();
     private int _currentPlayerIndex;
+    private bool _isOpeningTurn = true;
     private bool _isGameEnded;
 
     public Player CurrentPlayer
@@ -98,7 +100,8 @@ public class CellGrid : MonoBehaviour
     {
         _players = FindObjectsOfType<Player>().OrderBy(p => p.PlayerNumber).ToList();
         // The battle opens in the turn before the first human player's. Nobody plays it: the
-        // enemies are placed during it, and the first EndTurn hands the board to the human player.
+        // enemies are placed during it, and the first EndTurn hands the board to the human player
+        // without closing a round, so TurnCount is still 0 when EnemySpawn reports them in position.
         int human = Math.Max(_players.FindIndex(p => p is HumanPlayer), 0);
         _currentPlayerIndex = _players.Count > 0 ? (human + _players.Count - 1) % _players.Count : 0;
 
@@ -153,8 +156,9 @@ public class CellGrid : MonoBehaviour
         _currentPlayerIndex = (_currentPlayerIndex + 1) % _players.Count;
         Player next = CurrentPlayer;
 
-        if (ending is HumanPlayer && TurnEnded != null)
+        if (next is HumanPlayer && !_isOpeningTurn && TurnEnded != null)
             TurnEnded(this, new EventArgs());
+        _isOpeningTurn = false;
         UnitsOf(next).ForEach(u => u.OnTurnStart());
         if (next is HumanPlayer)
         {

@@ -372,8 +372,8 @@ namespace ELVABEX
             HeroActionFinished?.Invoke(this, new EventArgs());
             GuiController.Instance.CellGrid.EndTurn(this);
 
-            // Heroes are deactivated after EndTurn has been called, so handlers of TurnEnded see
-            // them still active.
+            // Heroes are deactivated after EndTurn has been called; TurnEnded, raised when the
+            // board comes back after the enemy turn, activates their buttons again.
             var heros = GetAlivePlayers();
             foreach (var hero in heros)
             {

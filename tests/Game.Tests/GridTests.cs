@@ -126,7 +126,7 @@ namespace Game.Tests
         }
 
         // Next turn: the human turn ends, the AI plays (its far unit walks toward the hero), and the
-        // board comes back to the human player.
+        // board comes back to the human player; the round's end resets the hero buttons greyed at Next.
         [Fact]
         public void EndTurnPlaysAiTurnAndHandsBack()
         {
@@ -139,7 +139,8 @@ namespace Game.Tests
 
             NextTurn();
 
-            Assert.Equal(new[] { "TurnEnded", "NaiveAIStarted", "TurnStarted" }, events);
+            Assert.Equal(new[] { "NaiveAIStarted", "TurnEnded", "TurnStarted" }, events);
+            Assert.True(HeroActionOrder.Instance.GiantActionButton.interactable);
             Assert.IsType<HumanPlayer>(Grid.CurrentPlayer);
             Assert.False(GameManager.Instance.IsEnemyTurn);
             Assert.True(units[1].Cell.GetDistance(units[0].Cell) < distance);
