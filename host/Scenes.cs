@@ -251,24 +251,105 @@ namespace Host
         }
 
         /// <summary>
-        /// The effects GuiController shows: particle placeholders, shared between the scene's
-        /// canvas and its prefab. Spawned units, traps and ground effects carry game scripts of
-        /// their own and are left empty.
+        /// What GuiController places on cells, with the game's scripts that its art carried.
+        /// </summary>
+        static readonly object[][] Placed =
+        {
+            new object[] { "OilOnGroundPrefab", typeof(OilGround) },
+            new object[] { "BloodOnGroundPrefab", typeof(BloodGround) },
+            new object[] { "AcidOnGroundPrefab", typeof(AcidGround) },
+            new object[] { "LightningOnGroundPrefab", typeof(LightningGround) },
+            new object[] { "LightOnGroundPrefab", typeof(HealthUpGround) },
+            new object[] { "NatureOnGroundPrefab", typeof(DefenceUpGround) },
+            new object[] { "SmokeOnGroundPrefab", typeof(SmokeGround) },
+            new object[] { "StoneSpikeOnGroundPrefab", typeof(GroundEffect) },
+            new object[] { "SwampOnGroundPrefab", typeof(SwampGround) },
+            new object[] { "GrassOnGroundPrefab", typeof(GrassOnGround) },
+            new object[] { "SpearOnGroundPrefab", typeof(GroundEffect) },
+            new object[] { "GraveOnGroundPrefab", typeof(GroundEffect) },
+            new object[] { "BoneOnGroundPrefab", typeof(GroundEffect) },
+            new object[] { "WaterOnGroundPrefab", typeof(GroundEffect), typeof(Wet) },
+            new object[] { "IceOnGroundPrefab", typeof(IceGround) },
+            new object[] { "BurnFirePrefab", typeof(FireAfterExplosion) },
+            new object[] { "ExplosiveTrapPrefab", typeof(Trap) },
+            new object[] { "SawTrapPrefab", typeof(Trap), typeof(SawRotate) },
+            new object[] { "SpearTrapPrefab", typeof(Trap), typeof(TrapAnimationTrigger) },
+            new object[] { "GrinderTrapPrefab", typeof(Trap), typeof(GrinderRotate) },
+            new object[] { "BladeTrapPrefab", typeof(Trap) },
+            new object[] { "CutterTrapPrefab", typeof(Trap) },
+            new object[] { "ExplosionBarrelPrefab", typeof(ExplosionBarrel), typeof(TrapBomb) },
+            new object[] { "OilBarrelPrefab", typeof(OilBarrel) },
+            new object[] { "WaterBarrelPrefab", typeof(WaterBarrel) },
+            new object[] { "AcidBarrelPrefab", typeof(AcidBarrel) },
+            new object[] { "SlimePrefab", typeof(SplitSlime), typeof(Slime) },
+            new object[] { "GolemBossPrefab", typeof(GolemBoss) },
+        };
+
+        /// <summary>
+        /// Barrels, the split slime and the reborn golem are units; ground effects, fire and traps
+        /// are effects with a trigger that the units entering them reach. A hero's trap hurts
+        /// enemies only.
+        /// </summary>
+        static GameObject Place(string name)
+        {
+            var scripts = Array.Find(Placed, p => (string)p[0] == name);
+            if (scripts == null)
+            {
+                return null;
+            }
+            GameObject go;
+            if (name.Contains("Barrel"))
+            {
+                go = Units.Barrel(name.Replace("Prefab", ""), Units.Controller());
+            }
+            else if (name == "SlimePrefab")
+            {
+                go = Units.Enemy("Slime", Units.Controller(), 4, 1, 1, 2, DarkEnergyLevel.Minor_1);
+            }
+            else if (name == "GolemBossPrefab")
+            {
+                go = Units.Enemy("GolemBoss", Units.Controller(), 8, 2, 1, 2, DarkEnergyLevel.Boss);
+            }
+            else
+            {
+                go = Effect(name);
+                go.AddComponent<SphereCollider>().isTrigger = true;
+                go.AddComponent<Rigidbody>().isKinematic = true;
+            }
+            for (int i = 1; i < scripts.Length; i++)
+            {
+                Fill(go.AddComponent((Type)scripts[i]));
+            }
+            var trap = go.GetComponent<Trap>();
+            if (trap != null)
+            {
+                trap.HitDamage = 2;
+                trap.TrapDamageScope = TrapDamageScope.Enemy;
+            }
+            if (name == "OilOnGroundPrefab")
+            {
+                go.tag = "Oil";
+            }
+            return go;
+        }
+
+        /// <summary>
+        /// The effects GuiController shows, shared between the scene's canvas and its prefab:
+        /// particle placeholders (the attack-order numbers too), and what it places on cells.
         /// </summary>
         public static void Effects(GuiController gui, Dictionary<string, GameObject> made)
         {
             foreach (var f in typeof(GuiController).GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 string n = f.Name;
-                if (f.FieldType != typeof(GameObject) || !IsArt(n) || n.Contains("Trap") || n.Contains("Ground") || n.Contains("Barrel")
-                    || n == "GolemBossPrefab" || n == "SlimePrefab" || n == "BurnFirePrefab")
+                if (f.FieldType != typeof(GameObject) || !(IsArt(n) || n.StartsWith("Num") || n == "FireEnchant"))
                 {
                     continue;
                 }
                 GameObject effect;
                 if (!made.TryGetValue(n, out effect))
                 {
-                    effect = Effect(n);
+                    effect = Place(n) ?? Effect(n);
                     var line = n.Contains("Bezier") ? Add<LineRenderer>("Line", effect.transform) : null;
                     if (n == "BezierLinePrefab")
                     {

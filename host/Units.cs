@@ -95,6 +95,22 @@ namespace Host
             return go;
         }
 
+        /// <summary>
+        /// A barrel a spell drops: a passive unit that its Destructible blows up. The kind added
+        /// after (ExplosionBarrel, AcidBarrel...) decides what it spills when pushed or hit; its
+        /// hit points outlast a blocked push, which would otherwise kill it as a bleeding unit.
+        /// </summary>
+        public static GameObject Barrel(string name, RuntimeAnimatorController controller)
+        {
+            var go = Unit<ExplosionUnit>(name, Constant.EXPLOSION_BARREL_TAG, controller);
+            go.AddComponent<DestroyIt.Destructible>();
+            var unit = go.GetComponent<MyUnit>();
+            unit.CurrentHitPoints = 3;
+            unit.attackType = AttackType.Passive;
+            unit.UnitName = name;
+            return go;
+        }
+
         static GameObject Unit<T>(string name, string tag, RuntimeAnimatorController controller) where T : MyUnit
         {
             var go = Make.Prefab(name);

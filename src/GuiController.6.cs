@@ -377,6 +377,8 @@ public partial class GuiController
 
     public void ShowBloodOnGround(Cell cell, int dist = 0)
     {
+        // A trap kill on spears bloodies them too (Trap.TriggerDieEffect): blood takes that cell.
+        if (cell != null && cell.cellType == CellType.OnSpear && cell.PosType != CellPosType.High) cell.cellType = CellType.None;
         foreach (Cell c in CellsWithin(cell, dist))
         {
             ShowGroundOnCell(c, BloodOnGroundPrefab, CellType.OnBlood);

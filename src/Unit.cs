@@ -667,7 +667,7 @@ public abstract class Unit : MonoBehaviour {
 					}
 					dest.ApplyDamage(200);
 					Singleton<GuiController>.Instance.ShowDestroyObstacleEffect(dest.transform.position);
-					ExplosionObstacle eo = destinationCell.UnitOnCell.GetComponent<ExplosionObstacle>();
+					ExplosionObstacle eo = dest.GetComponent<ExplosionObstacle>();
 					if (eo != null) {
 						eo.UpdateHpBar(dest.currentHitPoints, dest.totalHitPoints);
 					}
@@ -828,7 +828,7 @@ public abstract class Unit : MonoBehaviour {
 					}
 					dest.ApplyDamage(200);
 					Singleton<GuiController>.Instance.ShowDestroyObstacleEffect(dest.transform.position);
-					ExplosionObstacle eo = destinationCell.UnitOnCell.GetComponent<ExplosionObstacle>();
+					ExplosionObstacle eo = dest.GetComponent<ExplosionObstacle>();
 					if (eo != null) {
 						eo.UpdateHpBar(dest.currentHitPoints, dest.totalHitPoints);
 					}

@@ -132,8 +132,10 @@ namespace Game.Tests
             wizard.Magic1 = MagicEnum.ACID_BARREL;
             Click("WizardButton");
             Click("Magic20");
+            // A free cell beside the wizard whose cell beyond, where the push lands, is free too.
+            Vector3 from = wizard.Cell.transform.position;
             var cell = gui.CellGrid.Cells.First(c => !c.IsTaken && c.GetDistance(wizard.Cell) == 1
-                && c.GetNeighbours(gui.CellGrid.Cells).Count == 6);
+                && gui.CellGrid.Cells.Any(d => !d.IsTaken && Vector3.Distance(d.transform.position, c.transform.position * 2 - from) < 0.1f));
             InFrame(() => cell.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver));
             var barrel = cell.UnitOnCell.GetComponent<ExplosionUnit>();
             barrel.PushAway(wizard);
