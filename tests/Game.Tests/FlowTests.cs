@@ -32,15 +32,6 @@ namespace Game.Tests
             return GuiController.Instance;
         }
 
-        static bool FramesUntil(Func<bool> done, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !done(); i++)
-            {
-                Frames(1);
-            }
-            return done();
-        }
-
         static MapManager OpenMap()
         {
             SceneManager.LoadScene(Scenes.LevelSelection);

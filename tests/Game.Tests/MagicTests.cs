@@ -13,50 +13,6 @@ namespace Game.Tests
     /// </summary>
     public class MagicTests : GameTest
     {
-        /// <summary>
-        /// A minor level picked on the map and started from the equip screen, up to the player's
-        /// first turn: the heroes stand on their start cells, the enemies have come, the HUD shows.
-        /// </summary>
-        static GuiController StartBattle()
-        {
-            SceneManager.LoadScene(1);
-            Frames(1);
-            LevelSelectionManager.Instance.MoveToRandomSceneByType(LevelType.MinorEnemy);
-            Frames(3);
-            Click("StartBattle");
-            var gui = GuiController.Instance;
-            for (int i = 0; i < 60 && !gui.HudCanvas.gameObject.activeInHierarchy; i++)
-            {
-                Frames(30);
-            }
-            return gui;
-        }
-
-        /// <summary>
-        /// Clicks the active button of that name inside the next frame, as Unity delivers input.
-        /// </summary>
-        static void Click(string button)
-        {
-            InFrame(() => GameObject.Find(button).GetComponent<Button>().onClick.Invoke());
-        }
-
-        static void InFrame(System.Action action)
-        {
-            System.Action once = null;
-            once = () =>
-            {
-                EngineLoop.PluginUpdate -= once;
-                action();
-            };
-            EngineLoop.PluginUpdate += once;
-            Frames(1);
-        }
-
-        static T HeroOf<T>(GuiController gui) where T : Hero
-        {
-            return (T)gui.FetchAllHeroes().First(h => h is T);
-        }
-
         // A wizard carrying the spell: his action button selects him, the spell's button arms it
         // and a click on a free cell casts it there (Hero.UseMagic). Each element leaves its
         // ground: a cell type, or for storm and light the effect object laid on the cell.

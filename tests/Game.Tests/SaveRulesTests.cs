@@ -13,12 +13,6 @@ namespace Game.Tests
     {
         const string File = "elvabex.es3";
 
-        static void Click(string button)
-        {
-            GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
-            Frames(1);
-        }
-
         // Opens the main menu and clicks the buttons in turn; a difficulty's Start saves the run
         // and opens the map.
         static void Menu(params string[] buttons)

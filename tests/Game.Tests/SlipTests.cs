@@ -24,14 +24,6 @@ namespace Game.Tests
             MapPlayerTracker.CurrentNodePoint = null;
         }
 
-        static void FramesUntil(Func<bool> done, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !done(); i++)
-            {
-                Frames(1);
-            }
-        }
-
         static bool PlayersTurn(GuiController gui)
         {
             return gui.CellGrid.CurrentPlayer is HumanPlayer && !GameManager.Instance.IsEnemyTurn

@@ -29,15 +29,6 @@ namespace Game.Tests
             Frames(1);
         }
 
-        static bool FramesUntil(Func<bool> done, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !done(); i++)
-            {
-                Frames(1);
-            }
-            return done();
-        }
-
         // The first start has no save: Continue is hidden. New game, a difficulty and Start save
         // the run and open the map; back at the menu Continue is offered.
         [Fact]
