@@ -149,7 +149,7 @@ namespace Host
             {
                 var heroGain = Make.Add<HeroGainedExpAndLevel>(info, complete.transform);
                 Make.Fill(heroGain);
-                Make.SetField(complete, info, heroGain.gameObject);
+                typeof(LevelComplete).GetField(info).SetValue(complete, heroGain.gameObject);
             }
             complete.AbilityCanvas = Make.Go("AbilityCanvas", complete.transform);
             Make.Fill(complete);

@@ -80,8 +80,7 @@ namespace Host
         public static void BuildRest()
         {
             Make.Common(false);
-            SceneGui(out Transform canvas);
-            var rest = Make.Add<RestCanvas>("RestCanvas", canvas);
+            var rest = Make.Add<RestCanvas>("RestCanvas", SceneGui().transform);
             Make.Button("Continue", rest.transform, rest.Continue);
         }
 
@@ -91,26 +90,21 @@ namespace Host
         public static void BuildStore()
         {
             Make.Common(false);
-            var gui = SceneGui(out Transform canvas);
-            var vendor = Make.Add<Vendor>("Vendor", canvas);
+            var gui = SceneGui();
+            var vendor = Make.Add<Vendor>("Vendor", gui.transform);
             vendor.vendorUI = Make.Add<StackGroup>("VendorUI", vendor.transform);
-            for (int i = 0; i < 6; i++)
-            {
-                Make.Add<StackCell>("VendorCell" + i, vendor.vendorUI.transform);
-            }
+            Make.Cells(vendor.vendorUI.transform, "VendorCell", 6);
             vendor.StackItems = new List<StackItem>(Make.ItemPrefabs());
-            Make.Button("LeaveStore", canvas, gui.ShowLevelSelectionScene);
+            Make.Button("LeaveStore", gui.transform, gui.ShowLevelSelectionScene);
         }
 
         /// <summary>
         /// The scene-changing part of the battle GUI that rest and store screens use.
         /// </summary>
-        static GuiController SceneGui(out Transform canvas)
+        static GuiController SceneGui()
         {
             Make.Add<InputManager>("InputManager");
-            var gui = Make.Add<GuiController>("Canvas_v2");
-            canvas = gui.transform;
-            return gui;
+            return Make.Add<GuiController>(Constant.CANVAS_NAME);
         }
     }
 }

@@ -21,6 +21,8 @@ namespace Host
         /// </summary>
         const int SettleFrames = 5;
 
+        const string Commands = "Commands: click <name|path>, hover <name|path>, key <KeyCode>, frames <n>, list [filter], quit";
+
         static GameObject hovered;
 
         public static int Main(string[] args)
@@ -32,7 +34,7 @@ namespace Host
             Scenes.RegisterAll();
             SceneManager.LoadScene(Scenes.MainMenu);
             EngineLoop.RunFrames(SettleFrames);
-            Console.WriteLine("Ready. Commands: click <name|path>, hover <name|path>, key <KeyCode>, frames <n>, list [filter], quit");
+            Console.WriteLine("Ready. " + Commands);
             string line;
             while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
             {
@@ -95,7 +97,7 @@ namespace Host
                     List(arg);
                     return;
                 default:
-                    Console.WriteLine("Unknown command. Commands: click <name|path>, hover <name|path>, key <KeyCode>, frames <n>, list [filter], quit");
+                    Console.WriteLine("Unknown command. " + Commands);
                     return;
             }
             EngineLoop.RunFrames(SettleFrames);
@@ -105,7 +107,7 @@ namespace Host
         /// Runs the player's action inside the next frame, as Unity delivers input, so what it
         /// starts (a scene load, say) happens when it would in the game. Errors are logged.
         /// </summary>
-        static void InFrame(Action action)
+        public static void InFrame(Action action)
         {
             Action once = null;
             once = () =>

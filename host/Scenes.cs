@@ -20,10 +20,9 @@ namespace Host
     /// </summary>
     public static class Scenes
     {
-        public const string Folder = "Assets/Scenes/";
+        const string Folder = "Assets/Scenes/";
         public const int MainMenu = 0;
         public const int LevelSelection = 1;
-        public static readonly string[] Kinds = { "Minor", "Elite", "Treasure", "Boss" };
 
         public static void RegisterAll()
         {
@@ -32,7 +31,7 @@ namespace Host
             SceneManager.RegisterScene(Folder + "LevelSelection.unity", MenuScenes.BuildLevelSelection);
             for (int stage = 1; stage <= 5; stage++)
             {
-                foreach (string kind in Kinds)
+                foreach (string kind in new[] { "Minor", "Elite", "Treasure", "Boss" })
                 {
                     SceneManager.RegisterScene(Folder + "Level0" + stage + "_" + kind + ".unity", BattleScene.Build);
                 }
@@ -40,21 +39,6 @@ namespace Host
             SceneManager.RegisterScene(Folder + "Level05_Final_Boss.unity", BattleScene.Build);
             SceneManager.RegisterScene(Folder + "Rest.unity", MenuScenes.BuildRest);
             SceneManager.RegisterScene(Folder + "Store.unity", MenuScenes.BuildStore);
-        }
-
-        /// <summary>
-        /// Build index of a scene by its name, e.g. "Level01_Minor"; -1 if none.
-        /// </summary>
-        public static int IndexOf(string sceneName)
-        {
-            for (int i = 0; i < SceneManager.sceneCountInBuildSettings; i++)
-            {
-                if (System.IO.Path.GetFileNameWithoutExtension(SceneUtility.GetScenePathByBuildIndex(i)) == sceneName)
-                {
-                    return i;
-                }
-            }
-            return -1;
         }
     }
 
@@ -396,7 +380,7 @@ namespace Host
         /// </summary>
         public static List<StackItem> ItemPrefabs()
         {
-            if (items == null || items.Count == 0 || items[0] == null)
+            if (items == null)
             {
                 items = new List<StackItem>();
                 Item("Magic_FireIgnite", MagicEnum.FIRE_IGNITE, RelicEnum.None);
@@ -419,27 +403,8 @@ namespace Host
             go.AddComponent<PriceItem>().priceObject = Label("Price", go.transform, "10").gameObject;
             items.Add(go.AddComponent<StackItem>());
         }
-
-        public static void SetField(object target, string field, object value)
-        {
-            var type = target.GetType();
-            while (type != null)
-            {
-                var f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-                if (f != null)
-                {
-                    f.SetValue(target, value);
-                    return;
-                }
-                type = type.BaseType;
-            }
-            throw new ArgumentException(field);
-        }
     }
-}
 
-namespace Host
-{
     /// <summary>
     /// A button's call as the scene stores it: the target component and the method's name.
     /// </summary>

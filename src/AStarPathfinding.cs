@@ -8,10 +8,20 @@ public class AStarPathfinding : IPathfinding
 {
     public List<Cell> FindPath(Dictionary<Cell, Dictionary<Cell, int>> edges, Cell originNode, Cell destinationNode)
     {
-        List<Cell> path = new List<Cell>();
         if (originNode == null || destinationNode == null)
-            return path;
+            return new List<Cell>();
+        Dictionary<Cell, Cell> cameFrom = Search(edges, originNode, destinationNode);
+        if (!cameFrom.ContainsKey(destinationNode))
+            return new List<Cell>();
+        return PathTo(cameFrom, originNode, destinationNode);
+    }
 
+    /// <summary>
+    /// The cell each reached cell is entered from on its cheapest path. Without a destination the
+    /// search is not guided and covers every reachable cell, as Dijkstra's does.
+    /// </summary>
+    internal static Dictionary<Cell, Cell> Search(Dictionary<Cell, Dictionary<Cell, int>> edges, Cell originNode, Cell destinationNode)
+    {
         Dictionary<Cell, Cell> cameFrom = new Dictionary<Cell, Cell>();
         Dictionary<Cell, int> costSoFar = new Dictionary<Cell, int>();
         Dictionary<Cell, int> priority = new Dictionary<Cell, int>();
@@ -29,7 +39,7 @@ public class AStarPathfinding : IPathfinding
                     current = cell;
             }
             frontier.Remove(current);
-            if (current == destinationNode)
+            if (destinationNode != null && current == destinationNode)
                 break;
             if (!edges.ContainsKey(current))
                 continue;
@@ -40,16 +50,22 @@ public class AStarPathfinding : IPathfinding
                 if (!costSoFar.ContainsKey(edge.Key) || newCost < costSoFar[edge.Key])
                 {
                     costSoFar[edge.Key] = newCost;
-                    priority[edge.Key] = newCost + edge.Key.GetDistance(destinationNode);
+                    priority[edge.Key] = destinationNode != null ? newCost + edge.Key.GetDistance(destinationNode) : newCost;
                     cameFrom[edge.Key] = current;
                     if (!frontier.Contains(edge.Key))
                         frontier.Add(edge.Key);
                 }
             }
         }
+        return cameFrom;
+    }
 
-        if (!cameFrom.ContainsKey(destinationNode))
-            return path;
+    /// <summary>
+    /// The path from the destination back to the origin, which is left out.
+    /// </summary>
+    internal static List<Cell> PathTo(Dictionary<Cell, Cell> cameFrom, Cell originNode, Cell destinationNode)
+    {
+        List<Cell> path = new List<Cell>();
         for (Cell cell = destinationNode; cell != originNode; cell = cameFrom[cell])
         {
             path.Add(cell);

@@ -706,10 +706,10 @@ public abstract class Unit : MonoBehaviour {
 				return;
 			}
 			List<Cell> shortestPath = FindPath(Singleton<GuiController>.Instance.CellGrid.Cells, destinationCell);
-			// Points are topped up so Move's deduction of path.Count does not go below zero. An
+			// Points are topped up so Move's deduction of the path's cost does not go below zero. An
 			// ExplosionBarrel is always topped up.
-			if (tag.Contains("ExplosionBarrel") || MovementPoints < shortestPath.Count) {
-				MovementPoints += shortestPath.Count;
+			if (tag.Contains("ExplosionBarrel") || MovementPoints < shortestPath.Sum(c => c.MovementCost)) {
+				MovementPoints += shortestPath.Sum(c => c.MovementCost);
 			}
 			isPushBack = true;
 			// A MovementSpeed above 0 makes Move animate the push instead of teleporting.
@@ -875,7 +875,7 @@ public abstract class Unit : MonoBehaviour {
 			}
 			List<Cell> shortestPath = FindPath(Singleton<GuiController>.Instance.CellGrid.Cells, destinationCell);
 			// Always adds back what Move will spend, so a push leaves MovementPoints unchanged.
-			MovementPoints += shortestPath.Count;
+			MovementPoints += shortestPath.Sum(c => c.MovementCost);
 			isPushBack = true;
 			MovementSpeed = 3f;
 			if (!destinationCell.IsTaken) {

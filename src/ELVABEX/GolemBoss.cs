@@ -51,7 +51,7 @@ namespace ELVABEX
                 }
                 var cells = currentCell.GetNeighbours(Singleton<GuiController>.Instance.CellGrid.Cells, 2, false);
                 // One golem always returns on the death cell. rebornAmt starts at 1 and stops at
-                // 2, so at most one extra goes on a free Path neighbour.
+                // 2, so at most one extra goes on a free plain-ground neighbour.
                 Timing.RunCoroutine(SpawnGolem(currentCell, enemyOriginHP, RebornFactor));
                 int rebornAmt = 1;
                 foreach (var cell in cells)

@@ -1,21 +1,16 @@
-// Namespaces that files name only in a using directive; each holds an internal placeholder.
+// Namespaces that files name only in a using directive; they hold no types of their own.
 namespace MyInfo
 {
-    internal static class MyInfoNamespace
-    {
-    }
 }
 
 namespace ELVABEX.Global
 {
-    internal static class GlobalNamespace
-    {
-    }
 }
 
 namespace ELVABEX.Events
 {
-    internal static class EventsNamespace
-    {
-    }
+}
+
+namespace ELVABEX.Combat
+{
 }

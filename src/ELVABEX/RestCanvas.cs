@@ -32,8 +32,8 @@ namespace ELVABEX
 
         public void Continue()
         {
-            // Level progression is handed to GuiController; this canvas keeps no state of its own.
-            GuiController.Instance.MoveToNextLevel();
+            // Back to the map, as a won level's Continue goes; this canvas keeps no state of its own.
+            GuiController.Instance.ShowLevelSelectionScene();
         }
     }
 }

@@ -12,10 +12,6 @@ namespace ELVABEX
 
         public void ShowTurnInfo(string turnInfo)
         {
-            if (TurnInfoText == null)
-            {
-                TurnInfoText = GetComponentInChildren<TMP_Text>(true);
-            }
             if (TurnInfoText != null)
             {
                 TurnInfoText.text = turnInfo;

@@ -29,10 +29,5 @@ namespace Map
         {
             return x * 1000 + y;
         }
-
-        public override string ToString()
-        {
-            return x + "," + y;
-        }
     }
 }

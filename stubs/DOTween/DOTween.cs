@@ -5,8 +5,6 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public delegate void TweenCallback();
-
     public enum Ease
     {
         Linear,
@@ -138,7 +136,7 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal TweenCallback onComplete;
+        internal Action onComplete;
         internal float elapsed;
         internal bool started;
         internal bool killed;

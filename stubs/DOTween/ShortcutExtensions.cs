@@ -9,24 +9,16 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            return To(target, duration, () =>
-            {
-                Vector3 s = target.position;
-                return t => target.position = Snap(Lerp(s, endValue, t), snapping);
-            });
+            return To(target, duration, () => target.position, v => target.position = Snap(v, snapping), endValue, Lerp);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return To(target, duration, () =>
+            return To(target, duration, () => target.localPosition.y, y =>
             {
-                float s = target.localPosition.y;
-                return t =>
-                {
-                    Vector3 v = target.localPosition;
-                    target.localPosition = new Vector3(v.x, Lerp(s, endValue, t), v.z);
-                };
-            });
+                Vector3 v = target.localPosition;
+                target.localPosition = new Vector3(v.x, y, v.z);
+            }, endValue, Lerp);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -36,43 +28,27 @@ namespace DG.Tweening
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                Vector3 s = target.localScale;
-                return t => target.localScale = Lerp(s, endValue, t);
-            });
+            return To(target, duration, () => target.localScale, v => target.localScale = v, endValue, Lerp);
         }
 
         public static Tweener DOScaleX(this Transform target, float endValue, float duration)
         {
-            return To(target, duration, () =>
+            return To(target, duration, () => target.localScale.x, x =>
             {
-                float s = target.localScale.x;
-                return t =>
-                {
-                    Vector3 v = target.localScale;
-                    target.localScale = new Vector3(Lerp(s, endValue, t), v.y, v.z);
-                };
-            });
+                Vector3 v = target.localScale;
+                target.localScale = new Vector3(x, v.y, v.z);
+            }, endValue, Lerp);
         }
 
         // Euler angles go straight from the current ones to the end ones.
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                Vector3 s = target.eulerAngles;
-                return t => target.eulerAngles = Lerp(s, endValue, t);
-            });
+            return To(target, duration, () => target.eulerAngles, v => target.eulerAngles = v, endValue, Lerp);
         }
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            return To(target, duration, () =>
-            {
-                Vector3 s = target.localEulerAngles;
-                return t => target.localEulerAngles = Lerp(s, endValue, t);
-            });
+            return To(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, Lerp);
         }
 
         // The scale swings around its start value, fading out, and ends where it began.
@@ -134,38 +110,23 @@ namespace DG.Tweening
 
         public static Tweener DOColor(this Material target, Color endValue, string property, float duration)
         {
-            return To(target, duration, () =>
-            {
-                Color s = target.GetColor(property);
-                return t => target.SetColor(property, Lerp(s, endValue, t));
-            });
+            return To(target, duration, () => target.GetColor(property), c => target.SetColor(property, c), endValue, Lerp);
         }
 
         public static Tweener DOFloat(this Material target, float endValue, string property, float duration)
         {
-            return To(target, duration, () =>
-            {
-                float s = target.GetFloat(property);
-                return t => target.SetFloat(property, Lerp(s, endValue, t));
-            });
+            return To(target, duration, () => target.GetFloat(property), f => target.SetFloat(property, f), endValue, Lerp);
         }
 
         public static Tweener DOOffset(this Material target, Vector2 endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                Vector2 s = target.mainTextureOffset;
-                return t => target.mainTextureOffset = new Vector2(Lerp(s.x, endValue.x, t), Lerp(s.y, endValue.y, t));
-            });
+            return To(target, duration, () => target.mainTextureOffset, v => target.mainTextureOffset = v, endValue,
+                (a, b, t) => new Vector2(Lerp(a.x, b.x, t), Lerp(a.y, b.y, t)));
         }
 
         public static Tweener DOColor(this Image target, Color endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                Color s = target.color;
-                return t => target.color = Lerp(s, endValue, t);
-            });
+            return To(target, duration, () => target.color, c => target.color = c, endValue, Lerp);
         }
 
         // The start colours are set at once, then both ends go to the end colours.
@@ -180,25 +141,27 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this AudioSource target, float endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                float s = target.volume;
-                return t => target.volume = Lerp(s, endValue, t);
-            });
+            return To(target, duration, () => target.volume, v => target.volume = v, endValue, Lerp);
         }
 
         public static Tweener DOOrthoSize(this Camera target, float endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                float s = target.orthographicSize;
-                return t => target.orthographicSize = Lerp(s, endValue, t);
-            });
+            return To(target, duration, () => target.orthographicSize, v => target.orthographicSize = v, endValue, Lerp);
         }
 
         static Tweener To(object target, float duration, Func<Action<float>> startup)
         {
             return DOTween.Add(new Tweener(target, duration, startup));
+        }
+
+        // Reads the start value the first time the tween runs, then sets lerp(start, end, t).
+        static Tweener To<T>(object target, float duration, Func<T> get, Action<T> set, T endValue, Func<T, T, float, T> lerp)
+        {
+            return To(target, duration, () =>
+            {
+                T s = get();
+                return t => set(lerp(s, endValue, t));
+            });
         }
 
         // Exact at both ends; past 1 (incremental loops) it goes on past the end value.

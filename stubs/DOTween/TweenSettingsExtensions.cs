@@ -3,7 +3,7 @@ namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
     {
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        public static T OnComplete<T>(this T t, System.Action action) where T : Tween
         {
             t.onComplete = action;
             return t;

@@ -1,20 +1,16 @@
-// Stands in for the RTS camera asset's RTS_Camera: the followed target is held; the camera does not move.
+// Stands in for the RTS camera asset's RTS_Camera: the camera neither follows a target nor moves.
 using UnityEngine;
 
 namespace RTS_Cam
 {
     public class RTS_Camera : MonoBehaviour
     {
-        private Transform targetFollow;
-
         public void SetTarget(Transform target)
         {
-            targetFollow = target;
         }
 
         public void ResetTarget()
         {
-            targetFollow = null;
         }
     }
 }

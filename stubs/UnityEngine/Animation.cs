@@ -10,9 +10,6 @@ namespace UnityEngine
 {
     public enum AnimatorControllerParameterType
     {
-        Float = 1,
-        Int = 3,
-        Bool = 4,
         Trigger = 9
     }
 
@@ -51,38 +48,13 @@ namespace UnityEngine
     public sealed class AnimationClip : Object
     {
         private readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
-        private float m_length = -1f;
 
-        // Settable here (Unity reads it from the clip data); defaults to the time of the last event.
-        public float length
-        {
-            get
-            {
-                if (m_length >= 0f)
-                {
-                    return m_length;
-                }
-                float last = 0f;
-                foreach (AnimationEvent e in m_events)
-                {
-                    last = Math.Max(last, e.time);
-                }
-                return last;
-            }
-            set { m_length = value; }
-        }
+        // Settable here (Unity reads it from the clip data).
+        public float length { get; set; }
 
         public AnimationEvent[] events
         {
             get { return m_events.ToArray(); }
-            set
-            {
-                m_events.Clear();
-                if (value != null)
-                {
-                    m_events.AddRange(value);
-                }
-            }
         }
 
         public void AddEvent(AnimationEvent evt)
@@ -143,7 +115,9 @@ namespace UnityEngine
             {
                 if (c != null && c.name == name)
                 {
-                    Begin(c, out m_clip, out m_time, out m_pending);
+                    m_clip = c;
+                    m_time = 0f;
+                    m_pending = Events(c);
                     return;
                 }
             }
@@ -161,13 +135,12 @@ namespace UnityEngine
             return c == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo(c) };
         }
 
-        internal static void Begin(AnimationClip clip, out AnimationClip current, out float time, out AnimationEvent[] pending)
+        // The clip's events in order of time, to be sent as the clip plays.
+        internal static AnimationEvent[] Events(AnimationClip clip)
         {
-            current = clip;
-            time = 0f;
             List<AnimationEvent> list = new List<AnimationEvent>(clip.events);
             list.Sort((a, b) => a.time.CompareTo(b.time));
-            pending = list.ToArray();
+            return list.ToArray();
         }
 
         // Advances one player and sends the events whose time has come.
@@ -252,7 +225,6 @@ namespace UnityEngine
     {
         internal float m_time;
         internal AnimationEvent[] m_pending;
-        private AnimationClip m_current;
 
         public AnimationClip clip { get; set; }
 
@@ -262,7 +234,8 @@ namespace UnityEngine
             {
                 return false;
             }
-            Animator.Begin(clip, out m_current, out m_time, out m_pending);
+            m_time = 0f;
+            m_pending = Animator.Events(clip);
             return true;
         }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 
 namespace UnityEngine
@@ -124,12 +125,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
         {
-            List<T> list = new List<T>();
-            foreach (Object o in Object.FindAll(typeof(T), true))
-            {
-                list.Add((T)o);
-            }
-            return list.ToArray();
+            return Object.FindAll(typeof(T), true).Cast<T>().ToArray();
         }
     }
 

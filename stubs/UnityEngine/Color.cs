@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: Color and Color32 with Unity's values and arithmetic.
+// Stand-in for UnityEngine: Color and Color32 with Unity's values and comparison.
 using System.Globalization;
 
 namespace UnityEngine
@@ -29,11 +29,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
-
-        public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-        public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-        public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-        public static Color operator *(Color a, float d) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
 
         // Unity compares colours as Vector4s: equal when the squared difference is below 1e-10.
         public static bool operator ==(Color x, Color y)

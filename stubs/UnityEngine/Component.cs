@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Component, Behaviour, MonoBehaviour and the coroutine types (Coroutine, YieldInstruction,
-// CustomYieldInstruction, WaitForSeconds, WaitUntil, WaitForEndOfFrame).
+// Stand-in for UnityEngine.Component, Behaviour, MonoBehaviour and the coroutine types (Coroutine, WaitForSeconds,
+// WaitUntil, WaitForEndOfFrame).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,7 +24,6 @@ namespace UnityEngine
         public string tag
         {
             get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
         }
 
         public bool CompareTag(string tag)
@@ -81,10 +80,9 @@ namespace UnityEngine
                 {
                     EngineLoop.Activate(mb);
                 }
-                else if (mb.m_enabledCalled)
+                else
                 {
-                    mb.m_enabledCalled = false;
-                    EngineLoop.Send(mb, "OnDisable");
+                    mb.SendDisable();
                 }
             }
         }
@@ -132,6 +130,16 @@ namespace UnityEngine
             return StartCoroutine(routine);
         }
 
+        // OnDisable, once, for a script that got OnEnable.
+        internal void SendDisable()
+        {
+            if (m_enabledCalled)
+            {
+                m_enabledCalled = false;
+                EngineLoop.Send(this, "OnDisable");
+            }
+        }
+
         internal void StopOwnCoroutines()
         {
             foreach (Coroutine c in EngineLoop.s_coroutines)
@@ -144,11 +152,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour m_owner;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
@@ -220,26 +224,7 @@ namespace UnityEngine
         }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
-        }
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float m_Seconds;
 
@@ -249,11 +234,12 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
+    // Runs as a nested routine: it yields each frame while the predicate is false.
+    public sealed class WaitUntil : IEnumerator
     {
         private readonly Func<bool> m_Predicate;
 
@@ -262,9 +248,18 @@ namespace UnityEngine
             m_Predicate = predicate;
         }
 
-        public override bool keepWaiting
+        public object Current
         {
-            get { return !m_Predicate(); }
+            get { return null; }
+        }
+
+        public bool MoveNext()
+        {
+            return !m_Predicate();
+        }
+
+        public void Reset()
+        {
         }
     }
 }

@@ -36,11 +36,7 @@ namespace UnityEngine
         private static void Write(string line)
         {
             Console.Out.WriteLine(line);
-            Action<string> handler = Logged;
-            if (handler != null)
-            {
-                handler(line);
-            }
+            Logged?.Invoke(line);
         }
     }
 

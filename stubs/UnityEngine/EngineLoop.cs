@@ -61,14 +61,21 @@ namespace UnityEngine
                 }
                 Call(all, "Update");
                 StepCoroutines(false);
-                foreach (Action a in Handlers(PluginUpdate))
+                foreach (Action a in PluginUpdate?.GetInvocationList() ?? new Delegate[0])
                 {
-                    Guard(a);
+                    try
+                    {
+                        a();
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
                 }
                 Animator.StepAll(Time.deltaTime);
                 Call(all, "LateUpdate");
                 StepCoroutines(true);
-                ProcessDestroyQueue(false);
+                ProcessDestroyQueue();
                 SceneManager.ProcessPending();
                 Application.ProcessQuit();
             }
@@ -101,24 +108,7 @@ namespace UnityEngine
             SceneManager.ResetState();
             Application.ResetState(dataFolder);
             PlayerPrefs.Load();
-            foreach (Action a in Handlers(Resetting))
-            {
-                a();
-            }
-        }
-
-        private static IEnumerable<Action> Handlers(Action multicast)
-        {
-            if (multicast == null)
-            {
-                return new Action[0];
-            }
-            List<Action> list = new List<Action>();
-            foreach (Delegate d in multicast.GetInvocationList())
-            {
-                list.Add((Action)d);
-            }
-            return list;
+            Resetting?.Invoke();
         }
 
         private static void Call(MonoBehaviour[] all, string message)
@@ -156,12 +146,12 @@ namespace UnityEngine
             }
         }
 
-        internal static void ProcessDestroyQueue(bool all)
+        private static void ProcessDestroyQueue()
         {
             for (int i = 0; i < s_destroyQueue.Count; i++)
             {
                 KeyValuePair<Object, float> p = s_destroyQueue[i];
-                if (all || p.Value <= Time.time)
+                if (p.Value <= Time.time)
                 {
                     s_destroyQueue.RemoveAt(i--);
                     DestroyNow(p.Key);
@@ -225,11 +215,7 @@ namespace UnityEngine
                 MonoBehaviour mb = comp as MonoBehaviour;
                 if (mb != null)
                 {
-                    if (mb.m_enabledCalled)
-                    {
-                        mb.m_enabledCalled = false;
-                        Send(mb, "OnDisable");
-                    }
+                    mb.SendDisable();
                     mb.StopOwnCoroutines();
                     if (mb.m_awoken)
                     {
@@ -340,18 +326,6 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException ?? e);
                 return null;
-            }
-        }
-
-        internal static void Guard(Action a)
-        {
-            try
-            {
-                a();
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
             }
         }
 

@@ -1,20 +1,12 @@
-// Stand-in for UnityEngine.EventSystems: EventSystem, UIBehaviour, event data and the pointer handler interfaces.
+// Stand-in for UnityEngine.EventSystems: EventSystem, event data and the pointer handler interfaces.
 namespace UnityEngine.EventSystems
 {
-    public abstract class UIBehaviour : MonoBehaviour
+    public class EventSystem : MonoBehaviour
     {
-    }
-
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; private set; }
 
         // Not in Unity: nothing points here, so the host sets this when it puts the pointer over UI.
         public bool pointerOverGameObject;
-
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 
         public bool IsPointerOverGameObject() => pointerOverGameObject;
 
@@ -31,18 +23,9 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public abstract class AbstractEventData
+    public class PointerEventData
     {
-    }
-
-    public class BaseEventData : AbstractEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
     }
 
     public interface IPointerClickHandler

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.GameObject and SendMessageOptions: components, activation, tags, scene lookup, messages.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -134,11 +135,7 @@ namespace UnityEngine
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb != null)
                 {
-                    if (mb.m_enabledCalled)
-                    {
-                        mb.m_enabledCalled = false;
-                        EngineLoop.Send(mb, "OnDisable");
-                    }
+                    mb.SendDisable();
                     mb.StopOwnCoroutines();
                 }
             }
@@ -265,7 +262,7 @@ namespace UnityEngine
 
         public T[] GetComponents<T>()
         {
-            return Convert<T>(GetComponents(typeof(T)));
+            return GetComponents(typeof(T)).Cast<T>().ToArray();
         }
 
         public Component[] GetComponents(Type type)
@@ -299,7 +296,7 @@ namespace UnityEngine
                     found.AddRange(g.GetComponents(typeof(T)));
                 }
             }
-            return Convert<T>(found.ToArray());
+            return found.Cast<T>().ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -313,16 +310,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        private static T[] Convert<T>(Component[] list)
-        {
-            T[] result = new T[list.Length];
-            for (int i = 0; i < list.Length; i++)
-            {
-                result[i] = (T)(object)list[i];
-            }
-            return result;
         }
 
         public static GameObject Find(string name)

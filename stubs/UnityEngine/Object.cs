@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -11,14 +12,7 @@ namespace UnityEngine
     public enum HideFlags
     {
         None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
+        HideInHierarchy = 1
     }
 
     public class Object
@@ -45,11 +39,6 @@ namespace UnityEngine
         }
 
         public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID()
-        {
-            return m_id;
-        }
 
         public override int GetHashCode()
         {
@@ -133,21 +122,12 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (Object o in FindAll(type, false))
-            {
-                return o;
-            }
-            return null;
+            return FindAll(type, false).FirstOrDefault();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            List<T> list = new List<T>();
-            foreach (Object o in FindAll(typeof(T), false))
-            {
-                list.Add((T)o);
-            }
-            return list.ToArray();
+            return FindAll(typeof(T), false).Cast<T>().ToArray();
         }
 
         internal static IEnumerable<Object> FindAll(Type type, bool includeInactive)

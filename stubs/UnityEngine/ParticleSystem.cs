@@ -26,8 +26,6 @@ namespace UnityEngine
 
     public enum ParticleSystemScalingMode
     {
-        Hierarchy = 0,
-        Local = 1,
-        Shape = 2
+        Local = 1
     }
 }

@@ -19,18 +19,5 @@ namespace UnityEngine
 
         public static float Range(float minInclusive, float maxInclusive) =>
             minInclusive + (float)s_Rng.NextDouble() * (maxInclusive - minInclusive);
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f)
-                        return v;
-                }
-            }
-        }
     }
 }

@@ -59,9 +59,7 @@ namespace UnityEngine
     {
         Dictionary<int, object> m_Props = new Dictionary<int, object>();
 
-        public Material(Shader shader) { this.shader = shader; }
-
-        public Shader shader { get; set; }
+        public Material(Shader shader) { }
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 
@@ -96,27 +94,21 @@ namespace UnityEngine
 
         public static int PropertyToID(string name)
         {
-            lock (s_Ids)
-            {
-                int id;
-                if (!s_Ids.TryGetValue(name, out id))
-                    s_Ids[name] = id = s_Ids.Count + 1;
-                return id;
-            }
+            int id;
+            if (!s_Ids.TryGetValue(name, out id))
+                s_Ids[name] = id = s_Ids.Count + 1;
+            return id;
         }
     }
 
-    public class Texture : Object
+    public sealed class Texture2D : Object
     {
+        byte[] m_Data;
+
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public int anisoLevel { get; set; } = 1;
         public TextureWrapMode wrapMode { get; set; }
         public float mipMapBias { get; set; }
-    }
-
-    public sealed class Texture2D : Texture
-    {
-        byte[] m_Data;
 
         // RGBA32: four bytes a pixel.
         public Texture2D(int width, int height) { m_Data = new byte[Math.Max(0, width * height * 4)]; }
@@ -132,26 +124,17 @@ namespace UnityEngine
 
     public enum FilterMode
     {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Bilinear = 1
     }
 
     public enum TextureWrapMode
     {
-        Repeat = 0,
-        Clamp = 1,
-        Mirror = 2,
-        MirrorOnce = 3
     }
 
     public enum CameraType
     {
         Game = 1,
-        SceneView = 2,
-        Preview = 4,
-        VR = 8,
-        Reflection = 16
+        SceneView = 2
     }
 
     public sealed class Light : Behaviour
@@ -167,17 +150,12 @@ namespace UnityEngine
 
     public enum LightType
     {
-        Spot = 0,
         Directional = 1,
-        Point = 2,
-        Area = 3,
-        Disc = 4
+        Point = 2
     }
 
     public enum LightShadows
     {
-        None = 0,
-        Hard = 1,
         Soft = 2
     }
 }

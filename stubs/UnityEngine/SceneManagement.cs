@@ -1,25 +1,11 @@
-// Stand-in for UnityEngine.SceneManagement (SceneManager, Scene, SceneUtility, LoadSceneMode) and UnityEngine.AsyncOperation.
+// Stand-in for UnityEngine.SceneManagement (SceneManager, Scene, SceneUtility).
 // The host registers the build's scene list with a builder for each scene (RegisterScene/ClearScenes are host extras).
 using System;
 using System.Collections.Generic;
 using System.IO;
 
-namespace UnityEngine
-{
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; }
-    }
-}
-
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode
-    {
-        Single = 0,
-        Additive = 1
-    }
-
     public struct Scene
     {
         private readonly int m_Handle;
@@ -71,9 +57,6 @@ namespace UnityEngine.SceneManagement
         internal static int s_active = 1;
         private static int s_building;
         private static int s_pending = -1;
-        private static readonly List<AsyncOperation> s_pendingOps = new List<AsyncOperation>();
-
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         // Host extra (not Unity): appends a scene to the build list; its name is the file name without extension.
         public static void RegisterScene(string path, Action build)
@@ -125,16 +108,6 @@ namespace UnityEngine.SceneManagement
             Request(sceneBuildIndex, sceneBuildIndex.ToString());
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return RequestAsync(Find(sceneName), sceneName);
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            return RequestAsync(sceneBuildIndex, sceneBuildIndex.ToString());
-        }
-
         private static int Find(string sceneName)
         {
             for (int i = 0; i < s_paths.Count; i++)
@@ -147,38 +120,21 @@ namespace UnityEngine.SceneManagement
             return -1;
         }
 
-        private static AsyncOperation RequestAsync(int index, string label)
-        {
-            AsyncOperation op = new AsyncOperation();
-            if (Request(index, label))
-            {
-                if (s_pending >= 0)
-                {
-                    s_pendingOps.Add(op);
-                }
-                else
-                {
-                    op.isDone = true;
-                }
-            }
-            return op;
-        }
-
         // Outside a frame the load happens at once; during a frame, at its end (Unity loads on the next frame).
-        private static bool Request(int index, string label)
+        private static void Request(int index, string label)
         {
             if (index < 0 || index >= s_paths.Count)
             {
                 Debug.LogError("Scene '" + label + "' couldn't be loaded because it has not been added to the build settings");
-                return false;
             }
-            if (EngineLoop.s_inFrame || s_building != 0)
+            else if (EngineLoop.s_inFrame || s_building != 0)
             {
                 s_pending = index;
-                return true;
             }
-            Load(index);
-            return true;
+            else
+            {
+                Load(index);
+            }
         }
 
         internal static void ProcessPending()
@@ -190,14 +146,9 @@ namespace UnityEngine.SceneManagement
             int index = s_pending;
             s_pending = -1;
             Load(index);
-            foreach (AsyncOperation op in s_pendingOps)
-            {
-                op.isDone = true;
-            }
-            s_pendingOps.Clear();
         }
 
-        // Destroys what is not DontDestroyOnLoad, builds the scene, wakes its objects, then raises sceneLoaded.
+        // Destroys what is not DontDestroyOnLoad, builds the scene, makes it active and wakes its objects.
         private static void Load(int index)
         {
             foreach (GameObject go in EngineLoop.s_objects.ToArray())
@@ -218,18 +169,12 @@ namespace UnityEngine.SceneManagement
                 {
                     s_builders[index]();
                 }
-                s_active = handle;
             }
             finally
             {
                 s_building = 0;
                 s_active = handle;
                 EngineLoop.Resume();
-            }
-            Action<Scene, LoadSceneMode> handler = sceneLoaded;
-            if (handler != null)
-            {
-                handler(new Scene(handle), LoadSceneMode.Single);
             }
             if (s_pending >= 0 && !EngineLoop.s_inFrame)
             {
@@ -242,7 +187,6 @@ namespace UnityEngine.SceneManagement
             s_active = ++s_nextHandle;
             s_building = 0;
             s_pending = -1;
-            s_pendingOps.Clear();
         }
     }
 }

@@ -12,10 +12,6 @@ namespace UnityEngine
         private Quaternion m_localRotation = Quaternion.identity;
         private Vector3 m_localScale = new Vector3(1f, 1f, 1f);
 
-        public Transform()
-        {
-        }
-
         internal void CopyFrom(Transform other)
         {
             m_parent = other.m_parent;
@@ -99,12 +95,6 @@ namespace UnityEngine
         {
             get { return m_localPosition; }
             set { m_localPosition = value; }
-        }
-
-        public Quaternion localRotation
-        {
-            get { return m_localRotation; }
-            set { m_localRotation = value; }
         }
 
         public Vector3 localScale
@@ -222,11 +212,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public int childCount
-        {
-            get { return m_children.Count; }
         }
 
         public Transform GetChild(int index)

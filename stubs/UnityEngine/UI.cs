@@ -8,7 +8,7 @@ namespace UnityEngine.UI
 {
     // As in Unity, adding a graphic gives its object a RectTransform.
     [RequireComponent(typeof(RectTransform))]
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
 
@@ -17,18 +17,14 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] Sprite m_Sprite;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] string m_Text = "";
 
@@ -44,7 +40,7 @@ namespace UnityEngine.UI
         public Color normalColor { get; set; }
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         [SerializeField] ColorBlock m_Colors = new ColorBlock { normalColor = Color.white };
         [SerializeField] bool m_Interactable = true;
@@ -52,10 +48,9 @@ namespace UnityEngine.UI
         public ColorBlock colors { get => m_Colors; set => m_Colors = value; }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
 
+        // Nothing reads the selection here.
         public virtual void Select()
         {
-            if (EventSystem.current != null)
-                EventSystem.current.SetSelectedGameObject(gameObject);
         }
     }
 
@@ -68,7 +63,7 @@ namespace UnityEngine.UI
 
         ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        public ButtonClickedEvent onClick => m_OnClick;
 
         // As in Unity, a click reaches the listeners only while the button is active and interactable.
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -89,7 +84,7 @@ namespace UnityEngine.UI
         [SerializeField] int m_Value;
         DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public DropdownEvent onValueChanged => m_OnValueChanged;
 
         // Setting a new index clamps it to the options and raises onValueChanged.
         public int value
@@ -129,27 +124,11 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] float m_MinValue;
-        [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
         SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
-
-        // Setting clamps to [minValue, maxValue] and raises onValueChanged when the value changes.
-        public virtual float value
-        {
-            get => m_Value;
-            set
-            {
-                float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
-                if (v == m_Value)
-                    return;
-                m_Value = v;
-                m_OnValueChanged.Invoke(v);
-            }
-        }
+        // Nothing moves the handle here, so the value keeps its start value.
+        public SliderEvent onValueChanged => m_OnValueChanged;
+        public virtual float value => m_Value;
     }
 }

@@ -1,66 +1,18 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using ELVABEX;
-using Host;
 using Map;
-using TigerForge;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The equip step that starts a battle, the inventory kept across scenes, and the map of levels.
+    /// The inventory kept across scenes and the map of levels (the equip step that starts a
+    /// battle: StartTests).
     /// </summary>
     public class FlowTests : GameTest
     {
-        public FlowTests()
-        {
-            StaticInfoManager.DoCreateNewMap = false;
-            StaticInfoManager.ClearInventoryAndEquipment = false;
-            MapPlayerTracker.CurrentNodePoint = null;
-            MapPlayerTracker.Instance = null;
-        }
-
-        static GuiController OpenBattle()
-        {
-            SceneManager.LoadScene(Scenes.IndexOf("Level01_Minor"));
-            Frames(2);
-            return GuiController.Instance;
-        }
-
-        static MapManager OpenMap()
-        {
-            SceneManager.LoadScene(Scenes.LevelSelection);
-            Frames(1);
-            return MapPlayerTracker.Instance.mapManager;
-        }
-
-        // The start button hands the wizard the spell it carries and emits "FinishEquip": the level
-        // drops in, the heroes run from their spawn cell to cells of their own, the first enemies
-        // climb out and the player gets the board.
-        [Fact]
-        public void EquipStartBuildsLevelAndGivesControl()
-        {
-            ES3.Save("WizardEquipment", new List<string> { "Magic_FireIgnite" }, "elvabex.es3");
-            var gui = OpenBattle();
-            bool equipped = false;
-            EventManager.StartListening("FinishEquip", () => equipped = true);
-            gui.InventoryCanvas.transform.Find("StartBattle").GetComponent<Button>().onClick.Invoke();
-            Assert.True(equipped);
-
-            Assert.True(FramesUntil(() => gui.HudCanvas.gameObject.activeInHierarchy && !GameManager.Instance.IsEnemyTurn, 60 * 30));
-            var heroes = gui.FetchAllHeroes();
-            Assert.Equal(3, heroes.Count);
-            Assert.Equal(3, heroes.Select(h => h.Cell).Distinct().Count());
-            Assert.NotEmpty(gui.FetchAllEnemeies());
-            Assert.IsType<HumanPlayer>(gui.CellGrid.CurrentPlayer);
-            Assert.Equal(MagicEnum.FIRE_IGNITE, heroes.OfType<Wizard>().Single().Magic1);
-        }
-
         // A reward goes into the bag and the save; the next battle's equip screen shows it.
         [Fact]
         public void RewardStaysInInventoryAcrossScenes()
@@ -89,14 +41,13 @@ namespace Game.Tests
         [InlineData(NodeType.Store, "Store", true)]
         public void ChosenNodeLoadsLevelOfItsKind(NodeType kind, string scene, bool joinsPath)
         {
-            var map = OpenMap().CurrentMap;
-            map.nodes.First(n => n.point.y == 0).nodeType = kind;
-            MapPlayerTracker.Instance.mapManager.SaveMap();
-            map = OpenMap().CurrentMap;
+            var manager = OpenMap().MapManagerObj;
+            manager.CurrentMap.nodes.First(n => n.point.y == 0).nodeType = kind;
+            manager.SaveMap();
+            var map = OpenMap().MapManagerObj.CurrentMap;
             var node = map.nodes.First(n => n.point.y == 0 && n.nodeType == kind);
 
-            GameObject.Find("Node_0_" + node.point.x + "_" + kind).SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
-            Frames(1);
+            Click(GameObject.Find("Node_0_" + node.point.x + "_" + kind).transform);
             Assert.Equal(scene, SceneManager.GetActiveScene().name);
             Assert.Equal(node.point, MapPlayerTracker.CurrentNodePoint);
             Assert.Equal(joinsPath, map.path.Contains(node.point));
@@ -106,9 +57,8 @@ namespace Game.Tests
         [Fact]
         public void NodeOffThePathIsIgnored()
         {
-            var node = OpenMap().CurrentMap.nodes.First(n => n.point.y == 1);
-            GameObject.Find("Node_1_" + node.point.x + "_" + node.nodeType).SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
-            Frames(1);
+            var node = OpenMap().MapManagerObj.CurrentMap.nodes.First(n => n.point.y == 1);
+            Click(GameObject.Find("Node_1_" + node.point.x + "_" + node.nodeType).transform);
             Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);
             Assert.Null(MapPlayerTracker.CurrentNodePoint);
         }
@@ -119,12 +69,12 @@ namespace Game.Tests
         [InlineData(true)]
         public void SavedMapReturnsUnlessNewMapAsked(bool newMap)
         {
-            var manager = OpenMap();
+            var manager = OpenMap().MapManagerObj;
             manager.CurrentMap.path.Add(manager.CurrentMap.nodes[0].point);
             manager.SaveMap();
             StaticInfoManager.DoCreateNewMap = newMap;
 
-            var map = OpenMap().CurrentMap;
+            var map = OpenMap().MapManagerObj.CurrentMap;
             Assert.Equal(newMap ? 0 : 1, map.path.Count);
             Assert.False(StaticInfoManager.DoCreateNewMap);
         }

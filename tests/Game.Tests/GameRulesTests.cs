@@ -11,18 +11,6 @@ namespace Game.Tests
     /// </summary>
     public class GameRulesTests : GameTest
     {
-        static LevelSelectionManager OpenMap()
-        {
-            SceneManager.LoadScene(1);
-            Frames(1);
-            return LevelSelectionManager.Instance;
-        }
-
-        static string ActiveScene
-        {
-            get { return SceneManager.GetActiveScene().name; }
-        }
-
         // The scene of each kind that a pick loads is checked from the map's nodes (FlowTests).
         // A mini-boss pick moves the run on to the next stage.
         [Fact]
@@ -38,7 +26,7 @@ namespace Game.Tests
         {
             OpenMap().MoveToRandomSceneByType(LevelType.MinorEnemy);
             LevelSelectionManager.Instance.MoveToRandomSceneByType(LevelType.MinorEnemy);
-            Assert.Equal("Level02_Minor", ActiveScene);
+            Assert.Equal("Level02_Minor", SceneManager.GetActiveScene().name);
             Assert.Equal(2, PlayerPrefs.GetInt("Stage", 1));
         }
 
@@ -57,7 +45,7 @@ namespace Game.Tests
                 game.AddPlayedLevel();
             }
             game.UpdateEnemyLevel();
-            Assert.Equal(expected, ES3.Load("EnemyLevel", "elvabex.es3", EnemyLevelUp.None));
+            Assert.Equal(expected, ES3.Load("EnemyLevel", Constant.ES3_FILE, EnemyLevelUp.None));
         }
 
         // The difficulty sets the enemies' base strength (Easy 0.65, Normal 1, Elite 1.2); on Normal

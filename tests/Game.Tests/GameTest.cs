@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using ELVABEX;
 using Host;
+using Map;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -27,6 +28,12 @@ namespace Game.Tests
             Directory.CreateDirectory(DataFolder);
             EngineLoop.Reset(DataFolder);
             Scenes.RegisterAll();
+            // The game's statics outlive the reset: they start as the program starts them.
+            StaticInfoManager.DoCreateNewMap = false;
+            StaticInfoManager.ClearInventoryAndEquipment = false;
+            StaticInfoManager.IsOnRestSite = false;
+            MapPlayerTracker.CurrentNodePoint = null;
+            MapPlayerTracker.Instance = null;
         }
 
         protected static void Frames(int count)
@@ -44,26 +51,52 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Runs the action inside the next frame, as Unity delivers input.
-        /// </summary>
-        protected static void InFrame(Action action)
-        {
-            Action once = null;
-            once = () =>
-            {
-                EngineLoop.PluginUpdate -= once;
-                action();
-            };
-            EngineLoop.PluginUpdate += once;
-            Frames(1);
-        }
-
-        /// <summary>
-        /// Clicks the active button of that name inside the next frame.
+        /// Clicks the shown button of that name.
         /// </summary>
         protected static void Click(string button)
         {
-            InFrame(() => GameObject.Find(button).GetComponent<Button>().onClick.Invoke());
+            Press(GameObject.Find(button));
+        }
+
+        /// <summary>
+        /// Clicks a button that the player sees, inside the next frame, as the program does.
+        /// </summary>
+        protected static void Press(GameObject button)
+        {
+            Assert.True(button != null && button.activeInHierarchy, (button != null ? button.name : "the button") + " is not shown");
+            Program.InFrame(() => button.GetComponent<Button>().onClick.Invoke());
+        }
+
+        /// <summary>
+        /// Clicks a unit, cell or map node inside the next frame: the mouse-down that Unity sends
+        /// to the collider under the pointer.
+        /// </summary>
+        protected static void Click(Component target)
+        {
+            Program.InFrame(() => target.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver));
+        }
+
+        protected static LevelSelectionManager OpenMap()
+        {
+            SceneManager.LoadScene(Scenes.LevelSelection);
+            Frames(1);
+            return LevelSelectionManager.Instance;
+        }
+
+        /// <summary>
+        /// A battle level loaded straight, showing its equip screen.
+        /// </summary>
+        protected static GuiController OpenBattle(string scene = "Level01_Minor")
+        {
+            SceneManager.LoadScene(scene);
+            Frames(2);
+            return GuiController.Instance;
+        }
+
+        protected static bool PlayersTurn(GuiController gui)
+        {
+            return gui.CellGrid.CurrentPlayer is HumanPlayer && !GameManager.Instance.IsEnemyTurn
+                && gui.HudCanvas.gameObject.activeInHierarchy && !gui.TurnInfoFadeInCanvas.isActiveAndEnabled;
         }
 
         /// <summary>
@@ -72,9 +105,7 @@ namespace Game.Tests
         /// </summary>
         protected static GuiController StartBattle()
         {
-            SceneManager.LoadScene(1);
-            Frames(1);
-            LevelSelectionManager.Instance.MoveToRandomSceneByType(LevelType.MinorEnemy);
+            OpenMap().MoveToRandomSceneByType(LevelType.MinorEnemy);
             Frames(3);
             Click("StartBattle");
             var gui = GuiController.Instance;

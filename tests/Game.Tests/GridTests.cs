@@ -25,18 +25,6 @@ namespace Game.Tests
             return GameObject.Find("Cell_" + column + "_" + row).GetComponent<Cell>();
         }
 
-        static void Click(Component target)
-        {
-            target.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
-            Frames(1);
-        }
-
-        static void Press(GameObject button)
-        {
-            Assert.True(button.activeInHierarchy, button.name + " is not shown");
-            button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        }
-
         /// <summary>
         /// A minor level, entered from the map as the program does (a win saves the map), with the
         /// named units (hero and enemy prefabs the scene holds) placed under UnitsParent on the given
@@ -45,9 +33,8 @@ namespace Game.Tests
         /// </summary>
         static Unit[] Battle(params (string prefab, int column, int row)[] units)
         {
-            SceneManager.LoadScene(Host.Scenes.LevelSelection);
-            Frames(1);
-            SceneManager.LoadScene(Host.Scenes.IndexOf("Level01_Minor"));
+            OpenMap();
+            SceneManager.LoadScene("Level01_Minor");
             var prefabs = Object.FindObjectOfType<HeroSpawn>().HeroPrefabs
                 .Concat(GameManager.Instance.EnemySpawnPrefab.GetComponent<EnemySpawn>().MinorEnemyPrefabs).ToList();
             var parent = GameObject.FindGameObjectWithTag(Constant.UNITS_PARENT_TAG).transform;
@@ -73,10 +60,7 @@ namespace Game.Tests
         {
             Press(GuiController.Instance.NextButton);
             Frames(60);
-            for (int i = 0; i < 900 && !(Grid.CurrentPlayer is HumanPlayer && Grid.CellGridState is CellGridStateWaitingForInput); i++)
-            {
-                Frames(1);
-            }
+            FramesUntil(() => Grid.CurrentPlayer is HumanPlayer && Grid.CellGridState is CellGridStateWaitingForInput, 900);
         }
 
         // The walk ends on the clicked cell, the occupancy moves with the hero, and the path is paid
@@ -185,7 +169,7 @@ namespace Game.Tests
         [Fact]
         public void ShieldBuffCountsDownAndIsUndone()
         {
-            ES3.Save("BarbarianLEVEL", 3, "elvabex.es3");
+            ES3.Save("BarbarianLEVEL", 3, Constant.ES3_FILE);
             var hero = Battle(("Barbarian", 2, 2), ("Skeleton", 8, 5))[0];
             int defence = hero.DefenceFactor;
             Click(hero);

@@ -1,8 +1,7 @@
 using System.Linq;
 using ELVABEX;
+using Host;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -31,7 +30,7 @@ namespace Game.Tests
             Click("WizardButton");
             Click(button);
             var cell = gui.CellGrid.Cells.First(c => !c.IsTaken && c.GetDistance(wizard.Cell) == 2);
-            InFrame(() => cell.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver));
+            Click(cell);
             Frames(60);
 
             Assert.Equal(type, cell.cellType);
@@ -59,7 +58,7 @@ namespace Game.Tests
             var trap = new GameObject("Trap").AddComponent<Trap>();
             trap.HitDamage = 10;
             trap.transform.SetParent(cell.transform, false);
-            InFrame(() => trap.gameObject.SendMessage("OnTriggerEnter", knight.GetComponent<Collider>()));
+            Program.InFrame(() => trap.gameObject.SendMessage("OnTriggerEnter", knight.GetComponent<Collider>()));
 
             Assert.True(knight.IsDead);
             Assert.Equal(CellType.OnBlood, cell.cellType);

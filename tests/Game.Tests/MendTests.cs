@@ -1,9 +1,8 @@
 using System.Linq;
 using System.Reflection;
 using ELVABEX;
+using Host;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
 
@@ -51,7 +50,7 @@ namespace Game.Tests
             var items = rewards.GetComponentsInChildren<RewardItem>();
             Assert.Equal(3, items.Length);
             var last = items.OrderBy(i => i.PageIndex).Last();
-            InFrame(last.ShowRewardImage);
+            Program.InFrame(last.ShowRewardImage);
             var scroll = rewards.RewardScroll.GetComponent<HorizontalScrollSnap>();
             // The stand-in keeps the page it was sent to and has no getter for it.
             var page = typeof(HorizontalScrollSnap).GetField("currentPage", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -67,14 +66,14 @@ namespace Game.Tests
             var knight = HeroOf<Knight>(gui);
             var wizard = HeroOf<Wizard>(gui);
             knight.Relic1 = RelicEnum.Treasure;
-            int knightSavedHp = ES3.Load("KnightCurrentHitPoints", "elvabex.es3", -1);
+            int knightSavedHp = ES3.Load("KnightCurrentHitPoints", Constant.ES3_FILE, -1);
             knight.KillByTrap();
             Win(gui);
             Click("RewardContinue");
-            Assert.Equal(GameManager.Instance.Coins, ES3.Load("Coins", "elvabex.es3", 0));
+            Assert.Equal(GameManager.Instance.Coins, ES3.Load("Coins", Constant.ES3_FILE, 0));
             Click("LevelCompleteContinue");
-            Assert.Equal(knightSavedHp, ES3.Load("KnightCurrentHitPoints", "elvabex.es3", -1));
-            Assert.Equal(wizard.CurrentHitPoints, ES3.Load("WizardCurrentHitPoints", "elvabex.es3", -1));
+            Assert.Equal(knightSavedHp, ES3.Load("KnightCurrentHitPoints", Constant.ES3_FILE, -1));
+            Assert.Equal(wizard.CurrentHitPoints, ES3.Load("WizardCurrentHitPoints", Constant.ES3_FILE, -1));
         }
 
         // A pushed acid barrel bursts 1.5 s later and spills acid on the cell it was pushed to
@@ -92,7 +91,7 @@ namespace Game.Tests
             Vector3 from = wizard.Cell.transform.position;
             var cell = gui.CellGrid.Cells.First(c => !c.IsTaken && c.GetDistance(wizard.Cell) == 1
                 && gui.CellGrid.Cells.Any(d => !d.IsTaken && Vector3.Distance(d.transform.position, c.transform.position * 2 - from) < 0.1f));
-            InFrame(() => cell.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver));
+            Click(cell);
             var barrel = cell.UnitOnCell.GetComponent<ExplosionUnit>();
             barrel.PushAway(wizard);
             Cell landed = barrel.Cell;

@@ -1,7 +1,5 @@
 using ELVABEX;
-using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -11,8 +9,6 @@ namespace Game.Tests
     /// </summary>
     public class SaveRulesTests : GameTest
     {
-        const string File = "elvabex.es3";
-
         // Opens the main menu and clicks the buttons in turn; a difficulty's Start saves the run
         // and opens the map.
         static void Menu(params string[] buttons)
@@ -32,8 +28,8 @@ namespace Game.Tests
         {
             Menu("NewGame", "Normal", "Start");
             // What the game-over panel writes.
-            ES3.DeleteFile(File);
-            ES3.Save("isGameOver", true, File);
+            ES3.DeleteFile(Constant.ES3_FILE);
+            ES3.Save("isGameOver", true, Constant.ES3_FILE);
             Menu();
             Assert.False(MainMenu.Instance.ContinueButton.activeSelf);
         }
@@ -50,20 +46,20 @@ namespace Game.Tests
             {
                 Menu("NewGame", difficulty, "Start");
             }
-            ES3.Save("Coins", 100, File);
+            ES3.Save("Coins", 100, Constant.ES3_FILE);
             SceneManager.LoadScene("Level01_Minor");
             Frames(1);
             GameManager.Instance.ExitLevel();
             Assert.Equal(expected, GameManager.Instance._GameDifficulty);
-            Assert.Equal(coinsKept, ES3.Load("Coins", File, 0));
+            Assert.Equal(coinsKept, ES3.Load("Coins", Constant.ES3_FILE, 0));
         }
 
         [Fact]
         public void NewGameDropsLastRunsCoins()
         {
-            ES3.Save("Coins", 250, File);
+            ES3.Save("Coins", 250, Constant.ES3_FILE);
             Menu("NewGame", "ConfirmNewStart", "Normal", "Start");
-            Assert.Equal(0, ES3.Load("Coins", File, 0));
+            Assert.Equal(0, ES3.Load("Coins", Constant.ES3_FILE, 0));
         }
     }
 }

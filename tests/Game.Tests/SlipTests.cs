@@ -1,7 +1,5 @@
-using System;
 using System.Linq;
 using ELVABEX;
-using Map;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -16,27 +14,12 @@ namespace Game.Tests
     /// </summary>
     public class SlipTests : GameTest
     {
-        public SlipTests()
-        {
-            StaticInfoManager.DoCreateNewMap = false;
-            StaticInfoManager.ClearInventoryAndEquipment = false;
-            StaticInfoManager.IsOnRestSite = false;
-            MapPlayerTracker.CurrentNodePoint = null;
-        }
-
-        static bool PlayersTurn(GuiController gui)
-        {
-            return gui.CellGrid.CurrentPlayer is HumanPlayer && !GameManager.Instance.IsEnemyTurn
-                && gui.HudCanvas.gameObject.activeInHierarchy && !gui.TurnInfoFadeInCanvas.isActiveAndEnabled;
-        }
-
         // Opens a battle and presses the equip screen's start button: HeroSpawn clones each hero
         // prefab ("Knight(Clone)") and initialises it. The scene has no Dwarf: one is added, with
         // its action button.
-        static GuiController StartBattle(string scene = "Level01_Minor", bool dwarf = false)
+        static GuiController StartLevel(string scene = "Level01_Minor", bool dwarf = false)
         {
-            SceneManager.LoadScene(scene);
-            Frames(2);
+            var gui = OpenBattle(scene);
             if (dwarf)
             {
                 var spawn = Object.FindObjectOfType<HeroSpawn>();
@@ -51,8 +34,7 @@ namespace Game.Tests
                 var order = HeroActionOrder.Instance;
                 order.DwarfActionButton = order.GetComponentsInChildren<Button>(true).Single(b => b.name == "DwarfButton");
             }
-            var gui = GuiController.Instance;
-            gui.InventoryCanvas.transform.Find("StartBattle").GetComponent<Button>().onClick.Invoke();
+            Click("StartBattle");
             return gui;
         }
 
@@ -68,13 +50,13 @@ namespace Game.Tests
         [InlineData(Constant.DWARF)]
         public void HeroStatsComeBackAsSaved(string name)
         {
-            var hero = HeroNamed(StartBattle(dwarf: true), name);
+            var hero = HeroNamed(StartLevel(dwarf: true), name);
             hero.Level = 3;
             hero.Experience = 1234;
             hero.CurrentHitPoints = 1;
             GameManager.Instance.SaveHeroValues();
 
-            hero = HeroNamed(StartBattle(dwarf: true), name);
+            hero = HeroNamed(StartLevel(dwarf: true), name);
             Assert.Equal(new[] { 3, 1234, 1 }, new[] { hero.Level, hero.Experience, hero.CurrentHitPoints });
         }
 
@@ -82,7 +64,7 @@ namespace Game.Tests
         [Fact]
         public void WonLevelCountsAndEnemiesLevelUp()
         {
-            StartBattle("Level01_Elite").ShowLevelCompleteUI();
+            StartLevel("Level01_Elite").ShowLevelCompleteUI();
             Assert.Equal(1, GameManager.Instance.FetchNumOfPlayedLevel());
 
             SceneManager.LoadScene("Level02_Elite");
@@ -94,7 +76,7 @@ namespace Game.Tests
         [Fact]
         public void ChestExperienceCountsInLevelTotal()
         {
-            var gui = StartBattle();
+            var gui = StartLevel();
             FramesUntil(() => PlayersTurn(gui), 60 * 30);
             int total = gui.CellGrid.TotalExpGained;
             var chest = new GameObject("Chest");
@@ -108,13 +90,16 @@ namespace Game.Tests
         [Fact]
         public void RestSiteHealsInNextBattle()
         {
-            HeroNamed(StartBattle(), Constant.KNIGHT).CurrentHitPoints = 1;
+            HeroNamed(StartLevel(), Constant.KNIGHT).CurrentHitPoints = 1;
             GameManager.Instance.SaveHeroValues();
             SceneManager.LoadScene("Rest");
             Frames(1);
             Assert.True(StaticInfoManager.IsOnRestSite);
+            // Leaving the rest site goes back to the map.
+            Click("Continue");
+            Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);
 
-            var knight = HeroNamed(StartBattle(), Constant.KNIGHT);
+            var knight = HeroNamed(StartLevel(), Constant.KNIGHT);
             Assert.Equal(knight.TotalHitPoints, knight.CurrentHitPoints);
         }
 
@@ -122,13 +107,11 @@ namespace Game.Tests
         [Fact]
         public void AngerActionRelicGivesActionWhenHit()
         {
-            SceneManager.LoadScene("Level01_Minor");
-            Frames(2);
-            var inventory = GuiController.Instance.InventoryCanvas;
+            var inventory = OpenBattle().InventoryCanvas;
             var relic = inventory.GetComponent<SaveLoad>().ItemPrefabs.First(i => i.GetComponent<DummyEquipment>().relic1 != RelicEnum.None);
             relic.GetComponent<DummyEquipment>().relic1 = RelicEnum.Anger_Action;
             inventory.GetComponentInChildren<PlayerUI>(true).KnightEquipment.GetComponent<StackGroup>().AddItemFromPrefab(relic, 1);
-            inventory.transform.Find("StartBattle").GetComponent<Button>().onClick.Invoke();
+            Click("StartBattle");
 
             var knight = HeroNamed(GuiController.Instance, Constant.KNIGHT);
             Assert.True(knight.isRelicAnger_Action);
@@ -141,13 +124,13 @@ namespace Game.Tests
         [Fact]
         public void EvilGodSummonSpawnsEnemies()
         {
-            var gui = StartBattle();
+            var gui = StartLevel();
             FramesUntil(() => PlayersTurn(gui), 60 * 30);
             var god = gui.FetchAllEnemeies()[0].gameObject.AddComponent<EvilGod>();
             god.TurnModToTriggerSpawn = 1;
             god.spawns = Object.FindObjectsOfType<EnemySpawn>();
             Frames(1);
-            gui.NextButton.GetComponent<Button>().onClick.Invoke();
+            Press(gui.NextButton);
             FramesUntil(() => !PlayersTurn(gui), 30 * 10);
             FramesUntil(() => PlayersTurn(gui), 60 * 30);
             int enemies = gui.FetchAllEnemeies().Count;

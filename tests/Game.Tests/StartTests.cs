@@ -1,12 +1,9 @@
-using System;
+using System.Collections.Generic;
 using System.Linq;
 using ELVABEX;
 using Host;
-using Map;
 using TigerForge;
-using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -16,19 +13,6 @@ namespace Game.Tests
     /// </summary>
     public class StartTests : GameTest
     {
-        public StartTests()
-        {
-            StaticInfoManager.DoCreateNewMap = false;
-            StaticInfoManager.ClearInventoryAndEquipment = false;
-            MapPlayerTracker.CurrentNodePoint = null;
-        }
-
-        static void Click(Transform parent, string button)
-        {
-            parent.Find(button).GetComponent<Button>().onClick.Invoke();
-            Frames(1);
-        }
-
         // The first start has no save: Continue is hidden. New game, a difficulty and Start save
         // the run and open the map; back at the menu Continue is offered.
         [Fact]
@@ -41,45 +25,52 @@ namespace Game.Tests
             Assert.False(menu.ContinueButton.activeSelf);
             Assert.False(menu.wishlistButton.activeSelf);
 
-            Click(menu.MainMenuCanvas.transform, "NewGame");
+            Click("NewGame");
             Assert.True(menu.DifficultyCanvas.gameObject.activeSelf);
-            Click(menu.DifficultyCanvas.transform, "Elite");
-            Click(menu.DifficultyCanvas.transform, "Start");
+            Click("Elite");
+            Click("Start");
             Assert.Equal(Scenes.LevelSelection, SceneManager.GetActiveScene().buildIndex);
-            Assert.Equal(3, ES3.Load("DifficultyLevel", "elvabex.es3", 0));
+            Assert.Equal(3, ES3.Load("DifficultyLevel", Constant.ES3_FILE, 0));
 
             SceneManager.LoadScene(0);
             Frames(1);
             Assert.True(MainMenu.Instance.ContinueButton.activeSelf);
         }
 
-        // The equip screen's start button, a hero clicked and moved, the turn ended: the enemies
-        // take their turn and the board comes back to the player.
+        // The equip screen's start button hands the wizard the spell he carries and emits
+        // "FinishEquip": the level drops in, the heroes run from their spawn cell to cells of their
+        // own, the first enemies climb out and the player gets the board. A hero clicked and moved,
+        // the turn ended: the enemies take their turn and the board comes back to the player.
         [Fact]
         public void FirstTurnOfBattle()
         {
-            SceneManager.LoadScene(Scenes.IndexOf("Level01_Minor"));
-            Frames(2);
-            var gui = GuiController.Instance;
-            Click(gui.InventoryCanvas.transform, "StartBattle");
-            Func<bool> playersTurn = () => gui.HudCanvas.gameObject.activeInHierarchy && !GameManager.Instance.IsEnemyTurn && !gui.TurnInfoFadeInCanvas.isActiveAndEnabled;
-            Assert.True(FramesUntil(playersTurn, 60 * 30));
+            ES3.Save("WizardEquipment", new List<string> { "Magic_FireIgnite" }, Constant.ES3_FILE);
+            var gui = OpenBattle();
+            bool equipped = false;
+            EventManager.StartListening("FinishEquip", () => equipped = true);
+            Click("StartBattle");
+            Assert.True(equipped);
+            Assert.True(FramesUntil(() => PlayersTurn(gui), 60 * 30));
+            var heroes = gui.FetchAllHeroes();
+            Assert.Equal(3, heroes.Count);
+            Assert.Equal(3, heroes.Select(h => h.Cell).Distinct().Count());
+            Assert.NotEmpty(gui.FetchAllEnemeies());
+            Assert.Equal(MagicEnum.FIRE_IGNITE, heroes.OfType<Wizard>().Single().Magic1);
 
-            var hero = gui.FetchAllHeroes()[0];
-            hero.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+            var hero = heroes[0];
+            Click(hero);
             Assert.IsType<UnitStateMarkedAsSelected>(hero.UnitState);
             var target = hero.GetAvailableDestinations(gui.CellGrid.Cells).First(c => !c.IsTaken);
-            target.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+            Click(target);
             Assert.True(FramesUntil(() => !hero.isMoving, 30 * 10));
             Assert.Same(target, hero.Cell);
 
             bool enemyTurn = false;
             EventManager.StartListening("AIFinish", () => enemyTurn = true);
-            Assert.True(gui.NextButton.activeInHierarchy);
-            gui.NextButton.GetComponent<Button>().onClick.Invoke();
+            Press(gui.NextButton);
             Assert.True(FramesUntil(() => enemyTurn && gui.CellGrid.CurrentPlayer is HumanPlayer, 60 * 30));
-            Assert.True(FramesUntil(playersTurn, 30 * 10));
-            hero.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+            Assert.True(FramesUntil(() => PlayersTurn(gui), 30 * 10));
+            Click(hero);
             Assert.IsType<UnitStateMarkedAsSelected>(hero.UnitState);
         }
     }
