@@ -93,7 +93,6 @@ namespace ELVABEX
         Debug.Log("[ES3] Save: Barbarian " +
                   string.Format("Level={0}, ", Level) +
                   string.Format("Exp={0}, ", Experience) +
-                  string.Format("CurHP={0}, ", CurrentHitPoints) +
                   string.Format("TotalHP={0}, ", TotalHitPoints) +
                   string.Format("Move={0}, ", MovementPoints) +
                   string.Format("Atk={0}, ", AttackFactor) +

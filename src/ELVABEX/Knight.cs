@@ -113,7 +113,7 @@ namespace ELVABEX
 
             Debug.Log("[ES3] Save: Knight "
                 + $"Level={Level}, " + $"Exp={Experience}, "
-                + $"CurHP={CurrentHitPoints}, " + $"TotalHP={TotalHitPoints}, " + $"Move={MovementPoints}, "
+                + $"TotalHP={TotalHitPoints}, " + $"Move={MovementPoints}, "
                 + $"Atk={AttackFactor}, " + $"Def={DefenceFactor}, " + $"Range={AttackRange}");
         }
     }

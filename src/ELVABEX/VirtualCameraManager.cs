@@ -15,7 +15,7 @@ namespace ELVABEX
         public List<GameObject> HeroCameras;
 
         /// <summary>
-        /// Only the camera with the given name stays on. With a target, the pan target moves there.
+        /// Only the camera with the given name stays on.
         /// </summary>
         public void SwitchCamera(string cameraName, Transform target = null)
         {
@@ -25,10 +25,6 @@ namespace ELVABEX
                 {
                     heroCamera.SetActive(heroCamera.name == cameraName);
                 }
-            }
-            if (target != null && PanningObj != null)
-            {
-                PanningObj.transform.position = target.position;
             }
         }
 

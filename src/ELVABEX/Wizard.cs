@@ -91,7 +91,7 @@ namespace ELVABEX
             ES3.Save("WizardMovementPoints", MovementPoints, "elvabex.es3");
             ES3.Save("WizardAttackFactor", AttackFactor, "elvabex.es3");
             ES3.Save("WizardDefenseFactor", DefenceFactor, "elvabex.es3");
-            Debug.Log($"[ES3] Save: Wizard " + $"Level={Level}, " + $"CurHP={CurrentHitPoints}, " + $"TotalHP={TotalHitPoints}, " + $"Move={MovementPoints}, " + $"Atk={AttackFactor}, " + $"Def={DefenceFactor}, " + $"Range={AttackRange}");
+            Debug.Log($"[ES3] Save: Wizard " + $"Level={Level}, " + $"TotalHP={TotalHitPoints}, " + $"Move={MovementPoints}, " + $"Atk={AttackFactor}, " + $"Def={DefenceFactor}, " + $"Range={AttackRange}");
         }
         public override void OnUnitSelected()
         {

@@ -1,15 +1,12 @@
-// Stands in for Unity UI Extensions' HorizontalScrollSnap: keeps the current page; nothing scrolls.
+// Stands in for Unity UI Extensions' HorizontalScrollSnap: nothing scrolls.
 using UnityEngine;
 
 namespace UnityEngine.UI.Extensions
 {
     public class HorizontalScrollSnap : MonoBehaviour
     {
-        private int currentPage;
-
         public void GoToScreen(int screenIndex)
         {
-            currentPage = screenIndex;
         }
     }
 }

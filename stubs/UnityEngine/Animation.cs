@@ -35,14 +35,6 @@ namespace UnityEngine
         public string functionName { get; set; } = "";
 
         public float time { get; set; }
-
-        public string stringParameter { get; set; } = "";
-
-        public int intParameter { get; set; }
-
-        public float floatParameter { get; set; }
-
-        public Object objectReferenceParameter { get; set; }
     }
 
     public sealed class AnimationClip : Object
@@ -188,8 +180,8 @@ namespace UnityEngine
                 if (ps.Length == 1)
                 {
                     Type t = ps[0].ParameterType;
-                    arg = t == typeof(string) ? e.stringParameter : t == typeof(int) ? e.intParameter : t == typeof(float) ? e.floatParameter
-                        : t == typeof(AnimationEvent) ? e : t.IsEnum ? Enum.ToObject(t, e.intParameter) : (object)e.objectReferenceParameter;
+                    // The clips' events carry no parameter: a receiver that takes one gets its empty value.
+                    arg = t == typeof(AnimationEvent) ? e : t == typeof(string) ? "" : t.IsValueType ? Activator.CreateInstance(t) : null;
                 }
                 EngineLoop.Invoke(mb, m, arg);
             }

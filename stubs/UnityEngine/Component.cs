@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Component, Behaviour, MonoBehaviour and the coroutine types (Coroutine, WaitForSeconds,
-// WaitUntil, WaitForEndOfFrame).
+// WaitUntil).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -157,7 +157,6 @@ namespace UnityEngine
         internal readonly MonoBehaviour m_owner;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal bool m_done;
-        internal bool m_endOfFrame;
         internal int m_readyFrame;
         internal float m_readyTime;
         internal Coroutine m_waitFor;
@@ -171,7 +170,6 @@ namespace UnityEngine
         // Runs the routine up to its next yield and records what it waits for.
         internal void Step()
         {
-            m_endOfFrame = false;
             m_readyFrame = 0;
             m_readyTime = 0f;
             m_waitFor = null;
@@ -201,11 +199,6 @@ namespace UnityEngine
                     m_readyTime = Time.time + w.m_Seconds;
                     m_readyFrame = EngineLoop.s_frame + 1;
                 }
-                else if (cur is WaitForEndOfFrame)
-                {
-                    m_endOfFrame = true;
-                    m_readyFrame = EngineLoop.s_frame;
-                }
                 else if (cur is Coroutine c)
                 {
                     m_waitFor = c;
@@ -232,10 +225,6 @@ namespace UnityEngine
         {
             m_Seconds = seconds;
         }
-    }
-
-    public sealed class WaitForEndOfFrame
-    {
     }
 
     // Runs as a nested routine: it yields each frame while the predicate is false.

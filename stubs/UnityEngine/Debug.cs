@@ -5,9 +5,6 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        // Host extra (not Unity): every line written to the log.
-        public static event Action<string> Logged;
-
         public static void Log(object message)
         {
             Write(message == null ? "Null" : message.ToString());
@@ -36,7 +33,6 @@ namespace UnityEngine
         private static void Write(string line)
         {
             Console.Out.WriteLine(line);
-            Logged?.Invoke(line);
         }
     }
 

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        public static float FrameDeltaTime = 1f / 30f;
+        const float FrameDeltaTime = 1f / 30f;
         public static event Action PluginUpdate;
         public static event Action Resetting;
 
@@ -60,7 +60,7 @@ namespace UnityEngine
                     Physics.Step();
                 }
                 Call(all, "Update");
-                StepCoroutines(false);
+                StepCoroutines();
                 foreach (Action a in PluginUpdate?.GetInvocationList() ?? new Delegate[0])
                 {
                     try
@@ -74,7 +74,6 @@ namespace UnityEngine
                 }
                 Animator.StepAll(Time.deltaTime);
                 Call(all, "LateUpdate");
-                StepCoroutines(true);
                 ProcessDestroyQueue();
                 SceneManager.ProcessPending();
                 Application.ProcessQuit();
@@ -122,8 +121,8 @@ namespace UnityEngine
             }
         }
 
-        // Coroutines resume after Update (or at the end of the frame for WaitForEndOfFrame).
-        private static void StepCoroutines(bool endOfFrame)
+        // Coroutines resume after Update.
+        private static void StepCoroutines()
         {
             s_coroutines.RemoveAll(c => c.m_done);
             foreach (Coroutine c in s_coroutines.ToArray())
@@ -137,7 +136,7 @@ namespace UnityEngine
                     c.m_done = true;
                     continue;
                 }
-                if (c.m_endOfFrame != endOfFrame || c.m_readyFrame > s_frame || Time.time < c.m_readyTime
+                if (c.m_readyFrame > s_frame || Time.time < c.m_readyTime
                     || (c.m_waitFor != null && !c.m_waitFor.m_done))
                 {
                     continue;

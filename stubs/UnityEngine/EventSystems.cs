@@ -5,10 +5,8 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; private set; }
 
-        // Not in Unity: nothing points here, so the host sets this when it puts the pointer over UI.
-        public bool pointerOverGameObject;
-
-        public bool IsPointerOverGameObject() => pointerOverGameObject;
+        // The host delivers UI clicks to the UI itself, so the pointer is never over UI for the game.
+        public bool IsPointerOverGameObject() => false;
 
         void OnEnable()
         {

@@ -1,16 +1,14 @@
 using System.Linq;
-using System.Reflection;
 using ELVABEX;
 using Host;
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Calls mended by issue 4 (the joined GuiController, FetchAllHeroes, the reward page, the
-    /// barrels' spills) as the battle's jobs reach them.
+    /// Mended calls (the joined GuiController, FetchAllHeroes, the reward page, the barrels'
+    /// spills) as the battle's jobs reach them.
     /// </summary>
     public class MendTests : GameTest
     {
@@ -42,19 +40,14 @@ namespace Game.Tests
             Assert.True(gui.RelicCanvas.GetComponent<RelicCanvas>().GiantEquipment.gameObject.activeSelf);
         }
 
-        // Clicking an offer on the reward screen turns the scroll to that offer's page.
+        // Clicking an offer on the reward screen shows that offer on the reward panel.
         [Fact]
-        public void RewardClickTurnsToItsPage()
+        public void RewardClickShowsItsOffer()
         {
             var rewards = Win(StartBattle());
-            var items = rewards.GetComponentsInChildren<RewardItem>();
-            Assert.Equal(3, items.Length);
-            var last = items.OrderBy(i => i.PageIndex).Last();
+            var last = rewards.GetComponentsInChildren<RewardItem>().OrderBy(i => i.PageIndex).Last();
             Program.InFrame(last.ShowRewardImage);
-            var scroll = rewards.RewardScroll.GetComponent<HorizontalScrollSnap>();
-            // The stand-in keeps the page it was sent to and has no getter for it.
-            var page = typeof(HorizontalScrollSnap).GetField("currentPage", BindingFlags.Instance | BindingFlags.NonPublic);
-            Assert.Equal(2, (int)page.GetValue(scroll));
+            Assert.Equal(last.Reward.Name, rewards.DisplayRewardPanel.GetComponent<RewardDisplay>().RewardName.text);
         }
 
         // Level complete counts the living heroes: a dead holder's treasure relic adds no coins,

@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 9: saved hero stats, played-level counters, experience, rest, relics and the Evil
+    /// Saved hero stats, played-level counters, experience, rest, relics and the Evil
     /// God's summons, each on the path the game takes.
     /// </summary>
     public class SlipTests : GameTest
