@@ -4885,7 +4885,8 @@ public class Hero : MyUnit
 
     /// <summary>
     /// Applies relic effects once per battle. Attack, Action and Move add to the base stats each
-    /// time this runs, so calling it twice stacks them.
+    /// time this runs, so calling it twice stacks them. The first turn start resets those stats to
+    /// their totals, so each also adds a one-turn buff that gives the bonus again in that turn.
     /// </summary>
     public void UpdateByRelic()
     {
@@ -4893,6 +4894,7 @@ public class Hero : MyUnit
         if (isRelicAttack == true)
         {
             this.AttackFactor += 1;
+            this.Buffs.Add(new AttackBuff(relicBuffDuration, 1));
             this.UpdateBuffIconDisplay(AttackBuffImgObj, AttackFactor);
         }
 
@@ -4900,6 +4902,7 @@ public class Hero : MyUnit
         if (isRelicAction == true)
         {
             this.ActionPoints += 1;
+            this.Buffs.Add(new ActionPointBuff(relicBuffDuration, 1));
             this.UpdateBuffIconDisplay(ActionBuffImgObj, ActionPoints);
         }
 
@@ -4908,6 +4911,7 @@ public class Hero : MyUnit
         {
             // Move buddy adds a flat 4 movement points.
             this.MovementPoints += 4;
+            this.Buffs.Add(new MovementBuff(relicBuffDuration, 4));
         }
 
         //Relic - ActionTwiceWithoutMoving

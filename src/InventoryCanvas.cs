@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using ELVABEX;
+using MEC;
 using Pixelplacement;
 using TigerForge;
 using UnityEngine;
@@ -32,7 +34,8 @@ public class InventoryCanvas : MonoBehaviour
 
     /// <summary>
     /// Start button: saves what each hero carries, starts the level build ("FinishEquip", which
-    /// spawns the heroes), then gives the heroes what they carry and starts the battle.
+    /// spawns the heroes), then gives the heroes what they carry and starts the battle. The new
+    /// heroes clear their spells, relics and buffs in their Start, so that waits a frame.
     /// </summary>
     public void StartBattle()
     {
@@ -42,6 +45,12 @@ public class InventoryCanvas : MonoBehaviour
             saveLoad.Save();
         }
         EventManager.EmitEvent("FinishEquip");
+        Timing.RunCoroutine(EquipAndStartGame().CancelWith(gameObject));
+    }
+
+    private IEnumerator<float> EquipAndStartGame()
+    {
+        yield return Timing.WaitForOneFrame;
         EquipHeroes();
         Singleton<GuiController>.Instance.StartGame();
     }

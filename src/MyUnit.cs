@@ -75,6 +75,7 @@ public class MyUnit : Unit
         HitPointChanged += MyUnit_HitPointChanged;
         LuckHitPointChanged += MyUnit_LuckHitPointChanged;
         UnitGetHitByProjectile += MyUnit_UnitGetHitByProjectile;
+        UnitDestroyed += MyUnit_UnitDestroyed;
 
         ApplyUnitTypeVisuals();
 
@@ -151,6 +152,33 @@ public class MyUnit : Unit
         if (EnableDeadExploded && IsDead)
         {
             TriggerDeathExplode();
+        }
+    }
+
+    /// <summary>
+    /// A dead enemy drains the dark energy by its factor; a dead hero or hostage lowers the
+    /// reputation bar by its factor, and the saved reputation takes the matching penalty. Each unit
+    /// counts once, however often it is reported destroyed.
+    /// </summary>
+    private void MyUnit_UnitDestroyed(object sender, AttackEventArgs e)
+    {
+        if (gameObject.tag == "Enemy" && !isDarkEnergyDamageFactorDeducted)
+        {
+            isDarkEnergyDamageFactorDeducted = true;
+            Singleton<HudManager>.Instance.ReduceDarkEnergy(DarkEnergyDamageFactor);
+        }
+        else if ((GetComponent<Hero>() != null || GetComponent<Hostage>() != null) && !isReputationDamageFactorDeducted)
+        {
+            isReputationDamageFactorDeducted = true;
+            Singleton<HudManager>.Instance.ReduceReputationEnergy(ReputationEnergyDamageFactor);
+            if (GetComponent<Hero>() != null)
+            {
+                Singleton<GameManager>.Instance.LoseReputationByHeroDeath();
+            }
+            else
+            {
+                Singleton<GameManager>.Instance.LoseReputationByHostageDeath();
+            }
         }
     }
 

@@ -1382,8 +1382,8 @@ public abstract class Unit : MonoBehaviour {
 			}
 			Singleton<GuiController>.Instance.HideAttackIndicators();
 			yield return Timing.WaitForSeconds(3.0f);
-			// The cell is freed and the kill counted only after 3 s.
-			this.Cell.ClearCellStatus();
+			// The kill is counted only after 3 s. The cell was freed at death, so a unit that has
+			// come onto it since keeps it.
 			Singleton<GuiController>.Instance.NumOfKilledByHit++;
 			doDispear = true;
 			yield return Timing.WaitForSeconds(3.0f);

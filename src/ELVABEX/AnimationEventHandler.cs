@@ -152,8 +152,8 @@ namespace ELVABEX
       var hero = myUnit.GetComponent<Hero>();
       if (hero == null)
       { //enemy dead
-        // Enemies are hidden and their cell is cleared, not destroyed; heroes hand their death to
-        // Hero.Die instead.
+        // Enemies are hidden, not destroyed; their cell was freed when they died, so a unit that
+        // has come onto it since keeps it. Heroes hand their death to Hero.Die instead.
         if (myUnit.EnableDeadExploded)
         {
           myUnit.TriggerDeathExplode();
@@ -161,7 +161,6 @@ namespace ELVABEX
         Singleton<GuiController>.Instance.ShowBloodAndBoneExplosionEffect(myUnit.transform.position);
         Singleton<GuiController>.Instance.ShowSkeletonSpawnEffect(myUnit.transform.position);
         myUnit.gameObject.SetActive(false);
-        myUnit.Cell.ClearCellStatus();
 
         // Counts kills since the last Hit reset, which ShowNumOfKilled reads back three seconds
         // later to choose the kill-streak message.

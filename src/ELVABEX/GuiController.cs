@@ -254,9 +254,11 @@ using ELVABEX;
             }
 
             yield return Timing.WaitForSeconds(1.0f);
-            // The player regains control only after the zoom-out has finished.
+            // The player regains control only after the zoom-out has finished, with the hero
+            // buttons that StartGame greyed active again for the first turn.
             GameManager.Instance.IsEnemyTurn = false;
             ShowHudCanvas();
+            HeroActionOrder.Instance.ResetActionButton();
             ShowRelicPanel();
             
             if(UICamera != null)

@@ -5,8 +5,8 @@ using UnityEngine;
 namespace ELVABEX
 {
     /// <summary>
-    /// Animates a hero's experience gain on the results panel, rolling over level-ups, then saves
-    /// level and experience.
+    /// Saves a hero's experience gain with its level-ups, then animates it on the results panel,
+    /// rolling over level-ups.
     /// </summary>
     public class HeroGainedExpAndLevel : MonoBehaviour
     {
@@ -87,6 +87,18 @@ namespace ELVABEX
             int currentExp = heroUnit.Experience;
             bool isExceed = false;
 
+            // The hero takes the whole gain and it is saved before the bar plays it, so leaving
+            // the screen early (Continue saves the hero's values) keeps the level and experience
+            // the bar ends on.
+            heroUnit.Experience += gainedExp;
+            while (heroUnit.Experience >= CalculateNextLevelExpRequired(heroUnit.Level))
+            {
+                heroUnit.Experience -= CalculateNextLevelExpRequired(heroUnit.Level);
+                heroUnit.Level++;
+            }
+            ES3.Save(heroUnit.name + "LEVEL", heroUnit.Level, "elvabex.es3");
+            ES3.Save(heroUnit.name + "Experience", heroUnit.Experience, "elvabex.es3");
+
             // Each pass either fills the bar to a level-up and carries the rest over, or adds the
             // remainder and ends. Example: level 0 with 800 exp gaining 1500 spends 200 to reach
             // level 1, then adds 1300 of the 2000 needed.
@@ -113,8 +125,6 @@ namespace ELVABEX
                     currentExp = 0;
                     isExceed = true;
 
-                    heroUnit.Level = currentLevel;
-                    heroUnit.Experience = currentExp;
                     UpdateCurrentLevel(currentLevel);
                     // Started for every level crossed, so a multi-level gain plays the level-up
                     // effect and sound more than once.
@@ -131,14 +141,7 @@ namespace ELVABEX
                 }
             }
 
-            // Saved only after the whole loop, so stopping the coroutine early leaves the file at
-            // the old values.
-            heroUnit.Level = currentLevel;
-            heroUnit.Experience = currentExp;
             isLevelUp = isExceed;
-
-            ES3.Save(heroUnit.name + "LEVEL", currentLevel, "elvabex.es3");
-            ES3.Save(heroUnit.name + "Experience", currentExp, "elvabex.es3");
         }
 
         /// <summary>

@@ -93,6 +93,7 @@ namespace ELVABEX
                 // taken, so later cell searches skip it.
                 cellGrid.AddUnit(unitObj.transform);
                 cellGrid.Units.Add(unitObj.GetComponent<Unit>());
+                GuiController.Instance.Heros.Add(unitObj);
                 unitObj.transform.parent = unitsParent;
                 cells[index].IsTaken = true;
                 cells[index].UnitOnCell = unitObj;

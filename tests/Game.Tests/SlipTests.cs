@@ -112,6 +112,7 @@ namespace Game.Tests
             relic.GetComponent<DummyEquipment>().relic1 = RelicEnum.Anger_Action;
             inventory.GetComponentInChildren<PlayerUI>(true).KnightEquipment.GetComponent<StackGroup>().AddItemFromPrefab(relic, 1);
             Click("StartBattle");
+            Frames(1);
 
             var knight = HeroNamed(GuiController.Instance, Constant.KNIGHT);
             Assert.True(knight.isRelicAnger_Action);
