@@ -145,7 +145,8 @@ namespace Host
         }
 
         /// <summary>
-        /// A shot: its trigger reaches the defender's body when the tween brings it there.
+        /// A shot: its trigger reaches the defender's body when the tween brings it there, and
+        /// no unit on a neighbouring cell (cells are CellSpacing apart).
         /// </summary>
         static GameObject Projectile(string name)
         {
@@ -153,7 +154,7 @@ namespace Host
             var shot = go.AddComponent<MagicProjectileScript>();
             var trigger = go.AddComponent<SphereCollider>();
             trigger.isTrigger = true;
-            trigger.radius = 5f;
+            trigger.radius = 0.5f;
             go.AddComponent<Rigidbody>().isKinematic = true;
             Make.Fill(shot);
             return go;
