@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -21,7 +22,7 @@ namespace Host
         /// </summary>
         const int SettleFrames = 5;
 
-        const string Commands = "Commands: click <name|path>, hover <name|path>, key <KeyCode>, frames <n>, list [filter], quit";
+        const string Commands = "Commands: click <name|path>, hover <name|path>, drag <item|cell> <cell>, set <name|path> <value>, key <KeyCode>, frames <n>, list [filter], quit";
 
         static GameObject hovered;
 
@@ -86,6 +87,35 @@ namespace Host
                         }
                     });
                     break;
+                case "drag":
+                case "set":
+                    string[] args = arg.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                    var first = args.Length == 2 ? Find(args[0]) : null;
+                    if (first == null)
+                    {
+                        if (args.Length != 2)
+                        {
+                            Console.WriteLine("Usage: drag <item|cell> <cell>, set <name|path> <value>");
+                        }
+                        return;
+                    }
+                    var cellTo = command == "drag" ? Find(args[1]) : null;
+                    if (command == "drag" && cellTo == null)
+                    {
+                        return;
+                    }
+                    InFrame(() =>
+                    {
+                        if (command == "drag")
+                        {
+                            Drag(first, cellTo);
+                        }
+                        else
+                        {
+                            Set(first, args[1]);
+                        }
+                    });
+                    break;
                 case "key":
                     Key(arg);
                     return;
@@ -131,7 +161,8 @@ namespace Host
             if (found.Count == 0)
             {
                 found = UnityEngine.Object.FindObjectsOfType<GameObject>()
-                    .Where(g => string.Equals(g.name, nameOrPath, StringComparison.OrdinalIgnoreCase)).ToList();
+                    .Where(g => string.Equals(g.name, nameOrPath, StringComparison.OrdinalIgnoreCase)
+                        || string.Equals(g.name.Replace("(Clone)", ""), nameOrPath, StringComparison.OrdinalIgnoreCase)).ToList();
             }
             if (found.Count == 0)
             {
@@ -225,6 +256,61 @@ namespace Host
         }
 
         /// <summary>
+        /// The drag-and-drop inventory: an item (or the cell holding it) is dropped on a cell.
+        /// </summary>
+        static void Drag(GameObject from, GameObject to)
+        {
+            var fromCell = from.GetComponent<StackCell>();
+            var item = fromCell != null ? fromCell.GetStackItem() : from.GetComponent<StackItem>();
+            var cell = to.GetComponent<StackCell>();
+            if (item == null || cell == null)
+            {
+                Console.WriteLine(item == null ? from.name + " holds no item" : to.name + " is no inventory cell");
+                return;
+            }
+            if (!cell.DropItem(item))
+            {
+                Console.WriteLine(item.name + " can't be dropped on " + to.name);
+            }
+        }
+
+        /// <summary>
+        /// The player moves a slider, picks a dropdown entry (its index or its text) or flips a
+        /// toggle; each raises its onValueChanged.
+        /// </summary>
+        static void Set(GameObject go, string value)
+        {
+            float number;
+            bool on;
+            var slider = go.GetComponent<Slider>();
+            var dropdown = go.GetComponent<Dropdown>();
+            var toggle = go.GetComponent<Toggle>();
+            if (slider != null && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+            {
+                slider.value = number;
+            }
+            else if (dropdown != null)
+            {
+                int index = dropdown.options.FindIndex(o => string.Equals(o.text, value, StringComparison.OrdinalIgnoreCase));
+                if (index < 0 && !int.TryParse(value, out index))
+                {
+                    Console.WriteLine("No entry '" + value + "' in " + go.name + " (" + Values(go) + ")");
+                    return;
+                }
+                dropdown.value = index;
+            }
+            else if (toggle != null && (bool.TryParse(value, out on) || (on = value == "on") || value == "off"))
+            {
+                toggle.isOn = on;
+            }
+            else
+            {
+                Console.WriteLine(slider != null || toggle != null ? "Bad value '" + value + "' for " + go.name
+                    : go.name + " is no slider, dropdown or toggle");
+            }
+        }
+
+        /// <summary>
         /// A key (or Mouse0..Mouse2) is held for one frame and released on the next.
         /// </summary>
         static void Key(string name)
@@ -258,8 +344,10 @@ namespace Host
         }
 
         /// <summary>
-        /// What is on screen: buttons, units with their state, and other objects that take
-        /// clicks. Cells are listed only when the filter asks for them.
+        /// What is on screen: buttons, units with their state, other objects that take clicks,
+        /// sliders, dropdowns and toggles with their values, the texts shown (a button's own
+        /// label aside) and the items in each bag or shelf. Cells are listed only when the filter
+        /// asks for them.
         /// </summary>
         static void List(string filter)
         {
@@ -267,10 +355,6 @@ namespace Host
             int cells = 0;
             foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
             {
-                if (!Clickable(go))
-                {
-                    continue;
-                }
                 string path = PathOf(go);
                 if (filter.Length > 0 && path.IndexOf(filter, StringComparison.OrdinalIgnoreCase) < 0)
                 {
@@ -282,12 +366,58 @@ namespace Host
                     cells++;
                     continue;
                 }
-                Console.WriteLine("  " + Describe(go, path, cell));
+                if (Clickable(go))
+                {
+                    Console.WriteLine("  " + Describe(go, path, cell));
+                }
+                string values = Values(go);
+                if (values != null)
+                {
+                    Console.WriteLine("  [" + go.GetComponent<Selectable>().GetType().Name.ToLowerInvariant() + "] " + path + " " + values);
+                }
+                string text = Shown(go);
+                if (!string.IsNullOrEmpty(text) && (go.transform.parent == null || go.transform.parent.GetComponent<Button>() == null))
+                {
+                    Console.WriteLine("  [text] " + path + ": " + text.Replace("\n", " / "));
+                }
+                var group = go.GetComponent<StackGroup>();
+                if (group != null)
+                {
+                    var held = group.GetComponentsInChildren<StackCell>(true)
+                        .Select(c => c.name + " " + (c.GetStackItem() != null ? c.GetStackItem().name.Replace("(Clone)", "") : "-"));
+                    Console.WriteLine("  [bag] " + path + ": " + string.Join(", ", held));
+                }
             }
             if (cells > 0)
             {
                 Console.WriteLine("  and " + cells + " cells (list Cell shows them)");
             }
+        }
+
+        static string Shown(GameObject go)
+        {
+            var tmp = go.GetComponent<TMPro.TMP_Text>();
+            var text = go.GetComponent<Text>();
+            return tmp != null && !string.IsNullOrEmpty(tmp.text) ? tmp.text : text != null ? text.text : null;
+        }
+
+        /// <summary>
+        /// What a slider, dropdown or toggle is set to, for the set command; null for other objects.
+        /// </summary>
+        static string Values(GameObject go)
+        {
+            var slider = go.GetComponent<Slider>();
+            var dropdown = go.GetComponent<Dropdown>();
+            var toggle = go.GetComponent<Toggle>();
+            if (slider != null)
+            {
+                return "value " + slider.value.ToString(CultureInfo.InvariantCulture);
+            }
+            if (dropdown != null)
+            {
+                return "entries " + string.Join(", ", dropdown.options.Select((o, i) => i + " " + o.text)) + ", picked " + dropdown.value;
+            }
+            return toggle != null ? (toggle.isOn ? "on" : "off") : null;
         }
 
         static string Describe(GameObject go, string path, Cell cell)

@@ -369,7 +369,7 @@ namespace Host
         {
             for (int i = 0; i < count; i++)
             {
-                Add<StackCell>(prefix + i, group);
+                Add<StackCell>(prefix + i, group).gameObject.AddComponent<DadCell>();
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI: graphics, text and selectables (Button, Dropdown, Slider) with their events; nothing is drawn.
+// Stand-in for UnityEngine.UI: graphics, text and selectables (Button, Dropdown, Slider, Toggle) with their events; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -80,11 +80,18 @@ namespace UnityEngine.UI
         {
         }
 
-        readonly List<string> m_Options = new List<string>();
+        [Serializable]
+        public class OptionData
+        {
+            public string text { get; set; }
+        }
+
+        readonly List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] int m_Value;
         DropdownEvent m_OnValueChanged = new DropdownEvent();
 
         public DropdownEvent onValueChanged => m_OnValueChanged;
+        public List<OptionData> options => m_Options;
 
         // Setting a new index clamps it to the options and raises onValueChanged.
         public int value
@@ -102,7 +109,8 @@ namespace UnityEngine.UI
 
         public void AddOptions(List<string> options)
         {
-            m_Options.AddRange(options);
+            foreach (string option in options)
+                m_Options.Add(new OptionData { text = option });
             RefreshShownValue();
         }
 
@@ -127,8 +135,47 @@ namespace UnityEngine.UI
         [SerializeField] float m_Value;
         SliderEvent m_OnValueChanged = new SliderEvent();
 
-        // Nothing moves the handle here, so the value keeps its start value.
         public SliderEvent onValueChanged => m_OnValueChanged;
-        public virtual float value => m_Value;
+
+        // The player's drag of the handle: clamped to Unity's default range 0..1; a new value
+        // raises onValueChanged.
+        public virtual float value
+        {
+            get => m_Value;
+            set
+            {
+                value = Mathf.Clamp(value, 0f, 1f);
+                if (value == m_Value)
+                    return;
+                m_Value = value;
+                m_OnValueChanged.Invoke(m_Value);
+            }
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        [SerializeField] bool m_IsOn = true;
+        ToggleEvent m_OnValueChanged = new ToggleEvent();
+
+        public ToggleEvent onValueChanged => m_OnValueChanged;
+
+        // A flip raises onValueChanged.
+        public bool isOn
+        {
+            get => m_IsOn;
+            set
+            {
+                if (value == m_IsOn)
+                    return;
+                m_IsOn = value;
+                m_OnValueChanged.Invoke(m_IsOn);
+            }
+        }
     }
 }

@@ -102,11 +102,16 @@ namespace Game.Tests
         /// <summary>
         /// A minor level picked on the map and started from the equip screen, up to the player's
         /// first turn: the heroes stand on their start cells, the enemies have come, the HUD shows.
+        /// What the player does on the equip screen first, if anything, is given.
         /// </summary>
-        protected static GuiController StartBattle()
+        protected static GuiController StartBattle(Action<GuiController> equip = null)
         {
             OpenMap().MoveToRandomSceneByType(LevelType.MinorEnemy);
             Frames(3);
+            if (equip != null)
+            {
+                equip(GuiController.Instance);
+            }
             Click("StartBattle");
             var gui = GuiController.Instance;
             for (int i = 0; i < 60 && !gui.HudCanvas.gameObject.activeInHierarchy; i++)

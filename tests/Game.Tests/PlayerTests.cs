@@ -1,0 +1,38 @@
+using System.Linq;
+using ELVABEX;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// What the player's drag, sliders and the scenes' wiring make reachable: equipping at the
+    /// equip step, picking a reward, the restart confirmation and the options.
+    /// </summary>
+    public class PlayerTests : GameTest
+    {
+        // A spell dragged from the bag into the Wizard's equipment at the equip step is his in the
+        // battle: its button arms it and a click on a free cell casts it there.
+        [Fact]
+        public void SpellEquippedAtEquipStepIsCastInBattle()
+        {
+            var gui = StartBattle(equip =>
+            {
+                var rewards = equip.RewardCanvas.GetComponent<ELVABEX.RewardCanvas>().Magics_Common;
+                equip.AddInventoryItem(rewards.Select(n => n.GetComponentInChildren<RewardItem>(true).Reward).First(r => r.Item.name == "Magic_WaterRain"));
+                var item = equip.InventoryCanvas.GetComponent<InventoryCanvas>().Inventory.GetComponentInChildren<StackItem>();
+                var cell = GameObject.Find("WizardEquipmentCell0").GetComponent<StackCell>();
+                Program.InFrame(() => cell.DropItem(item));
+            });
+            var wizard = HeroOf<Wizard>(gui);
+            Click("WizardButton");
+            Click("Magic5");
+            var target = gui.CellGrid.Cells.First(c => !c.IsTaken && c.GetDistance(wizard.Cell) == 2);
+            Click(target);
+            Frames(60);
+
+            Assert.Equal(CellType.OnWater, target.cellType);
+        }
+    }
+}
