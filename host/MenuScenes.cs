@@ -52,8 +52,14 @@ namespace Host
             var optionMenu = options.gameObject.AddComponent<OptionMenu>();
             optionMenu.ResoluitionDropdown = Make.Add<Dropdown>("Resolution", options.transform);
             optionMenu.LanguageDropdown = Make.Add<Dropdown>("Language", options.transform);
+            var quality = Make.Add<Dropdown>("Quality", options.transform);
+            quality.AddOptions(new List<string> { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" });
+            quality.value = 5;
+            quality.onValueChanged.AddListener(optionMenu.SetGraphic);
+            Make.Add<Toggle>("FullScreen", options.transform).onValueChanged.AddListener(optionMenu.SetFullScreen);
             var volume = Make.Add<Slider>("Volume", options.transform);
             volume.onValueChanged.AddListener(optionMenu.SetVolumn);
+            volume.onValueChanged.AddListener(volume.gameObject.AddComponent<LUI_Volume>().VolumeControl);
             Make.Button("OptionsBack", options.transform, optionMenu.SaveVolume, mainMenu.ShowMainMenu);
         }
 

@@ -2,6 +2,8 @@ using System.Linq;
 using ELVABEX;
 using Host;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -33,6 +35,25 @@ namespace Game.Tests
             Frames(60);
 
             Assert.Equal(CellType.OnWater, target.cellType);
+        }
+
+        // The volume set on the options screen is saved when the player leaves it and is the
+        // sound's volume at the next start.
+        [Fact]
+        public void ChangedVolumeIsSavedAndReadBack()
+        {
+            SceneManager.LoadScene(Scenes.MainMenu);
+            Frames(2);
+            Click("Options");
+            var volume = GameObject.Find("Volume").GetComponent<Slider>();
+            Program.InFrame(() => volume.value = 0.3f);
+            Click("OptionsBack");
+
+            EngineLoop.Reset(DataFolder);
+            Scenes.RegisterAll();
+            SceneManager.LoadScene(Scenes.MainMenu);
+            Frames(2);
+            Assert.Equal(0.3f, SoundManager.Instance.GetMusicSource().volume);
         }
     }
 }
