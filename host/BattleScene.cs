@@ -170,8 +170,9 @@ namespace Host
             gui.PauseMenuCanvas = Make.Canvas("PauseMenuCanvas", t);
             var pause = gui.PauseMenuCanvas.gameObject.AddComponent<PauseCanvas>();
             Make.Button("PauseContinue", pause.transform, pause.Continue);
-            Make.Button("PauseRestart", pause.transform, pause.Restart);
+            Make.Button("PauseRestart", pause.transform, gui.ShowRestartConfirm);
             Make.Button("PauseExit", pause.transform, pause.Exit);
+            SceneHelpers.Links(gui, pause.transform);
 
             gui.RestartConfirmCanvas = Make.Canvas("RestartConfirmCanvas", t);
             var restart = gui.RestartConfirmCanvas.gameObject.AddComponent<RestartConfirm>();
@@ -363,7 +364,7 @@ namespace Host
 
         /// <summary>
         /// The reward offers: one RewardNode prefab per item, sorted into the lists the level kinds
-        /// draw from.
+        /// draw from; clicking an offer picks it.
         /// </summary>
         static void Rewards(ELVABEX.RewardCanvas canvas)
         {
@@ -371,7 +372,9 @@ namespace Host
             foreach (var item in Make.ItemPrefabs())
             {
                 var node = Make.Prefab("Reward_" + item.name).AddComponent<RewardNode>();
-                var rewardItem = Make.Add<RewardItem>("RewardItem", node.transform);
+                var button = Make.Button("RewardItem", node.transform);
+                var rewardItem = button.gameObject.AddComponent<RewardItem>();
+                button.onClick.AddListener(rewardItem.ShowRewardImage);
                 rewardItem.Reward = new Reward();
                 rewardItem.Reward.name = item.name;
                 rewardItem.Reward.Name = item.name;

@@ -355,13 +355,15 @@ namespace Host
 
         /// <summary>
         /// A persistent listener: target and method name live on a component of the button, so a
-        /// copy of the canvas calls the copy's handler (optional parameters take their defaults).
+        /// copy of the canvas calls the copy's handler (a string parameter takes the argument,
+        /// others their defaults).
         /// </summary>
-        public static UnityAction Call(Component target, string method)
+        public static UnityAction Call(Component target, string method, string argument = null)
         {
             var call = target.gameObject.AddComponent<PersistentCall>();
             call.Target = target;
             call.Method = method;
+            call.Argument = argument;
             return call.Invoke;
         }
 
@@ -412,6 +414,7 @@ namespace Host
     {
         public Component Target;
         public string Method;
+        public string Argument;
 
         public void Invoke()
         {
@@ -420,7 +423,7 @@ namespace Host
             var args = new object[parameters.Length];
             for (int i = 0; i < args.Length; i++)
             {
-                args[i] = parameters[i].DefaultValue;
+                args[i] = Argument != null && parameters[i].ParameterType == typeof(string) ? Argument : parameters[i].DefaultValue;
             }
             method.Invoke(Target, args);
         }

@@ -121,6 +121,22 @@ namespace Game.Tests
             return gui;
         }
 
+        /// <summary>
+        /// The won level's reward screen, once the enemies have fled and the music and the fade
+        /// have passed.
+        /// </summary>
+        protected static ELVABEX.RewardCanvas Win(GuiController gui)
+        {
+            GameManager.Instance.CompleteGame();
+            for (int i = 0; i < 60 && !gui.RewardCanvas.gameObject.activeInHierarchy; i++)
+            {
+                Frames(30);
+            }
+            Frames(1);
+            Assert.True(gui.RewardCanvas.gameObject.activeInHierarchy, "no reward screen after the win");
+            return gui.RewardCanvas.GetComponent<ELVABEX.RewardCanvas>();
+        }
+
         protected static T HeroOf<T>(GuiController gui) where T : Hero
         {
             return (T)gui.FetchAllHeroes().First(h => h is T);

@@ -14,22 +14,6 @@ namespace Game.Tests
     /// </summary>
     public class MendTests : GameTest
     {
-        /// <summary>
-        /// The won level's reward screen, once the enemies have fled and the music and the fade
-        /// have passed.
-        /// </summary>
-        static ELVABEX.RewardCanvas Win(GuiController gui)
-        {
-            GameManager.Instance.CompleteGame();
-            for (int i = 0; i < 60 && !gui.RewardCanvas.gameObject.activeInHierarchy; i++)
-            {
-                Frames(30);
-            }
-            Frames(1);
-            Assert.True(gui.RewardCanvas.gameObject.activeInHierarchy, "no reward screen after the win");
-            return gui.RewardCanvas.GetComponent<ELVABEX.RewardCanvas>();
-        }
-
         // A hero's action button opens the relic panel (GuiController.ShowRelic, in the joined
         // class) with that hero's relics.
         [Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using ELVABEX;
 using Host;
@@ -54,6 +55,40 @@ namespace Game.Tests
             SceneManager.LoadScene(Scenes.MainMenu);
             Frames(2);
             Assert.Equal(0.3f, SoundManager.Instance.GetMusicSource().volume);
+        }
+
+        // The offer the player clicks on the reward screen is the one Continue puts in the bag.
+        [Fact]
+        public void PickedRewardIsKept()
+        {
+            var rewards = Win(StartBattle());
+            var offers = rewards.GetComponentsInChildren<RewardItem>().OrderBy(i => i.PageIndex).ToList();
+            Press(offers.Last().gameObject);
+            Click("RewardContinue");
+
+            var bag = ES3.Load("Inventory", Constant.ES3_FILE, new List<string>());
+            Assert.Equal(new[] { offers.Last().Reward.Item.name }, bag);
+        }
+
+        // The pause menu's Restart asks first; the confirmation's Restart keeps the difficulty's
+        // share of the coins and half the reputation, and starts the level again.
+        [Fact]
+        public void RestartConfirmationRestartsWithPenalty()
+        {
+            var gui = StartBattle();
+            ES3.Save("Coins", 100, Constant.ES3_FILE);
+            ES3.Save("Reputation", 40, Constant.ES3_FILE);
+            Click("Settings");
+            Click("PauseRestart");
+            Assert.True(gui.RestartConfirmCanvas.gameObject.activeInHierarchy);
+            Assert.Equal(100, ES3.Load("Coins", Constant.ES3_FILE, 0));
+
+            Click("ConfirmRestart");
+            Frames(2);
+            Assert.Equal((int)(100 * GameManager.Instance.PenaltyPercentage), ES3.Load("Coins", Constant.ES3_FILE, 0));
+            Assert.Equal(20, ES3.Load("Reputation", Constant.ES3_FILE, 0));
+            Assert.NotSame(gui, GuiController.Instance);
+            Assert.True(GuiController.Instance.InventoryCanvas.gameObject.activeInHierarchy);
         }
     }
 }
