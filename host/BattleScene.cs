@@ -165,7 +165,7 @@ namespace Host
             Make.Button("GameOverMenu", gui.GameOverCanvas.transform, gui.MoveToMainMenu);
 
             gui.HeroAbilityCanvas = Make.Canvas("HeroAbilityCanvas", t);
-            Make.Fill(gui.HeroAbilityCanvas.gameObject.AddComponent<HeroAbilityCanvas>());
+            HudParts.Abilities(gui.HeroAbilityCanvas.gameObject.AddComponent<HeroAbilityCanvas>());
 
             gui.PauseMenuCanvas = Make.Canvas("PauseMenuCanvas", t);
             var pause = gui.PauseMenuCanvas.gameObject.AddComponent<PauseCanvas>();
@@ -202,7 +202,7 @@ namespace Host
             gui.MagicInfoPanel.SetActive(false);
             gui.NarrationSystem = Make.Go("NarrationSystem", t);
             gui.CursorCanvas = Make.Go("CursorCanvas", t);
-            Make.Fill(gui.CursorCanvas.AddComponent<CursorManager>());
+            HudParts.Cursor(gui.CursorCanvas.AddComponent<CursorManager>());
             return gui;
         }
 
@@ -260,6 +260,7 @@ namespace Host
             var control = hud.ControlPanel.AddComponent<HudControlPanel>();
             Make.Button("NextTurn", control.transform, control.NextTurn);
             Make.Button("Settings", control.transform, control.ShowSetting);
+            HudParts.Hud(hud);
             return hudCanvas;
         }
 

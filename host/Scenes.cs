@@ -137,7 +137,7 @@ namespace Host
             var loader = Add<LooaderManager>("LoadingManager");
             loader.gameObject.AddComponent<LO_LoadScene>();
             loader.gameObject.AddComponent<LO_SelectStyle>();
-            Add<SoundManager>("SoundManager");
+            HudParts.Sound(Add<SoundManager>("SoundManager"));
             Add<TestManager>("TestManager");
             Add<EventSystem>("EventSystem");
             var mainCamera = Add<Camera>("Main Camera", null, "MainCamera");
@@ -346,6 +346,7 @@ namespace Host
                     if (n == "FloatingTextPrefab")
                     {
                         Add<TextMeshPro>("Text", effect.transform);
+                        effect.AddComponent<FloatingText>();
                     }
                     made[n] = effect;
                 }

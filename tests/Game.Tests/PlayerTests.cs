@@ -43,8 +43,7 @@ namespace Game.Tests
         [Fact]
         public void ChangedVolumeIsSavedAndReadBack()
         {
-            SceneManager.LoadScene(Scenes.MainMenu);
-            Frames(2);
+            OpenMainMenu();
             Click("Options");
             var volume = GameObject.Find("Volume").GetComponent<Slider>();
             Program.InFrame(() => volume.value = 0.3f);
@@ -52,9 +51,17 @@ namespace Game.Tests
 
             EngineLoop.Reset(DataFolder);
             Scenes.RegisterAll();
-            SceneManager.LoadScene(Scenes.MainMenu);
-            Frames(2);
+            OpenMainMenu();
             Assert.Equal(0.3f, SoundManager.Instance.GetMusicSource().volume);
+        }
+
+        /// <summary>
+        /// The main menu once its music has faded in to the saved volume.
+        /// </summary>
+        static void OpenMainMenu()
+        {
+            SceneManager.LoadScene(Scenes.MainMenu);
+            Frames(60);
         }
 
         // The offer the player clicks on the reward screen is the one Continue puts in the bag.
