@@ -56,6 +56,7 @@ namespace Host
                 Units.Hero<Wizard>(Constant.WIZARD, controller, 2),
                 Units.Hero<BarbarianGiant>(Constant.BARBARIAN, controller, 3),
             };
+            SceneHelpers.Battle(heroSpawn.HeroPrefabs);
 
             var effects = new Dictionary<string, GameObject>();
             Canvas(null, effects);

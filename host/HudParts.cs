@@ -63,7 +63,8 @@ namespace Host
 
         /// <summary>
         /// On the HUD: a portrait per hero whose click opens the hero info, the attack-mode image
-        /// on the control panel, and the reset of each spell panel's buttons.
+        /// and the camera buttons on the control panel, and the reset of each spell panel's
+        /// buttons.
         /// </summary>
         public static void Hud(HudManager hud)
         {
@@ -85,6 +86,7 @@ namespace Host
             {
                 buttons.SetValue(panel.AddComponent<SwitchButtonsPanelScript>(), panel.GetComponentsInChildren<Button>(true));
             }
+            SceneHelpers.CameraPanel(hud.ControlPanel.transform);
         }
 
         /// <summary>

@@ -61,6 +61,7 @@ namespace Host
             volume.onValueChanged.AddListener(optionMenu.SetVolumn);
             volume.onValueChanged.AddListener(volume.gameObject.AddComponent<LUI_Volume>().VolumeControl);
             Make.Button("OptionsBack", options.transform, optionMenu.SaveVolume, mainMenu.ShowMainMenu);
+            SceneHelpers.MainMenu(menu.transform);
         }
 
         /// <summary>
@@ -81,6 +82,7 @@ namespace Host
             levels.LoadManager = Object.FindObjectOfType<LooaderManager>();
             var ui = Make.Add<LevelSelectionUI>("LevelSelectionUI");
             Make.Button("BackToMenu", ui.transform, ui.ExitLevelSelection);
+            SceneHelpers.Map(ui.transform);
         }
 
         public static void BuildRest()
@@ -88,6 +90,7 @@ namespace Host
             Make.Common(false);
             var rest = Make.Add<RestCanvas>("RestCanvas", SceneGui().transform);
             Make.Button("Continue", rest.transform, rest.Continue);
+            SceneHelpers.Rest();
         }
 
         /// <summary>
@@ -102,6 +105,7 @@ namespace Host
             Make.Cells(vendor.vendorUI.transform, "VendorCell", 6);
             vendor.StackItems = new List<StackItem>(Make.ItemPrefabs());
             Make.Button("LeaveStore", gui.transform, gui.ShowLevelSelectionScene);
+            SceneHelpers.Store(vendor);
         }
 
         /// <summary>

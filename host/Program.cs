@@ -32,6 +32,8 @@ namespace Host
             string folder = data >= 0 && data + 1 < args.Length ? args[data + 1]
                 : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".hexgame");
             EngineLoop.Reset(folder);
+            // The pointer starts in the middle of the screen, away from the edges that pan the camera.
+            Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             Scenes.RegisterAll();
             SceneManager.LoadScene(Scenes.MainMenu);
             EngineLoop.RunFrames(SettleFrames);

@@ -137,6 +137,7 @@ namespace Host
             var loader = Add<LooaderManager>("LoadingManager");
             loader.gameObject.AddComponent<LO_LoadScene>();
             loader.gameObject.AddComponent<LO_SelectStyle>();
+            SceneHelpers.Loading(loader);
             HudParts.Sound(Add<SoundManager>("SoundManager"));
             Add<TestManager>("TestManager");
             Add<EventSystem>("EventSystem");
