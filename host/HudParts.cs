@@ -62,14 +62,15 @@ namespace Host
         }
 
         /// <summary>
-        /// On the HUD: a portrait per hero whose click opens the hero info, the attack-mode image
-        /// and the camera buttons on the control panel, and the reset of each spell panel's
-        /// buttons.
+        /// On the HUD: a portrait per hero of the level (HeroSpawn's list) whose click opens the
+        /// hero info, the attack-mode image and the camera buttons on the control panel, and the
+        /// reset of each spell panel's buttons.
         /// </summary>
         public static void Hud(HudManager hud)
         {
-            foreach (var hero in new[] { Constant.KNIGHT, Constant.WIZARD, Constant.BARBARIAN })
+            foreach (var prefab in Object.FindObjectOfType<HeroSpawn>().HeroPrefabs)
             {
+                string hero = prefab.name;
                 var portrait = Make.Button(hero + "Info", hud.transform);
                 var display = portrait.gameObject.AddComponent<HeroInfoDisplay>();
                 display.HeroName = hero;
