@@ -56,6 +56,7 @@ namespace Host
                 Units.Hero<Wizard>(Constant.WIZARD, controller, 2),
                 Units.Hero<BarbarianGiant>(Constant.BARBARIAN, controller, 3),
             };
+            SceneHelpers.Battle(heroSpawn.HeroPrefabs);
 
             var effects = new Dictionary<string, GameObject>();
             Canvas(null, effects);
@@ -165,13 +166,14 @@ namespace Host
             Make.Button("GameOverMenu", gui.GameOverCanvas.transform, gui.MoveToMainMenu);
 
             gui.HeroAbilityCanvas = Make.Canvas("HeroAbilityCanvas", t);
-            Make.Fill(gui.HeroAbilityCanvas.gameObject.AddComponent<HeroAbilityCanvas>());
+            HudParts.Abilities(gui.HeroAbilityCanvas.gameObject.AddComponent<HeroAbilityCanvas>());
 
             gui.PauseMenuCanvas = Make.Canvas("PauseMenuCanvas", t);
             var pause = gui.PauseMenuCanvas.gameObject.AddComponent<PauseCanvas>();
             Make.Button("PauseContinue", pause.transform, pause.Continue);
-            Make.Button("PauseRestart", pause.transform, pause.Restart);
+            Make.Button("PauseRestart", pause.transform, gui.ShowRestartConfirm);
             Make.Button("PauseExit", pause.transform, pause.Exit);
+            SceneHelpers.Links(gui, pause.transform);
 
             gui.RestartConfirmCanvas = Make.Canvas("RestartConfirmCanvas", t);
             var restart = gui.RestartConfirmCanvas.gameObject.AddComponent<RestartConfirm>();
@@ -201,7 +203,7 @@ namespace Host
             gui.MagicInfoPanel.SetActive(false);
             gui.NarrationSystem = Make.Go("NarrationSystem", t);
             gui.CursorCanvas = Make.Go("CursorCanvas", t);
-            Make.Fill(gui.CursorCanvas.AddComponent<CursorManager>());
+            HudParts.Cursor(gui.CursorCanvas.AddComponent<CursorManager>());
             return gui;
         }
 
@@ -259,6 +261,7 @@ namespace Host
             var control = hud.ControlPanel.AddComponent<HudControlPanel>();
             Make.Button("NextTurn", control.transform, control.NextTurn);
             Make.Button("Settings", control.transform, control.ShowSetting);
+            HudParts.Hud(hud);
             return hudCanvas;
         }
 
@@ -363,7 +366,7 @@ namespace Host
 
         /// <summary>
         /// The reward offers: one RewardNode prefab per item, sorted into the lists the level kinds
-        /// draw from.
+        /// draw from; clicking an offer picks it.
         /// </summary>
         static void Rewards(ELVABEX.RewardCanvas canvas)
         {
@@ -371,7 +374,9 @@ namespace Host
             foreach (var item in Make.ItemPrefabs())
             {
                 var node = Make.Prefab("Reward_" + item.name).AddComponent<RewardNode>();
-                var rewardItem = Make.Add<RewardItem>("RewardItem", node.transform);
+                var button = Make.Button("RewardItem", node.transform);
+                var rewardItem = button.gameObject.AddComponent<RewardItem>();
+                button.onClick.AddListener(rewardItem.ShowRewardImage);
                 rewardItem.Reward = new Reward();
                 rewardItem.Reward.name = item.name;
                 rewardItem.Reward.Name = item.name;

@@ -52,9 +52,16 @@ namespace Host
             var optionMenu = options.gameObject.AddComponent<OptionMenu>();
             optionMenu.ResoluitionDropdown = Make.Add<Dropdown>("Resolution", options.transform);
             optionMenu.LanguageDropdown = Make.Add<Dropdown>("Language", options.transform);
+            var quality = Make.Add<Dropdown>("Quality", options.transform);
+            quality.AddOptions(new List<string> { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" });
+            quality.value = 5;
+            quality.onValueChanged.AddListener(optionMenu.SetGraphic);
+            Make.Add<Toggle>("FullScreen", options.transform).onValueChanged.AddListener(optionMenu.SetFullScreen);
             var volume = Make.Add<Slider>("Volume", options.transform);
             volume.onValueChanged.AddListener(optionMenu.SetVolumn);
+            volume.onValueChanged.AddListener(volume.gameObject.AddComponent<LUI_Volume>().VolumeControl);
             Make.Button("OptionsBack", options.transform, optionMenu.SaveVolume, mainMenu.ShowMainMenu);
+            SceneHelpers.MainMenu(menu.transform);
         }
 
         /// <summary>
@@ -75,6 +82,7 @@ namespace Host
             levels.LoadManager = Object.FindObjectOfType<LooaderManager>();
             var ui = Make.Add<LevelSelectionUI>("LevelSelectionUI");
             Make.Button("BackToMenu", ui.transform, ui.ExitLevelSelection);
+            SceneHelpers.Map(ui.transform);
         }
 
         public static void BuildRest()
@@ -82,6 +90,7 @@ namespace Host
             Make.Common(false);
             var rest = Make.Add<RestCanvas>("RestCanvas", SceneGui().transform);
             Make.Button("Continue", rest.transform, rest.Continue);
+            SceneHelpers.Rest();
         }
 
         /// <summary>
@@ -96,6 +105,7 @@ namespace Host
             Make.Cells(vendor.vendorUI.transform, "VendorCell", 6);
             vendor.StackItems = new List<StackItem>(Make.ItemPrefabs());
             Make.Button("LeaveStore", gui.transform, gui.ShowLevelSelectionScene);
+            SceneHelpers.Store(vendor);
         }
 
         /// <summary>

@@ -137,7 +137,8 @@ namespace Host
             var loader = Add<LooaderManager>("LoadingManager");
             loader.gameObject.AddComponent<LO_LoadScene>();
             loader.gameObject.AddComponent<LO_SelectStyle>();
-            Add<SoundManager>("SoundManager");
+            SceneHelpers.Loading(loader);
+            HudParts.Sound(Add<SoundManager>("SoundManager"));
             Add<TestManager>("TestManager");
             Add<EventSystem>("EventSystem");
             var mainCamera = Add<Camera>("Main Camera", null, "MainCamera");
@@ -346,6 +347,7 @@ namespace Host
                     if (n == "FloatingTextPrefab")
                     {
                         Add<TextMeshPro>("Text", effect.transform);
+                        effect.AddComponent<FloatingText>();
                     }
                     made[n] = effect;
                 }
@@ -355,13 +357,15 @@ namespace Host
 
         /// <summary>
         /// A persistent listener: target and method name live on a component of the button, so a
-        /// copy of the canvas calls the copy's handler (optional parameters take their defaults).
+        /// copy of the canvas calls the copy's handler (a string parameter takes the argument,
+        /// others their defaults).
         /// </summary>
-        public static UnityAction Call(Component target, string method)
+        public static UnityAction Call(Component target, string method, string argument = null)
         {
             var call = target.gameObject.AddComponent<PersistentCall>();
             call.Target = target;
             call.Method = method;
+            call.Argument = argument;
             return call.Invoke;
         }
 
@@ -369,7 +373,7 @@ namespace Host
         {
             for (int i = 0; i < count; i++)
             {
-                Add<StackCell>(prefix + i, group);
+                Add<StackCell>(prefix + i, group).gameObject.AddComponent<DadCell>();
             }
         }
 
@@ -412,6 +416,7 @@ namespace Host
     {
         public Component Target;
         public string Method;
+        public string Argument;
 
         public void Invoke()
         {
@@ -420,7 +425,7 @@ namespace Host
             var args = new object[parameters.Length];
             for (int i = 0; i < args.Length; i++)
             {
-                args[i] = parameters[i].DefaultValue;
+                args[i] = Argument != null && parameters[i].ParameterType == typeof(string) ? Argument : parameters[i].DefaultValue;
             }
             method.Invoke(Target, args);
         }

@@ -102,11 +102,16 @@ namespace Game.Tests
         /// <summary>
         /// A minor level picked on the map and started from the equip screen, up to the player's
         /// first turn: the heroes stand on their start cells, the enemies have come, the HUD shows.
+        /// What the player does on the equip screen first, if anything, is given.
         /// </summary>
-        protected static GuiController StartBattle()
+        protected static GuiController StartBattle(Action<GuiController> equip = null)
         {
             OpenMap().MoveToRandomSceneByType(LevelType.MinorEnemy);
             Frames(3);
+            if (equip != null)
+            {
+                equip(GuiController.Instance);
+            }
             Click("StartBattle");
             var gui = GuiController.Instance;
             for (int i = 0; i < 60 && !gui.HudCanvas.gameObject.activeInHierarchy; i++)
@@ -114,6 +119,22 @@ namespace Game.Tests
                 Frames(30);
             }
             return gui;
+        }
+
+        /// <summary>
+        /// The won level's reward screen, once the enemies have fled and the music and the fade
+        /// have passed.
+        /// </summary>
+        protected static ELVABEX.RewardCanvas Win(GuiController gui)
+        {
+            GameManager.Instance.CompleteGame();
+            for (int i = 0; i < 60 && !gui.RewardCanvas.gameObject.activeInHierarchy; i++)
+            {
+                Frames(30);
+            }
+            Frames(1);
+            Assert.True(gui.RewardCanvas.gameObject.activeInHierarchy, "no reward screen after the win");
+            return gui.RewardCanvas.GetComponent<ELVABEX.RewardCanvas>();
         }
 
         protected static T HeroOf<T>(GuiController gui) where T : Hero
