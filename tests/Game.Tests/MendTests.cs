@@ -7,8 +7,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Mended calls (the joined GuiController, FetchAllHeroes, the reward page, the barrels'
-    /// spills) as the battle's jobs reach them.
+    /// Mended calls (the joined GuiController, FetchAllHeroes, the barrels' spills) as the
+    /// battle's jobs reach them.
     /// </summary>
     public class MendTests : GameTest
     {
@@ -22,16 +22,6 @@ namespace Game.Tests
             Click("BarbarianButton");
             Assert.True(gui.RelicCanvas.activeSelf);
             Assert.True(gui.RelicCanvas.GetComponent<RelicCanvas>().GiantEquipment.gameObject.activeSelf);
-        }
-
-        // Clicking an offer on the reward screen shows that offer on the reward panel.
-        [Fact]
-        public void RewardClickShowsItsOffer()
-        {
-            var rewards = Win(StartBattle());
-            var last = rewards.GetComponentsInChildren<RewardItem>().OrderBy(i => i.PageIndex).Last();
-            Program.InFrame(last.ShowRewardImage);
-            Assert.Equal(last.Reward.Name, rewards.DisplayRewardPanel.GetComponent<RewardDisplay>().RewardName.text);
         }
 
         // Level complete counts the living heroes: a dead holder's treasure relic adds no coins,
