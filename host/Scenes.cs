@@ -376,19 +376,29 @@ namespace Host
         static List<StackItem> items;
 
         /// <summary>
-        /// The items a run can carry: spells and relics that the heroes get from their equipment.
+        /// The items a run can carry: one for each spell and trap (MagicEnum) and each relic
+        /// (RelicEnum) that the heroes get from their equipment, named "Magic_..." and "Relic_...";
+        /// the potion relic carries the name the game looks it up by.
         /// </summary>
         public static List<StackItem> ItemPrefabs()
         {
             if (items == null)
             {
                 items = new List<StackItem>();
-                Item("Magic_FireIgnite", MagicEnum.FIRE_IGNITE, RelicEnum.None);
-                Item("Magic_WaterRain", MagicEnum.WATER_RAIN, RelicEnum.None);
-                Item("Magic_Rock", MagicEnum.DIRT_ROCK, RelicEnum.None);
-                Item("Relic_Armored", MagicEnum.DEFAULT, RelicEnum.Armored);
-                Item("Relic_StartWithAttack", MagicEnum.DEFAULT, RelicEnum.StartWithAttack);
-                Item(Constant.POTION_NAME, MagicEnum.DEFAULT, RelicEnum.Potion);
+                foreach (MagicEnum magic in Enum.GetValues(typeof(MagicEnum)))
+                {
+                    if (magic != MagicEnum.DEFAULT)
+                    {
+                        Item("Magic_" + magic, magic, RelicEnum.None);
+                    }
+                }
+                foreach (RelicEnum relic in Enum.GetValues(typeof(RelicEnum)))
+                {
+                    if (relic != RelicEnum.None)
+                    {
+                        Item(relic == RelicEnum.Potion ? Constant.POTION_NAME : "Relic_" + relic, MagicEnum.DEFAULT, relic);
+                    }
+                }
             }
             return items;
         }

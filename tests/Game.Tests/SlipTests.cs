@@ -108,8 +108,7 @@ namespace Game.Tests
         public void AngerActionRelicGivesActionWhenHit()
         {
             var inventory = OpenBattle().InventoryCanvas;
-            var relic = inventory.GetComponent<SaveLoad>().ItemPrefabs.First(i => i.GetComponent<DummyEquipment>().relic1 != RelicEnum.None);
-            relic.GetComponent<DummyEquipment>().relic1 = RelicEnum.Anger_Action;
+            var relic = inventory.GetComponent<SaveLoad>().ItemPrefabs.First(i => i.GetComponent<DummyEquipment>().relic1 == RelicEnum.Anger_Action);
             inventory.GetComponentInChildren<PlayerUI>(true).KnightEquipment.GetComponent<StackGroup>().AddItemFromPrefab(relic, 1);
             Click("StartBattle");
 

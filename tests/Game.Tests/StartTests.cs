@@ -44,7 +44,7 @@ namespace Game.Tests
         [Fact]
         public void FirstTurnOfBattle()
         {
-            ES3.Save("WizardEquipment", new List<string> { "Magic_FireIgnite" }, Constant.ES3_FILE);
+            ES3.Save("WizardEquipment", new List<string> { "Magic_FIRE_IGNITE" }, Constant.ES3_FILE);
             var gui = OpenBattle();
             bool equipped = false;
             EventManager.StartListening("FinishEquip", () => equipped = true);
