@@ -36,7 +36,7 @@ namespace Host
             cameras.ZoomCamera = Make.Go("ZoomCamera", cameras.transform);
             cameras.ZoomCamera.SetActive(false);
             cameras.HeroCameras = new List<GameObject>();
-            foreach (var hero in new[] { Constant.KNIGHT, Constant.WIZARD, Constant.BARBARIAN })
+            foreach (var hero in new[] { Constant.KNIGHT, Constant.WIZARD, Constant.BARBARIAN, Constant.DWARF })
             {
                 cameras.HeroCameras.Add(Make.Go(hero, cameras.transform));
             }
@@ -55,6 +55,7 @@ namespace Host
                 Units.Hero<Knight>(Constant.KNIGHT, controller, 2),
                 Units.Hero<Wizard>(Constant.WIZARD, controller, 2),
                 Units.Hero<BarbarianGiant>(Constant.BARBARIAN, controller, 3),
+                Units.Hero<Dwarf>(Constant.DWARF, controller, 3),
             };
 
             var effects = new Dictionary<string, GameObject>();
@@ -243,8 +244,7 @@ namespace Host
             order.WizardActionButton = HeroButton("WizardButton", order.transform, order.ActivateWizard);
             order.KnightActionButton = HeroButton("KnightButton", order.transform, order.ActivateKnight);
             order.GiantActionButton = HeroButton("BarbarianButton", order.transform, order.ActivateGiant);
-            // No dwarf takes part in these battles, and its button is reset without a hero check.
-            HeroButton("DwarfButton", order.transform, order.ActivateDwarf).transform.parent.gameObject.SetActive(false);
+            order.DwarfActionButton = HeroButton("DwarfButton", order.transform, order.ActivateDwarf);
 
             hud.DarkEnergyUI_GO = Make.Go("DarkEnergyUI", t);
             Make.Fill(hud.DarkEnergyUI_GO.AddComponent<DarkEnergyUI>());

@@ -69,6 +69,7 @@ namespace Host
         {
             var go = Unit<T>(name, Constant.PLAYER_TAG, controller);
             var hero = go.GetComponent<T>();
+            hero.HeroName = name;
             hero.CurrentHitPoints = hp;
             hero.ActionPoints = 1;
             hero.MovementPoints = 4;
@@ -128,8 +129,22 @@ namespace Host
             events.MeleeProjectilePrefab = Projectile(name + "MeleeProjectile");
             events.SlashObj = Make.Add<ParticleSystem>("Slash", model.transform).gameObject;
             Make.Fill(events);
+            go.AddComponent<UnitDescription>().Description = name;
             Make.Fill(unit);
+            HpBar(unit);
             return go;
+        }
+
+        /// <summary>
+        /// The unit's bar over its head: the HealthBar object holding the bar images that
+        /// UpdateHpBar scales and the hit-point number.
+        /// </summary>
+        static void HpBar(MyUnit unit)
+        {
+            var bar = Make.Add<HealthBar>("HealthCanvas", unit.transform).transform;
+            Make.Image(Constant.HEALTH_BAR_BG, bar);
+            Make.Image(Constant.HEALTH_BAR, bar);
+            unit.HpNumberTextObj.transform.SetParent(bar, false);
         }
 
         /// <summary>

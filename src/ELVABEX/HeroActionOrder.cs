@@ -320,6 +320,7 @@ namespace ELVABEX
             MyUnit wizard = null;
             MyUnit knight = null;
             MyUnit giant = null;
+            MyUnit dwarf = null;
             // Heroes are picked out here by type. Everywhere else in this class they are picked by
             // name.
             var allHeros = Pixelplacement.Singleton<GuiController>.Instance.FetchAllHeroes(false);
@@ -337,6 +338,10 @@ namespace ELVABEX
                 else if (aHero is BarbarianGiant)
                 {
                     giant = aHero;
+                }
+                else if (aHero is Dwarf)
+                {
+                    dwarf = aHero;
                 }
             }
 
@@ -358,7 +363,7 @@ namespace ELVABEX
                 SetHeroAvatarBtnColor(GiantActionButton, Color.white);
             }
 
-            if (DwarfActionButton != null)
+            if (DwarfActionButton != null && dwarf != null)
             {
                 ResetButton(DwarfActionButton);
                 SetHeroAvatarBtnColor(DwarfActionButton, Color.white);

@@ -71,7 +71,7 @@ namespace Game.Tests
         {
             var gui = StartBattle();
             var heroes = gui.FetchAllHeroes();
-            Assert.Equal(3, heroes.Select(h => h.Cell).Distinct().Count());
+            Assert.Equal(4, heroes.Select(h => h.Cell).Distinct().Count());
 
             var wizard = HeroOf<Wizard>(gui);
             var cells = gui.CellGrid.Cells;

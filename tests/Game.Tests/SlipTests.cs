@@ -2,7 +2,6 @@ using System.Linq;
 using ELVABEX;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -15,25 +14,10 @@ namespace Game.Tests
     public class SlipTests : GameTest
     {
         // Opens a battle and presses the equip screen's start button: HeroSpawn clones each hero
-        // prefab ("Knight(Clone)") and initialises it. The scene has no Dwarf: one is added, with
-        // its action button.
-        static GuiController StartLevel(string scene = "Level01_Minor", bool dwarf = false)
+        // prefab ("Knight(Clone)") and initialises it.
+        static GuiController StartLevel(string scene = "Level01_Minor")
         {
             var gui = OpenBattle(scene);
-            if (dwarf)
-            {
-                var spawn = Object.FindObjectOfType<HeroSpawn>();
-                var prefab = new GameObject(Constant.DWARF);
-                prefab.transform.SetParent(spawn.HeroPrefabs[0].transform.parent, false);
-                prefab.tag = Constant.PLAYER_TAG;
-                prefab.AddComponent<Renderer>();
-                var d = prefab.AddComponent<Dwarf>();
-                d.MovementSpeed = 4f;
-                d.TotalHitPoints = d.CurrentHitPoints = 3;
-                spawn.HeroPrefabs.Add(prefab);
-                var order = HeroActionOrder.Instance;
-                order.DwarfActionButton = order.GetComponentsInChildren<Button>(true).Single(b => b.name == "DwarfButton");
-            }
             Click("StartBattle");
             return gui;
         }
@@ -50,13 +34,13 @@ namespace Game.Tests
         [InlineData(Constant.DWARF)]
         public void HeroStatsComeBackAsSaved(string name)
         {
-            var hero = HeroNamed(StartLevel(dwarf: true), name);
+            var hero = HeroNamed(StartLevel(), name);
             hero.Level = 3;
             hero.Experience = 1234;
             hero.CurrentHitPoints = 1;
             GameManager.Instance.SaveHeroValues();
 
-            hero = HeroNamed(StartLevel(dwarf: true), name);
+            hero = HeroNamed(StartLevel(), name);
             Assert.Equal(new[] { 3, 1234, 1 }, new[] { hero.Level, hero.Experience, hero.CurrentHitPoints });
         }
 

@@ -52,8 +52,8 @@ namespace Game.Tests
             Assert.True(equipped);
             Assert.True(FramesUntil(() => PlayersTurn(gui), 60 * 30));
             var heroes = gui.FetchAllHeroes();
-            Assert.Equal(3, heroes.Count);
-            Assert.Equal(3, heroes.Select(h => h.Cell).Distinct().Count());
+            Assert.Equal(4, heroes.Count);
+            Assert.Equal(4, heroes.Select(h => h.Cell).Distinct().Count());
             Assert.NotEmpty(gui.FetchAllEnemeies());
             Assert.Equal(MagicEnum.FIRE_IGNITE, heroes.OfType<Wizard>().Single().Magic1);
 
