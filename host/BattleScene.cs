@@ -44,7 +44,7 @@ namespace Host
             Make.Add<InputManager>("InputManager");
             var controller = Units.Controller();
             var gameManager = Make.Add<GameManager>("GameManager");
-            gameManager.EnemySpawnPrefab = EnemySpawnPrefab(controller);
+            Enemies.Build(gameManager, controller);
             gameManager.LevelPrefabs = new List<GameObject> { Level(Make.Prefab(Constant.LEVEL_OBJ_NAME)) };
             Level(Make.Go(Constant.LEVEL_OBJ_NAME));
 
@@ -96,29 +96,6 @@ namespace Host
         {
             level.AddComponent<LevelBuild>();
             return level;
-        }
-
-        static GameObject EnemySpawnPrefab(RuntimeAnimatorController controller)
-        {
-            var go = Make.Prefab("EnemySpawn");
-            go.tag = Constant.ENEMY_SPAWN_TAG;
-            var spawn = go.AddComponent<EnemySpawn>();
-            spawn.PlayerNumber = Constant.ENEMY_PLAYER_NUMBER;
-            spawn.BoneSpawnEffectPrefab = Make.Effect("ELVABEX_Fx_EnemyPortal");
-            var skeleton = Units.Enemy("Skeleton", controller, 3, 1, 1, 2, DarkEnergyLevel.Minor_1);
-            skeleton.AddComponent<Skeleton>();
-            var archer = Units.Enemy("SkeletonArcher", controller, 2, 1, 3, 2, DarkEnergyLevel.Minor_2);
-            var soul = Units.Enemy("Soul", controller, 2, 0, 1, 2, DarkEnergyLevel.Minor_1);
-            soul.GetComponent<MyUnit>().attackType = AttackType.Passive;
-            soul.AddComponent<HealSoulEnemey>();
-            spawn.MinorEnemyPrefabs = new List<GameObject> { skeleton, archer };
-            spawn.SoulEnemyPrefabs = new List<GameObject> { soul };
-            spawn.EliteEnemyPrefabs = new List<GameObject> { Units.Enemy("OrcElite", controller, 5, 2, 1, 2, DarkEnergyLevel.Elite) };
-            spawn.TreasureEnemyPrefabs = new List<GameObject> { Units.Enemy("GoblinThief", controller, 3, 1, 1, 3, DarkEnergyLevel.Elite) };
-            var boss = Units.Enemy("BigOrkBoss", controller, 8, 2, 1, 2, DarkEnergyLevel.Boss);
-            boss.AddComponent<BigOrkBoss>();
-            spawn.BossEnemyPrefabs = new List<GameObject> { boss };
-            return go;
         }
 
         /// <summary>

@@ -265,8 +265,8 @@ namespace Host
             new object[] { "OilBarrelPrefab", typeof(OilBarrel) },
             new object[] { "WaterBarrelPrefab", typeof(WaterBarrel) },
             new object[] { "AcidBarrelPrefab", typeof(AcidBarrel) },
-            new object[] { "SlimePrefab", typeof(SplitSlime), typeof(Slime) },
-            new object[] { "GolemBossPrefab", typeof(GolemBoss) },
+            new object[] { "SlimePrefab" },
+            new object[] { "GolemBossPrefab" },
         };
 
         /// <summary>
@@ -286,13 +286,9 @@ namespace Host
             {
                 go = Units.Barrel(name.Replace("Prefab", ""), Units.Controller());
             }
-            else if (name == "SlimePrefab")
+            else if (name == "SlimePrefab" || name == "GolemBossPrefab")
             {
-                go = Units.Enemy("Slime", Units.Controller(), 4, 1, 1, 2, DarkEnergyLevel.Minor_1);
-            }
-            else if (name == "GolemBossPrefab")
-            {
-                go = Units.Enemy("GolemBoss", Units.Controller(), 8, 2, 1, 2, DarkEnergyLevel.Boss);
+                go = Enemies.Prefab(name.Replace("Prefab", ""), Units.Controller());
             }
             else
             {

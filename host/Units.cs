@@ -76,6 +76,10 @@ namespace Host
             hero.AttackRange = 2;
             hero.AttackFactor = 1;
             hero.attackType = AttackType.Brute;
+            // The hero's sense of the enemies about him: coffins coming into it open.
+            var detect = Make.Add<EnemyDetectTrigger>("EnemyDetect", go.transform).gameObject.AddComponent<SphereCollider>();
+            detect.isTrigger = true;
+            detect.radius = 4f;
             return go;
         }
 

@@ -102,17 +102,14 @@ namespace Game.Tests
             Assert.Single(knight.Buffs, b => b.GetType().Name == "ActionPointBuff");
         }
 
-        // An Evil God summoning at the player's turn spawns enemies into the cells its spawner
-        // marked at the end of the enemies' turn.
+        // The final level's Evil God, summoning at the player's turn, spawns enemies into the cells
+        // its spawner marked at the end of the enemies' turn.
         [Fact]
         public void EvilGodSummonSpawnsEnemies()
         {
-            var gui = StartLevel();
+            var gui = StartLevel("Level05_Final_Boss");
             FramesUntil(() => PlayersTurn(gui), 60 * 30);
-            var god = gui.FetchAllEnemeies()[0].gameObject.AddComponent<EvilGod>();
-            god.TurnModToTriggerSpawn = 1;
-            god.spawns = Object.FindObjectsOfType<EnemySpawn>();
-            Frames(1);
+            Object.FindObjectOfType<EvilGod>().TurnModToTriggerSpawn = 1;
             Press(gui.NextButton);
             FramesUntil(() => !PlayersTurn(gui), 30 * 10);
             FramesUntil(() => PlayersTurn(gui), 60 * 30);

@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Linq;
+using ELVABEX;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// What the battle levels hold: the enemy and boss kinds, the level objects, the hostages and
+    /// the chests, each as a player meets them.
+    /// </summary>
+    public class LevelTests : GameTest
+    {
+        /// <summary>
+        /// A battle level started from its equip screen, up to the player's first turn.
+        /// </summary>
+        static GuiController StartLevel(string scene)
+        {
+            var gui = OpenBattle(scene);
+            Click("StartBattle");
+            Assert.True(FramesUntil(() => PlayersTurn(gui), 60 * 30));
+            return gui;
+        }
+
+        static void NextRound(GuiController gui)
+        {
+            Press(gui.NextButton);
+            FramesUntil(() => !PlayersTurn(gui), 30 * 10);
+            FramesUntil(() => PlayersTurn(gui), 60 * 30);
+        }
+
+        // The level's spawner brings only the kind (its prefab from the scene's lists) into the
+        // battle; within two rounds the kind shows its special on itself, its fellows or the heroes.
+        [Theory]
+        [InlineData("Level01_Minor", "SkeletonKnight")]
+        [InlineData("Level01_Minor", "CoffinSkeleton")]
+        [InlineData("Level01_Minor", "ExplosiveSoldier")]
+        [InlineData("Level01_Minor", "AttackSoul")]
+        [InlineData("Level01_Minor", "LifeSoul")]
+        [InlineData("Level01_Minor", "FrostSoul")]
+        [InlineData("Level01_Minor", "ChainSoul")]
+        [InlineData("Level01_Boss", "MedusaBoss")]
+        [InlineData("Level01_Boss", "AncientQueenBoss")]
+        [InlineData("Level01_Boss", "BigOrkBoss")]
+        [InlineData("Level05_Final_Boss", "MegaBoss")]
+        public void EnemyKindDoesItsSpecial(string scene, string kind)
+        {
+            var gui = OpenBattle(scene);
+            var spawn = Object.FindObjectsOfType<EnemySpawn>().Single(s => s.EnableSpawn);
+            var lists = new[] { spawn.MinorEnemyPrefabs, spawn.EliteEnemyPrefabs, spawn.SoulEnemyPrefabs, spawn.TreasureEnemyPrefabs, spawn.BossEnemyPrefabs };
+            var prefab = lists.SelectMany(l => l).Single(p => p.name == kind);
+            foreach (var list in lists)
+            {
+                list.Clear();
+                list.Add(prefab);
+            }
+            Click("StartBattle");
+            Assert.True(FramesUntil(() => PlayersTurn(gui), 60 * 30));
+
+            var heroes = gui.FetchAllHeroes();
+            System.Func<List<MyUnit>, bool> special = kind switch
+            {
+                "SkeletonKnight" or "AttackSoul" or "AncientQueenBoss" => units => units.Any(u => u.Is1AttackAdded),
+                "CoffinSkeleton" => units => units.Any(u => u.DoGetup),
+                "ExplosiveSoldier" => units => units.All(u => u.EnableDeadExploded),
+                "LifeSoul" => units => units.Any(u => u.Is1HPAdded),
+                "FrostSoul" => units => heroes.Any(h => h.Is1MoveMinus),
+                "ChainSoul" or "MedusaBoss" => units => heroes.Any(h => h.MovementPoints == 0),
+                "BigOrkBoss" => units => units.All(u => u.Buffs.OfType<AttackBuff>().Any()),
+                _ => units => units.Any(u => u.IsEliteEnemyBoss && u.AnimationTriggerName.StartsWith("Taunt")),
+            };
+            var kindUnits = gui.FetchAllEnemeies().Where(u => u.name.StartsWith(kind)).ToList();
+            Assert.NotEmpty(kindUnits);
+            for (int round = 0; round < 2 && !special(kindUnits); round++)
+            {
+                NextRound(gui);
+            }
+            Assert.True(special(kindUnits));
+        }
+    }
+}
