@@ -45,6 +45,7 @@ namespace Host
             var controller = Units.Controller();
             var gameManager = Make.Add<GameManager>("GameManager");
             Enemies.Build(gameManager, controller);
+            LevelObjects.Scene(gameManager, controller);
             gameManager.LevelPrefabs = new List<GameObject> { Level(Make.Prefab(Constant.LEVEL_OBJ_NAME)) };
             Level(Make.Go(Constant.LEVEL_OBJ_NAME));
 
@@ -90,11 +91,12 @@ namespace Host
 
         /// <summary>
         /// The level art: LevelBuild, which drops the level's obstacles in once the heroes are
-        /// equipped.
+        /// equipped, and what stands in the level.
         /// </summary>
         static GameObject Level(GameObject level)
         {
             level.AddComponent<LevelBuild>();
+            LevelObjects.Level(level);
             return level;
         }
 

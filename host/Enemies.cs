@@ -131,11 +131,7 @@ namespace Host
                 return;
             }
             var spawn = Spawn(Make.Go("EnemySpawn"), controller, true);
-            var god = UnityEngine.Object.Instantiate(Prefab("EvilGodBoss", controller));
-            god.name = "EvilGodBoss";
-            god.transform.SetParent(GameObject.FindGameObjectWithTag(Constant.UNITS_PARENT_TAG).transform, false);
-            god.transform.position = GameObject.Find("Cell_7_6").transform.position;
-            god.GetComponent<MyUnit>().PlayerNumber = Constant.ENEMY_PLAYER_NUMBER;
+            var god = LevelObjects.Seat(Prefab("EvilGodBoss", controller), 7, 6, Constant.ENEMY_PLAYER_NUMBER);
             god.GetComponent<EvilGod>().spawns = new[] { spawn };
         }
     }

@@ -292,9 +292,7 @@ namespace Host
             }
             else
             {
-                go = Effect(name);
-                go.AddComponent<SphereCollider>().isTrigger = true;
-                go.AddComponent<Rigidbody>().isKinematic = true;
+                go = Trigger(Effect(name));
             }
             for (int i = 1; i < scripts.Length; i++)
             {
@@ -310,6 +308,16 @@ namespace Host
             {
                 go.tag = "Oil";
             }
+            return go;
+        }
+
+        /// <summary>
+        /// An object that the units entering it reach: a trigger on a kinematic body.
+        /// </summary>
+        public static GameObject Trigger(GameObject go)
+        {
+            go.AddComponent<SphereCollider>().isTrigger = true;
+            go.AddComponent<Rigidbody>().isKinematic = true;
             return go;
         }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ELVABEX;
+using Host;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -78,6 +79,58 @@ namespace Game.Tests
                 NextRound(gui);
             }
             Assert.True(special(kindUnits));
+        }
+
+        static Cell CellUnder(Component c)
+        {
+            var at = c.transform.position;
+            return GuiController.Instance.CellGrid.Cells.OrderBy(cell => Mathf.Abs(cell.transform.position.x - at.x) + Mathf.Abs(cell.transform.position.z - at.z)).First();
+        }
+
+        /// <summary>
+        /// The hero, given the steps for it, walks to the cell as the player clicks it.
+        /// </summary>
+        static void WalkTo(Hero hero, Cell cell)
+        {
+            hero.MovementPoints = 30;
+            Click(hero);
+            Click(cell);
+            Frames(5);
+            Assert.True(FramesUntil(() => !hero.isMoving, 900));
+        }
+
+        // The level's obstacles have dropped in onto their cells; the knight's blow sets the
+        // explosion barrel off; a hero walking onto the power-up picks it up; an enemy walking into
+        // the spikes takes their damage.
+        [Fact]
+        public void LevelObjectsReactToUnits()
+        {
+            var gui = StartLevel("Level01_Minor");
+            var crate = Object.FindObjectOfType<Wooden>().GetComponent<ExplosionObstacle>();
+            Assert.Equal(crate.ObCell.transform.position, crate.transform.position);
+
+            var barrel = GameObject.Find("ExplosionBarrel").GetComponent<Unit>();
+            var knight = HeroOf<Knight>(gui);
+            WalkTo(knight, gui.CellGrid.Cells.First(c => !c.IsTaken && !c.IsTrap && c.GetDistance(barrel.Cell) == 1));
+            Input.SetKey(KeyCode.Alpha1, true);
+            Frames(1);
+            Input.SetKey(KeyCode.Alpha1, false);
+            Click(barrel);
+            Assert.True(FramesUntil(() => barrel == null, 300));
+
+            var power = Object.FindObjectOfType<PowerUp>();
+            var dwarf = HeroOf<Dwarf>(gui);
+            int attack = dwarf.AttackFactor;
+            WalkTo(dwarf, CellUnder(power));
+            Assert.True(FramesUntil(() => power == null, 60));
+            Assert.Equal(attack + 1, dwarf.AttackFactor);
+
+            var spikes = CellUnder(GameObject.Find("SpikeTrap").transform);
+            var enemy = gui.FetchAllEnemeies()[0];
+            int hp = enemy.CurrentHitPoints;
+            Program.InFrame(() => enemy.Move(spikes, enemy.FindPath(gui.CellGrid.Cells, spikes)));
+            Assert.True(FramesUntil(() => enemy.CurrentHitPoints < hp, 600));
+            Assert.Equal(hp - 1, enemy.CurrentHitPoints);
         }
     }
 }
