@@ -233,6 +233,7 @@ namespace Host
             countDown.CountDownNum = 2;
             countDown.CoundDownText = Make.Label("CountDownText", Make.Go("CountDownPanel", t).transform);
             Make.Fill(Make.Add<CoinReputation>("CoinReputation", t));
+            LevelObjects.ChestCounter(t);
 
             hud.ControlPanel = Make.Go("ControlPanel", t);
             var control = hud.ControlPanel.AddComponent<HudControlPanel>();

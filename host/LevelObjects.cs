@@ -52,9 +52,10 @@ namespace Host
         /// The scene marks the cells of traps, which spawns and start cells keep off, and of
         /// pickups, which they leave for the heroes to reach.
         /// </summary>
-        static readonly Type[] Traps = { typeof(Trap), typeof(TrapPit), typeof(PoisonFlyComb) };
+        static readonly Type[] Traps = { typeof(Trap), typeof(TrapPit), typeof(PoisonFlyComb), typeof(FireExplosionTrigger) };
 
         static string scene;
+        static GameObject goal;
 
         static Cell CellAt(int column, int row)
         {
@@ -159,9 +160,9 @@ namespace Host
         }
 
         /// <summary>
-        /// The scene's barrels, and GameManager's spawners: grounds (attack-up and black hole near
-        /// the hostages), random obstacles (stone spikes) and random traps. Comes before the level
-        /// art, which stands on the mini-boss and final levels with their altar.
+        /// The scene's barrels, hostages and chests, and GameManager's spawners: hostages, grounds
+        /// (attack-up and black hole near the hostages), random obstacles (stone spikes) and random
+        /// traps. Comes before the level art, which reads the scene's name for the boss altar.
         /// </summary>
         public static void Scene(GameManager gameManager, RuntimeAnimatorController controller)
         {
@@ -180,9 +181,76 @@ namespace Host
             spikes.AddComponent<GroundEffect>();
             var trap = Make.Trigger(Make.Effect("SpikeTrapPrefab"));
             trap.AddComponent<Trap>().HitDamage = 1;
+            Hostages(gameManager, controller);
+            Chests();
             gameManager.GroundEffectSpawnPrefab = GroundSpawn("GroundEffectSpawn", attackUp, blackhole);
             gameManager.RandomObsSpawnPrefab = GroundSpawn("RandomObsSpawn", spikes);
             gameManager.RandomTrapSpawnPrefab = GroundSpawn("RandomTrapSpawn", trap);
+        }
+
+        /// <summary>
+        /// The hostage spawner's villagers (minor) and merchants (elite), and on elite levels a
+        /// villager held in the scene: the room trigger around it frees it when a hero walks in and
+        /// shows the way to the withdraw point, where the arrow then points.
+        /// </summary>
+        static void Hostages(GameManager gameManager, RuntimeAnimatorController controller)
+        {
+            var villager = Units.Hostage("Villager", controller);
+            var spawn = Make.Prefab("HostageSpawn").AddComponent<HostageSpawn>();
+            spawn.PlayerNumber = Constant.HOSTAGE_PLAYER_NUMBER;
+            spawn.MinorHostagePrefabs = new List<GameObject> { villager };
+            spawn.EliteHostagePrefabs = new List<GameObject> { Units.Hostage("Merchant", controller) };
+            gameManager.HostageSpawnPrefab = spawn.gameObject;
+            if (!scene.Contains("Elite"))
+            {
+                return;
+            }
+
+            var room = Make.Trigger(Make.Go("HostageRoom")).AddComponent<HostageTrigger>();
+            room.transform.position = At(9, 3) + Vector3.up;
+            room.GetComponent<SphereCollider>().radius = BattleScene.CellSpacing + 0.5f;
+            room.HostageArray = new[] { Seat(villager, 9, 3, Constant.HOSTAGE_PLAYER_NUMBER).GetComponent<MyUnit>() };
+            room.WithdrawTriggerPoint = Make.Add<WithdrawTriggerPoint>("WithdrawPoint");
+            room.WithdrawTriggerPoint.transform.position = At(0, 0);
+            room.WithdrawTriggerPoint.gameObject.SetActive(false);
+            var arrow = Make.Add<IndicatorArrow>("HostageArrow");
+            arrow.RightArrow = Make.Image("RightArrow", arrow.transform).gameObject;
+            arrow.LeftArrow = Make.Image("LeftArrow", arrow.transform).gameObject;
+            arrow.TargetHostage = room;
+        }
+
+        /// <summary>
+        /// On treasure levels, the goal: chests under GoalTargets, each on a cell that spawns leave
+        /// free; collecting every one completes the level.
+        /// </summary>
+        static void Chests()
+        {
+            goal = null;
+            if (!scene.Contains("Treasure"))
+            {
+                return;
+            }
+            goal = Make.Add<GoalTargets>("GoalTargets").gameObject;
+            foreach (var at in new[] { new[] { 0, 3 }, new[] { 9, 5 }, new[] { 4, 0 } })
+            {
+                var chest = Make.Trigger(Make.Go("GoldCoinsChest", goal.transform));
+                chest.transform.position = At(at[0], at[1]) + Vector3.up;
+                Make.Fill(chest.AddComponent<GoldCoinsChest>());
+                CellAt(at[0], at[1]).IsTakenByGoalTarget = true;
+            }
+        }
+
+        /// <summary>
+        /// The HUD's chest counter, on treasure levels, counting the level's chests.
+        /// </summary>
+        public static void ChestCounter(Transform hud)
+        {
+            if (goal != null)
+            {
+                var counter = Make.Add<ChestCollectionInfo>("ChestCollectionInfo", hud);
+                counter.ChestCollectionParent = goal;
+                Make.Fill(counter);
+            }
         }
 
         static GameObject GroundSpawn(string name, params GameObject[] grounds)

@@ -101,6 +101,22 @@ namespace Host
         }
 
         /// <summary>
+        /// A hostage: a unit of its own side that only walks after the heroes, cheers and is
+        /// counted when saved; the game sets its reputation when it starts.
+        /// </summary>
+        public static GameObject Hostage(string name, RuntimeAnimatorController controller)
+        {
+            var go = Unit<MyUnit>(name, Constant.HOSTAGE_TAG, controller);
+            go.AddComponent<Hostage>();
+            var unit = go.GetComponent<MyUnit>();
+            unit.CurrentHitPoints = 2;
+            unit.MovementPoints = 3;
+            unit.attackType = AttackType.Passive;
+            unit.UnitName = name;
+            return go;
+        }
+
+        /// <summary>
         /// A barrel a spell drops: a passive unit that its Destructible blows up. The kind added
         /// after (ExplosionBarrel, AcidBarrel...) decides what it spills when pushed or hit; its
         /// hit points outlast a blocked push, which would otherwise kill it as a bleeding unit.

@@ -116,6 +116,27 @@ namespace Game.Tests
             return gui;
         }
 
+        /// <summary>
+        /// The hero, given the steps for it, walks to the cell as the player clicks it.
+        /// </summary>
+        protected static void WalkTo(Hero hero, Cell cell)
+        {
+            hero.MovementPoints = 30;
+            Click(hero);
+            Click(cell);
+            Frames(5);
+            Assert.True(FramesUntil(() => !hero.isMoving, 900));
+        }
+
+        /// <summary>
+        /// The grid cell an object of the level stands on.
+        /// </summary>
+        protected static Cell CellUnder(Component c)
+        {
+            var at = c.transform.position;
+            return GuiController.Instance.CellGrid.Cells.OrderBy(cell => Mathf.Abs(cell.transform.position.x - at.x) + Mathf.Abs(cell.transform.position.z - at.z)).First();
+        }
+
         protected static T HeroOf<T>(GuiController gui) where T : Hero
         {
             return (T)gui.FetchAllHeroes().First(h => h is T);

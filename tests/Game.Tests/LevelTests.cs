@@ -81,24 +81,6 @@ namespace Game.Tests
             Assert.True(special(kindUnits));
         }
 
-        static Cell CellUnder(Component c)
-        {
-            var at = c.transform.position;
-            return GuiController.Instance.CellGrid.Cells.OrderBy(cell => Mathf.Abs(cell.transform.position.x - at.x) + Mathf.Abs(cell.transform.position.z - at.z)).First();
-        }
-
-        /// <summary>
-        /// The hero, given the steps for it, walks to the cell as the player clicks it.
-        /// </summary>
-        static void WalkTo(Hero hero, Cell cell)
-        {
-            hero.MovementPoints = 30;
-            Click(hero);
-            Click(cell);
-            Frames(5);
-            Assert.True(FramesUntil(() => !hero.isMoving, 900));
-        }
-
         // The level's obstacles have dropped in onto their cells; the knight's blow sets the
         // explosion barrel off; a hero walking onto the power-up picks it up; an enemy walking into
         // the spikes takes their damage.
@@ -131,6 +113,44 @@ namespace Game.Tests
             Program.InFrame(() => enemy.Move(spikes, enemy.FindPath(gui.CellGrid.Cells, spikes)));
             Assert.True(FramesUntil(() => enemy.CurrentHitPoints < hp, 600));
             Assert.Equal(hp - 1, enemy.CurrentHitPoints);
+        }
+
+        // A hero walking into the room where a villager is held frees it: the villager may move
+        // and follows its rescuer, and the arrow turns to the withdraw point.
+        [Fact]
+        public void HeroRescuesHostage()
+        {
+            var gui = StartLevel("Level01_Elite");
+            var room = Object.FindObjectOfType<HostageTrigger>();
+            var hostage = room.HostageArray[0];
+            var arrow = Object.FindObjectOfType<IndicatorArrow>();
+            WalkTo(HeroOf<Knight>(gui), gui.CellGrid.Cells.First(c => !c.IsTaken && c.GetDistance(hostage.Cell) == 1));
+            Assert.True(hostage.IsMovable);
+            Assert.NotNull(hostage.GetComponent<Hostage>().HeroWhoSaveMe);
+            Assert.True(arrow.LeftArrow.activeSelf && !arrow.RightArrow.activeSelf);
+        }
+
+        // The heroes walk onto each chest of a treasure level entered from the map (a win saves
+        // the map): the HUD counts them, and the last one completes the level's goal, which wins
+        // it.
+        [Fact]
+        public void CollectedChestsCompleteTreasureGoal()
+        {
+            OpenMap();
+            var gui = StartLevel("Level01_Treasure");
+            bool won = false;
+            gui.CellGrid.GameWinned += (s, e) => won = true;
+            var chests = Object.FindObjectOfType<GoalTargets>().GetComponentsInChildren<GoldCoinsChest>();
+            Assert.False(gui.CellGrid.IsGoalComplete);
+            var heroes = gui.FetchAllHeroes().OfType<Hero>().ToList();
+            for (int i = 0; i < chests.Length; i++)
+            {
+                WalkTo(heroes[i], CellUnder(chests[i]));
+                Frames(5);
+            }
+            Assert.True(won && gui.CellGrid.IsGoalComplete);
+            var counter = Object.FindObjectOfType<ChestCollectionInfo>();
+            Assert.Equal("3", counter.ChestCollectedNumText.GetComponent<TMPro.TMP_Text>().text);
         }
     }
 }

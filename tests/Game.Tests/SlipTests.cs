@@ -56,17 +56,15 @@ namespace Game.Tests
             Assert.Equal(EnemyLevelUp.LevelUp1, GameManager.Instance.EnemyLevel);
         }
 
-        // A hero stopped on a chest gains its experience, which the results screen's total holds.
+        // A hero stopped on a chest of a treasure level gains its experience, which the results
+        // screen's total holds.
         [Fact]
         public void ChestExperienceCountsInLevelTotal()
         {
-            var gui = StartLevel();
+            var gui = StartLevel("Level01_Treasure");
             FramesUntil(() => PlayersTurn(gui), 60 * 30);
             int total = gui.CellGrid.TotalExpGained;
-            var chest = new GameObject("Chest");
-            chest.transform.position = gui.FetchAllHeroes()[0].transform.position;
-            chest.AddComponent<BoxCollider>().isTrigger = true;
-            chest.AddComponent<GoldCoinsChest>();
+            WalkTo(HeroNamed(gui, Constant.KNIGHT), CellUnder(Object.FindObjectOfType<GoldCoinsChest>()));
             Frames(3);
             Assert.Equal(total + 200, gui.CellGrid.TotalExpGained);
         }
