@@ -3,6 +3,7 @@ using ELVABEX;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -38,7 +39,8 @@ namespace Game.Tests
         [InlineData(LevelType.Rest, 1, EnemyLevelUp.None)]
         public void WinsRaiseEnemyLevel(LevelType kind, int wins, EnemyLevelUp expected)
         {
-            var game = new GameObject("GameManager").AddComponent<GameManager>();
+            OpenBattle();
+            var game = GameManager.Instance;
             game.LevelType = kind;
             for (int i = 0; i < wins; i++)
             {
@@ -61,25 +63,31 @@ namespace Game.Tests
         [InlineData(1, 3, 10, 0, 0, 0.65f)]    // Easy ignores the battle results
         public void BattleResultSetsEnemyStrength(int difficulty, int turns, int heroHp, int hostagesLost, int bestRecord, float factor)
         {
-            var game = new GameObject("GameManager").AddComponent<GameManager>();
+            OpenBattle();
+            var game = GameManager.Instance;
             game._GameDifficulty = game.GetGameDifficulty(difficulty);
-            var heroes = new List<GameObject> { UnitWith(heroHp) };
+            var hero = Object.FindObjectOfType<HeroSpawn>().HeroPrefabs[0];
+            var hostage = game.HostageSpawnPrefab.GetComponent<HostageSpawn>().MinorHostagePrefabs[0];
+            var heroes = new List<GameObject> { UnitWith(hero, heroHp) };
             List<GameObject> hostages = null;
             if (hostagesLost > 0)
             {
-                hostages = new List<GameObject> { UnitWith(10) };
+                hostages = new List<GameObject> { UnitWith(hostage, 10) };
                 for (int i = 0; i < hostagesLost; i++)
                 {
-                    hostages.Add(UnitWith(0));
+                    hostages.Add(UnitWith(hostage, 0));
                 }
             }
             DynamicDifficultyManager.Instance.EvaluateBattlePerformance(turns, heroes, bestRecord, hostages);
             Assert.Equal(factor, game.EnemyStatFactor, 3);
         }
 
-        static GameObject UnitWith(int hp)
+        /// <summary>
+        /// A copy of the scene's hero or hostage with that many of its 10 hit points.
+        /// </summary>
+        static GameObject UnitWith(GameObject prefab, int hp)
         {
-            var unit = new GameObject("Unit").AddComponent<MyUnit>();
+            var unit = Object.Instantiate(prefab).GetComponent<MyUnit>();
             unit.TotalHitPoints = 10;
             unit.CurrentHitPoints = hp;
             return unit.gameObject;

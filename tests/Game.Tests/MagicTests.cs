@@ -44,23 +44,22 @@ namespace Game.Tests
             }
         }
 
-        // A trap that kills a unit leaves blood on the unit's cell (Unit.KillByTrap); on spear
-        // ground the trap asks for the blood once more (Trap.TriggerDieEffect).
+        // The level's spikes killing an enemy that walks in leave blood on its cell
+        // (Unit.KillByTrap); on spear ground the trap asks for the blood once more
+        // (Trap.TriggerDieEffect).
         [Theory]
         [InlineData(CellType.None)]
         [InlineData(CellType.OnSpear)]
         public void TrapKillLeavesBloodOnUnitsCell(CellType ground)
         {
             var gui = StartBattle();
-            var knight = HeroOf<Knight>(gui);
-            var cell = knight.Cell;
+            var cell = CellUnder(GameObject.Find("SpikeTrap").transform);
             cell.cellType = ground;
-            var trap = new GameObject("Trap").AddComponent<Trap>();
-            trap.HitDamage = 10;
-            trap.transform.SetParent(cell.transform, false);
-            Program.InFrame(() => trap.gameObject.SendMessage("OnTriggerEnter", knight.GetComponent<Collider>()));
+            var enemy = gui.FetchAllEnemeies()[0];
+            enemy.CurrentHitPoints = 1;
+            Program.InFrame(() => enemy.Move(cell, enemy.FindPath(gui.CellGrid.Cells, cell)));
+            Assert.True(FramesUntil(() => enemy.IsDead, 600));
 
-            Assert.True(knight.IsDead);
             Assert.Equal(CellType.OnBlood, cell.cellType);
         }
 
