@@ -189,22 +189,23 @@ namespace Host
         }
 
         /// <summary>
-        /// The hostage spawner's villagers (minor) and merchants (elite), and on elite levels a
-        /// villager held in the scene: the room trigger around it frees it when a hero walks in and
-        /// shows the way to the withdraw point, where the arrow then points.
+        /// Elite levels hold hostages: the hostage spawner's villagers (minor) and merchants (elite),
+        /// which it places near the heroes standing on the grid when it starts, and a villager held
+        /// in the scene: the room trigger around it frees it when a hero walks in and shows the way
+        /// to the withdraw point, where the arrow then points.
         /// </summary>
         static void Hostages(GameManager gameManager, RuntimeAnimatorController controller)
         {
+            if (!scene.Contains("Elite"))
+            {
+                return;
+            }
             var villager = Units.Hostage("Villager", controller);
             var spawn = Make.Prefab("HostageSpawn").AddComponent<HostageSpawn>();
             spawn.PlayerNumber = Constant.HOSTAGE_PLAYER_NUMBER;
             spawn.MinorHostagePrefabs = new List<GameObject> { villager };
             spawn.EliteHostagePrefabs = new List<GameObject> { Units.Hostage("Merchant", controller) };
             gameManager.HostageSpawnPrefab = spawn.gameObject;
-            if (!scene.Contains("Elite"))
-            {
-                return;
-            }
 
             var room = Make.Trigger(Make.Go("HostageRoom")).AddComponent<HostageTrigger>();
             room.transform.position = At(9, 3) + Vector3.up;

@@ -63,7 +63,7 @@ namespace Game.Tests
         [InlineData(1, 3, 10, 0, 0, 0.65f)]    // Easy ignores the battle results
         public void BattleResultSetsEnemyStrength(int difficulty, int turns, int heroHp, int hostagesLost, int bestRecord, float factor)
         {
-            OpenBattle();
+            OpenBattle("Level01_Elite");
             var game = GameManager.Instance;
             game._GameDifficulty = game.GetGameDifficulty(difficulty);
             var hero = Object.FindObjectOfType<HeroSpawn>().HeroPrefabs[0];

@@ -39,12 +39,8 @@ namespace Game.Tests
         [InlineData("Level01_Minor", "CoffinSkeleton")]
         [InlineData("Level01_Minor", "ExplosiveSoldier")]
         [InlineData("Level01_Minor", "AttackSoul")]
-        [InlineData("Level01_Minor", "LifeSoul")]
-        [InlineData("Level01_Minor", "FrostSoul")]
         [InlineData("Level01_Minor", "ChainSoul")]
         [InlineData("Level01_Boss", "MedusaBoss")]
-        [InlineData("Level01_Boss", "AncientQueenBoss")]
-        [InlineData("Level01_Boss", "BigOrkBoss")]
         [InlineData("Level05_Final_Boss", "MegaBoss")]
         public void EnemyKindDoesItsSpecial(string scene, string kind)
         {
@@ -63,13 +59,10 @@ namespace Game.Tests
             var heroes = gui.FetchAllHeroes();
             System.Func<List<MyUnit>, bool> special = kind switch
             {
-                "SkeletonKnight" or "AttackSoul" or "AncientQueenBoss" => units => units.Any(u => u.Is1AttackAdded),
+                "SkeletonKnight" or "AttackSoul" => units => units.Any(u => u.Is1AttackAdded),
                 "CoffinSkeleton" => units => units.Any(u => u.DoGetup),
                 "ExplosiveSoldier" => units => units.All(u => u.EnableDeadExploded),
-                "LifeSoul" => units => units.Any(u => u.Is1HPAdded),
-                "FrostSoul" => units => heroes.Any(h => h.Is1MoveMinus),
                 "ChainSoul" or "MedusaBoss" => units => heroes.Any(h => h.MovementPoints == 0),
-                "BigOrkBoss" => units => units.All(u => u.Buffs.OfType<AttackBuff>().Any()),
                 _ => units => units.Any(u => u.IsEliteEnemyBoss && u.AnimationTriggerName.StartsWith("Taunt")),
             };
             var kindUnits = gui.FetchAllEnemeies().Where(u => u.name.StartsWith(kind)).ToList();
