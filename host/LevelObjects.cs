@@ -32,7 +32,7 @@ namespace Host
             new object[] { "TrapPit", 8, 1, typeof(TrapPit) },
             new object[] { "PoisonFlyComb", 5, 7, typeof(PoisonFlyComb) },
             new object[] { "SpikeTrap", 6, 2, typeof(Trap) },
-            new object[] { "PowerUp", 4, 6, typeof(PowerUp) },
+            new object[] { "PowerUp", 9, 0, typeof(PowerUp) },
             new object[] { "Loot", 2, 6, typeof(Loot) },
             new object[] { "BossAltar", 7, 5, typeof(BossHealthBuffTrigger), "Boss" },
         };
@@ -120,6 +120,7 @@ namespace Host
             trap.TrapDamageScope = TrapDamageScope.Enemy;
             var power = (PowerUp)objects[typeof(PowerUp)];
             power.AttackUp = 1;
+            power.DefenseUp = 1;
             power.MovemenetUp = 1;
             var loot = (Loot)objects[typeof(Loot)];
             loot.RefillHealth = 1;

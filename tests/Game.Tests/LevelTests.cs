@@ -74,9 +74,9 @@ namespace Game.Tests
             Assert.True(special(kindUnits));
         }
 
-        // The level's obstacles have dropped in onto their cells; the knight's blow sets the
-        // explosion barrel off; a hero walking onto the power-up picks it up; an enemy walking into
-        // the spikes takes their damage.
+        // The level's obstacles have dropped in onto their cells; a hero walking onto the power-up
+        // picks it up; a hero's blow sets the explosion barrel off; an enemy walking into the spikes
+        // takes their damage.
         [Fact]
         public void LevelObjectsReactToUnits()
         {
@@ -84,21 +84,21 @@ namespace Game.Tests
             var crate = Object.FindObjectOfType<Wooden>().GetComponent<ExplosionObstacle>();
             Assert.Equal(crate.ObCell.transform.position, crate.transform.position);
 
+            var power = Object.FindObjectOfType<PowerUp>();
+            var heroes = gui.FetchAllHeroes().OfType<Hero>().ToList();
+            int attack = heroes[0].AttackFactor;
+            WalkTo(heroes[0], CellUnder(power));
+            Assert.True(FramesUntil(() => power == null, 60));
+            Assert.Equal(attack + 1, heroes[0].AttackFactor);
+            Assert.Single(heroes[0].Buffs.OfType<DefenceBuff>());
+
             var barrel = GameObject.Find("ExplosionBarrel").GetComponent<Unit>();
-            var knight = HeroOf<Knight>(gui);
-            WalkTo(knight, gui.CellGrid.Cells.First(c => !c.IsTaken && !c.IsTrap && c.GetDistance(barrel.Cell) == 1));
+            WalkTo(heroes[1], gui.CellGrid.Cells.First(c => !c.IsTaken && !c.IsTrap && c.GetDistance(barrel.Cell) == 1));
             Input.SetKey(KeyCode.Alpha1, true);
             Frames(1);
             Input.SetKey(KeyCode.Alpha1, false);
             Click(barrel);
             Assert.True(FramesUntil(() => barrel == null, 300));
-
-            var power = Object.FindObjectOfType<PowerUp>();
-            var dwarf = HeroOf<Dwarf>(gui);
-            int attack = dwarf.AttackFactor;
-            WalkTo(dwarf, CellUnder(power));
-            Assert.True(FramesUntil(() => power == null, 60));
-            Assert.Equal(attack + 1, dwarf.AttackFactor);
 
             var spikes = CellUnder(GameObject.Find("SpikeTrap").transform);
             var enemy = gui.FetchAllEnemeies()[0];
