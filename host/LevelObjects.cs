@@ -28,11 +28,11 @@ namespace Host
             new object[] { "LowRoof", 3, 5, typeof(CrouchTrigger) },
             new object[] { "Ladder", 9, 7, typeof(Ladder) },
             new object[] { "RoomDoor", 1, 7, typeof(EnemyTrigger) },
-            new object[] { "Cliff", 0, 7, typeof(UnitFallOffTrigger) },
+            new object[] { "Cliff", 9, 0, typeof(UnitFallOffTrigger) },
             new object[] { "TrapPit", 8, 1, typeof(TrapPit) },
             new object[] { "PoisonFlyComb", 5, 7, typeof(PoisonFlyComb) },
             new object[] { "SpikeTrap", 6, 2, typeof(Trap) },
-            new object[] { "PowerUp", 9, 0, typeof(PowerUp) },
+            new object[] { "PowerUp", 0, 7, typeof(PowerUp) },
             new object[] { "Loot", 2, 6, typeof(Loot) },
             new object[] { "BossAltar", 7, 5, typeof(BossHealthBuffTrigger), "Boss" },
         };

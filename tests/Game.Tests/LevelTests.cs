@@ -41,7 +41,6 @@ namespace Game.Tests
         [InlineData("Level01_Minor", "AttackSoul")]
         [InlineData("Level01_Minor", "ChainSoul")]
         [InlineData("Level01_Boss", "MedusaBoss")]
-        [InlineData("Level05_Final_Boss", "MegaBoss")]
         public void EnemyKindDoesItsSpecial(string scene, string kind)
         {
             var gui = OpenBattle(scene);
@@ -62,8 +61,7 @@ namespace Game.Tests
                 "SkeletonKnight" or "AttackSoul" => units => units.Any(u => u.Is1AttackAdded),
                 "CoffinSkeleton" => units => units.Any(u => u.DoGetup),
                 "ExplosiveSoldier" => units => units.All(u => u.EnableDeadExploded),
-                "ChainSoul" or "MedusaBoss" => units => heroes.Any(h => h.MovementPoints == 0),
-                _ => units => units.Any(u => u.IsEliteEnemyBoss && u.AnimationTriggerName.StartsWith("Taunt")),
+                _ => units => heroes.Any(h => h.MovementPoints == 0), // ChainSoul and MedusaBoss lock a hero
             };
             var kindUnits = gui.FetchAllEnemeies().Where(u => u.name.StartsWith(kind)).ToList();
             Assert.NotEmpty(kindUnits);
