@@ -87,11 +87,10 @@ namespace Game.Tests
             wizard.Magic1 = MagicEnum.ACID_BARREL;
             Click("WizardButton");
             Click("Magic20");
-            // A free cell beside the wizard whose cell beyond, where the push lands, is free too;
-            // neither holds a trap of the level.
+            // A free cell beside the wizard whose cell beyond, where the push lands, is free too.
             Vector3 from = wizard.Cell.transform.position;
-            var cell = gui.CellGrid.Cells.First(c => !c.IsTaken && !c.IsTrap && c.GetDistance(wizard.Cell) == 1
-                && gui.CellGrid.Cells.Any(d => !d.IsTaken && !d.IsTrap && Vector3.Distance(d.transform.position, c.transform.position * 2 - from) < 0.1f));
+            var cell = gui.CellGrid.Cells.First(c => !c.IsTaken && c.GetDistance(wizard.Cell) == 1
+                && gui.CellGrid.Cells.Any(d => !d.IsTaken && Vector3.Distance(d.transform.position, c.transform.position * 2 - from) < 0.1f));
             Click(cell);
             var barrel = cell.UnitOnCell.GetComponent<ExplosionUnit>();
             barrel.PushAway(wizard);
