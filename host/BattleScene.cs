@@ -36,7 +36,7 @@ namespace Host
             cameras.ZoomCamera = Make.Go("ZoomCamera", cameras.transform);
             cameras.ZoomCamera.SetActive(false);
             cameras.HeroCameras = new List<GameObject>();
-            foreach (var hero in new[] { Constant.KNIGHT, Constant.WIZARD, Constant.BARBARIAN })
+            foreach (var hero in new[] { Constant.KNIGHT, Constant.WIZARD, Constant.BARBARIAN, Constant.DWARF })
             {
                 cameras.HeroCameras.Add(Make.Go(hero, cameras.transform));
             }
@@ -44,7 +44,8 @@ namespace Host
             Make.Add<InputManager>("InputManager");
             var controller = Units.Controller();
             var gameManager = Make.Add<GameManager>("GameManager");
-            gameManager.EnemySpawnPrefab = EnemySpawnPrefab(controller);
+            Enemies.Build(gameManager, controller);
+            LevelObjects.Scene(gameManager, controller);
             gameManager.LevelPrefabs = new List<GameObject> { Level(Make.Prefab(Constant.LEVEL_OBJ_NAME)) };
             Level(Make.Go(Constant.LEVEL_OBJ_NAME));
 
@@ -55,6 +56,7 @@ namespace Host
                 Units.Hero<Knight>(Constant.KNIGHT, controller, 2),
                 Units.Hero<Wizard>(Constant.WIZARD, controller, 2),
                 Units.Hero<BarbarianGiant>(Constant.BARBARIAN, controller, 3),
+                Units.Hero<Dwarf>(Constant.DWARF, controller, 3),
             };
             SceneHelpers.Battle(heroSpawn.HeroPrefabs);
 
@@ -90,35 +92,13 @@ namespace Host
 
         /// <summary>
         /// The level art: LevelBuild, which drops the level's obstacles in once the heroes are
-        /// equipped.
+        /// equipped, and what stands in the level.
         /// </summary>
         static GameObject Level(GameObject level)
         {
             level.AddComponent<LevelBuild>();
+            LevelObjects.Level(level);
             return level;
-        }
-
-        static GameObject EnemySpawnPrefab(RuntimeAnimatorController controller)
-        {
-            var go = Make.Prefab("EnemySpawn");
-            go.tag = Constant.ENEMY_SPAWN_TAG;
-            var spawn = go.AddComponent<EnemySpawn>();
-            spawn.PlayerNumber = Constant.ENEMY_PLAYER_NUMBER;
-            spawn.BoneSpawnEffectPrefab = Make.Effect("ELVABEX_Fx_EnemyPortal");
-            var skeleton = Units.Enemy("Skeleton", controller, 3, 1, 1, 2, DarkEnergyLevel.Minor_1);
-            skeleton.AddComponent<Skeleton>();
-            var archer = Units.Enemy("SkeletonArcher", controller, 2, 1, 3, 2, DarkEnergyLevel.Minor_2);
-            var soul = Units.Enemy("Soul", controller, 2, 0, 1, 2, DarkEnergyLevel.Minor_1);
-            soul.GetComponent<MyUnit>().attackType = AttackType.Passive;
-            soul.AddComponent<HealSoulEnemey>();
-            spawn.MinorEnemyPrefabs = new List<GameObject> { skeleton, archer };
-            spawn.SoulEnemyPrefabs = new List<GameObject> { soul };
-            spawn.EliteEnemyPrefabs = new List<GameObject> { Units.Enemy("OrcElite", controller, 5, 2, 1, 2, DarkEnergyLevel.Elite) };
-            spawn.TreasureEnemyPrefabs = new List<GameObject> { Units.Enemy("GoblinThief", controller, 3, 1, 1, 3, DarkEnergyLevel.Elite) };
-            var boss = Units.Enemy("BigOrkBoss", controller, 8, 2, 1, 2, DarkEnergyLevel.Boss);
-            boss.AddComponent<BigOrkBoss>();
-            spawn.BossEnemyPrefabs = new List<GameObject> { boss };
-            return go;
         }
 
         /// <summary>
@@ -245,8 +225,7 @@ namespace Host
             order.WizardActionButton = HeroButton("WizardButton", order.transform, order.ActivateWizard);
             order.KnightActionButton = HeroButton("KnightButton", order.transform, order.ActivateKnight);
             order.GiantActionButton = HeroButton("BarbarianButton", order.transform, order.ActivateGiant);
-            // No dwarf takes part in these battles, and its button is reset without a hero check.
-            HeroButton("DwarfButton", order.transform, order.ActivateDwarf).transform.parent.gameObject.SetActive(false);
+            order.DwarfActionButton = HeroButton("DwarfButton", order.transform, order.ActivateDwarf);
 
             hud.DarkEnergyUI_GO = Make.Go("DarkEnergyUI", t);
             Make.Fill(hud.DarkEnergyUI_GO.AddComponent<DarkEnergyUI>());
@@ -256,6 +235,7 @@ namespace Host
             countDown.CountDownNum = 2;
             countDown.CoundDownText = Make.Label("CountDownText", Make.Go("CountDownPanel", t).transform);
             Make.Fill(Make.Add<CoinReputation>("CoinReputation", t));
+            LevelObjects.ChestCounter(t);
 
             hud.ControlPanel = Make.Go("ControlPanel", t);
             var control = hud.ControlPanel.AddComponent<HudControlPanel>();

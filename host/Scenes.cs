@@ -266,8 +266,8 @@ namespace Host
             new object[] { "OilBarrelPrefab", typeof(OilBarrel) },
             new object[] { "WaterBarrelPrefab", typeof(WaterBarrel) },
             new object[] { "AcidBarrelPrefab", typeof(AcidBarrel) },
-            new object[] { "SlimePrefab", typeof(SplitSlime), typeof(Slime) },
-            new object[] { "GolemBossPrefab", typeof(GolemBoss) },
+            new object[] { "SlimePrefab" },
+            new object[] { "GolemBossPrefab" },
         };
 
         /// <summary>
@@ -287,19 +287,13 @@ namespace Host
             {
                 go = Units.Barrel(name.Replace("Prefab", ""), Units.Controller());
             }
-            else if (name == "SlimePrefab")
+            else if (name == "SlimePrefab" || name == "GolemBossPrefab")
             {
-                go = Units.Enemy("Slime", Units.Controller(), 4, 1, 1, 2, DarkEnergyLevel.Minor_1);
-            }
-            else if (name == "GolemBossPrefab")
-            {
-                go = Units.Enemy("GolemBoss", Units.Controller(), 8, 2, 1, 2, DarkEnergyLevel.Boss);
+                go = Enemies.Prefab(name.Replace("Prefab", ""), Units.Controller());
             }
             else
             {
-                go = Effect(name);
-                go.AddComponent<SphereCollider>().isTrigger = true;
-                go.AddComponent<Rigidbody>().isKinematic = true;
+                go = Trigger(Effect(name));
             }
             for (int i = 1; i < scripts.Length; i++)
             {
@@ -315,6 +309,16 @@ namespace Host
             {
                 go.tag = "Oil";
             }
+            return go;
+        }
+
+        /// <summary>
+        /// An object that the units entering it reach: a trigger on a kinematic body.
+        /// </summary>
+        public static GameObject Trigger(GameObject go)
+        {
+            go.AddComponent<SphereCollider>().isTrigger = true;
+            go.AddComponent<Rigidbody>().isKinematic = true;
             return go;
         }
 
@@ -380,19 +384,29 @@ namespace Host
         static List<StackItem> items;
 
         /// <summary>
-        /// The items a run can carry: spells and relics that the heroes get from their equipment.
+        /// The items a run can carry: one for each spell and trap (MagicEnum) and each relic
+        /// (RelicEnum) that the heroes get from their equipment, named "Magic_..." and "Relic_...";
+        /// the potion relic carries the name the game looks it up by.
         /// </summary>
         public static List<StackItem> ItemPrefabs()
         {
             if (items == null)
             {
                 items = new List<StackItem>();
-                Item("Magic_FireIgnite", MagicEnum.FIRE_IGNITE, RelicEnum.None);
-                Item("Magic_WaterRain", MagicEnum.WATER_RAIN, RelicEnum.None);
-                Item("Magic_Rock", MagicEnum.DIRT_ROCK, RelicEnum.None);
-                Item("Relic_Armored", MagicEnum.DEFAULT, RelicEnum.Armored);
-                Item("Relic_StartWithAttack", MagicEnum.DEFAULT, RelicEnum.StartWithAttack);
-                Item(Constant.POTION_NAME, MagicEnum.DEFAULT, RelicEnum.Potion);
+                foreach (MagicEnum magic in Enum.GetValues(typeof(MagicEnum)))
+                {
+                    if (magic != MagicEnum.DEFAULT)
+                    {
+                        Item("Magic_" + magic, magic, RelicEnum.None);
+                    }
+                }
+                foreach (RelicEnum relic in Enum.GetValues(typeof(RelicEnum)))
+                {
+                    if (relic != RelicEnum.None)
+                    {
+                        Item(relic == RelicEnum.Potion ? Constant.POTION_NAME : "Relic_" + relic, MagicEnum.DEFAULT, relic);
+                    }
+                }
             }
             return items;
         }

@@ -69,12 +69,17 @@ namespace Host
         {
             var go = Unit<T>(name, Constant.PLAYER_TAG, controller);
             var hero = go.GetComponent<T>();
+            hero.HeroName = name;
             hero.CurrentHitPoints = hp;
             hero.ActionPoints = 1;
             hero.MovementPoints = 4;
             hero.AttackRange = 2;
             hero.AttackFactor = 1;
             hero.attackType = AttackType.Brute;
+            // The hero's sense of the enemies about him: coffins coming into it open.
+            var detect = Make.Add<EnemyDetectTrigger>("EnemyDetect", go.transform).gameObject.AddComponent<SphereCollider>();
+            detect.isTrigger = true;
+            detect.radius = 4f;
             return go;
         }
 
@@ -92,6 +97,22 @@ namespace Host
             unit.attackType = range > 1 ? AttackType.Physical : AttackType.Melee;
             unit.UnitName = name;
             unit.AttackEffectPrefab = AttackEffect(name + "AttackEffect");
+            return go;
+        }
+
+        /// <summary>
+        /// A hostage: a unit of its own side that only walks after the heroes, cheers and is
+        /// counted when saved; the game sets its reputation when it starts.
+        /// </summary>
+        public static GameObject Hostage(string name, RuntimeAnimatorController controller)
+        {
+            var go = Unit<MyUnit>(name, Constant.HOSTAGE_TAG, controller);
+            go.AddComponent<Hostage>();
+            var unit = go.GetComponent<MyUnit>();
+            unit.CurrentHitPoints = 2;
+            unit.MovementPoints = 3;
+            unit.attackType = AttackType.Passive;
+            unit.UnitName = name;
             return go;
         }
 
@@ -128,8 +149,22 @@ namespace Host
             events.MeleeProjectilePrefab = Projectile(name + "MeleeProjectile");
             events.SlashObj = Make.Add<ParticleSystem>("Slash", model.transform).gameObject;
             Make.Fill(events);
+            go.AddComponent<UnitDescription>().Description = name;
             Make.Fill(unit);
+            HpBar(unit);
             return go;
+        }
+
+        /// <summary>
+        /// The unit's bar over its head: the HealthBar object holding the bar images that
+        /// UpdateHpBar scales and the hit-point number.
+        /// </summary>
+        static void HpBar(MyUnit unit)
+        {
+            var bar = Make.Add<HealthBar>("HealthCanvas", unit.transform).transform;
+            Make.Image(Constant.HEALTH_BAR_BG, bar);
+            Make.Image(Constant.HEALTH_BAR, bar);
+            unit.HpNumberTextObj.transform.SetParent(bar, false);
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace Game.Tests
             var gui = StartBattle(equip =>
             {
                 var rewards = equip.RewardCanvas.GetComponent<ELVABEX.RewardCanvas>().Magics_Common;
-                equip.AddInventoryItem(rewards.Select(n => n.GetComponentInChildren<RewardItem>(true).Reward).First(r => r.Item.name == "Magic_WaterRain"));
+                equip.AddInventoryItem(rewards.Select(n => n.GetComponentInChildren<RewardItem>(true).Reward).First(r => r.Item.name == "Magic_WATER_RAIN"));
                 var item = equip.InventoryCanvas.GetComponent<InventoryCanvas>().Inventory.GetComponentInChildren<StackItem>();
                 var cell = GameObject.Find("WizardEquipmentCell0").GetComponent<StackCell>();
                 Program.InFrame(() => cell.DropItem(item));

@@ -2,7 +2,6 @@ using System.Linq;
 using ELVABEX;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -15,25 +14,10 @@ namespace Game.Tests
     public class SlipTests : GameTest
     {
         // Opens a battle and presses the equip screen's start button: HeroSpawn clones each hero
-        // prefab ("Knight(Clone)") and initialises it. The scene has no Dwarf: one is added, with
-        // its action button.
-        static GuiController StartLevel(string scene = "Level01_Minor", bool dwarf = false)
+        // prefab ("Knight(Clone)") and initialises it.
+        static GuiController StartLevel(string scene = "Level01_Minor")
         {
             var gui = OpenBattle(scene);
-            if (dwarf)
-            {
-                var spawn = Object.FindObjectOfType<HeroSpawn>();
-                var prefab = new GameObject(Constant.DWARF);
-                prefab.transform.SetParent(spawn.HeroPrefabs[0].transform.parent, false);
-                prefab.tag = Constant.PLAYER_TAG;
-                prefab.AddComponent<Renderer>();
-                var d = prefab.AddComponent<Dwarf>();
-                d.MovementSpeed = 4f;
-                d.TotalHitPoints = d.CurrentHitPoints = 3;
-                spawn.HeroPrefabs.Add(prefab);
-                var order = HeroActionOrder.Instance;
-                order.DwarfActionButton = order.GetComponentsInChildren<Button>(true).Single(b => b.name == "DwarfButton");
-            }
             Click("StartBattle");
             return gui;
         }
@@ -50,13 +34,13 @@ namespace Game.Tests
         [InlineData(Constant.DWARF)]
         public void HeroStatsComeBackAsSaved(string name)
         {
-            var hero = HeroNamed(StartLevel(dwarf: true), name);
+            var hero = HeroNamed(StartLevel(), name);
             hero.Level = 3;
             hero.Experience = 1234;
             hero.CurrentHitPoints = 1;
             GameManager.Instance.SaveHeroValues();
 
-            hero = HeroNamed(StartLevel(dwarf: true), name);
+            hero = HeroNamed(StartLevel(), name);
             Assert.Equal(new[] { 3, 1234, 1 }, new[] { hero.Level, hero.Experience, hero.CurrentHitPoints });
         }
 
@@ -72,17 +56,15 @@ namespace Game.Tests
             Assert.Equal(EnemyLevelUp.LevelUp1, GameManager.Instance.EnemyLevel);
         }
 
-        // A hero stopped on a chest gains its experience, which the results screen's total holds.
+        // A hero stopped on a chest of a treasure level gains its experience, which the results
+        // screen's total holds.
         [Fact]
         public void ChestExperienceCountsInLevelTotal()
         {
-            var gui = StartLevel();
+            var gui = StartLevel("Level01_Treasure");
             FramesUntil(() => PlayersTurn(gui), 60 * 30);
             int total = gui.CellGrid.TotalExpGained;
-            var chest = new GameObject("Chest");
-            chest.transform.position = gui.FetchAllHeroes()[0].transform.position;
-            chest.AddComponent<BoxCollider>().isTrigger = true;
-            chest.AddComponent<GoldCoinsChest>();
+            WalkTo(HeroNamed(gui, Constant.KNIGHT), CellUnder(Object.FindObjectOfType<GoldCoinsChest>()));
             Frames(3);
             Assert.Equal(total + 200, gui.CellGrid.TotalExpGained);
         }
@@ -108,8 +90,7 @@ namespace Game.Tests
         public void AngerActionRelicGivesActionWhenHit()
         {
             var inventory = OpenBattle().InventoryCanvas;
-            var relic = inventory.GetComponent<SaveLoad>().ItemPrefabs.First(i => i.GetComponent<DummyEquipment>().relic1 != RelicEnum.None);
-            relic.GetComponent<DummyEquipment>().relic1 = RelicEnum.Anger_Action;
+            var relic = inventory.GetComponent<SaveLoad>().ItemPrefabs.First(i => i.GetComponent<DummyEquipment>().relic1 == RelicEnum.Anger_Action);
             inventory.GetComponentInChildren<PlayerUI>(true).KnightEquipment.GetComponent<StackGroup>().AddItemFromPrefab(relic, 1);
             Click("StartBattle");
             Frames(1);
@@ -120,17 +101,14 @@ namespace Game.Tests
             Assert.Single(knight.Buffs, b => b.GetType().Name == "ActionPointBuff");
         }
 
-        // An Evil God summoning at the player's turn spawns enemies into the cells its spawner
-        // marked at the end of the enemies' turn.
+        // The final level's Evil God, summoning at the player's turn, spawns enemies into the cells
+        // its spawner marked at the end of the enemies' turn.
         [Fact]
         public void EvilGodSummonSpawnsEnemies()
         {
-            var gui = StartLevel();
+            var gui = StartLevel("Level05_Final_Boss");
             FramesUntil(() => PlayersTurn(gui), 60 * 30);
-            var god = gui.FetchAllEnemeies()[0].gameObject.AddComponent<EvilGod>();
-            god.TurnModToTriggerSpawn = 1;
-            god.spawns = Object.FindObjectsOfType<EnemySpawn>();
-            Frames(1);
+            Object.FindObjectOfType<EvilGod>().TurnModToTriggerSpawn = 1;
             Press(gui.NextButton);
             FramesUntil(() => !PlayersTurn(gui), 30 * 10);
             FramesUntil(() => PlayersTurn(gui), 60 * 30);
