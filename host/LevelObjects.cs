@@ -94,7 +94,7 @@ namespace Host
                     continue;
                 }
                 int column = (int)a[1], row = (int)a[2];
-                bool solid = a[3] == typeof(ExplosionObstacle);
+                bool solid = (Type)a[3] == typeof(ExplosionObstacle);
                 var go = solid ? Obstacle((string)a[0]) : Make.Trigger(Make.Go((string)a[0]));
                 go.transform.SetParent(level.transform, false);
                 go.transform.position = At(column, row) + (solid ? Vector3.zero : Vector3.up);
@@ -111,7 +111,7 @@ namespace Host
                 }
                 var cell = CellAt(column, row);
                 cell.IsTrap |= Array.IndexOf(Traps, a[3]) >= 0;
-                cell.IsTakenByGoalTarget |= a[3] == typeof(PowerUp) || a[3] == typeof(Loot);
+                cell.IsTakenByGoalTarget |= (Type)a[3] == typeof(PowerUp) || (Type)a[3] == typeof(Loot);
             }
             // The level's spikes are set against the dead: they hurt the enemies walking in.
             var trap = (Trap)objects[typeof(Trap)];
