@@ -93,11 +93,11 @@ namespace Host
                 {
                     continue;
                 }
-                int column = (int)a[1], row = (int)a[2];
+                var cell = CellAt((int)a[1], (int)a[2]);
                 bool solid = (Type)a[3] == typeof(ExplosionObstacle);
                 var go = solid ? Obstacle((string)a[0]) : Make.Trigger(Make.Go((string)a[0]));
                 go.transform.SetParent(level.transform, false);
-                go.transform.position = At(column, row) + (solid ? Vector3.zero : Vector3.up);
+                go.transform.position = cell.transform.position + (solid ? Vector3.zero : Vector3.up);
                 for (int i = 3; i < a.Length && a[i] is Type; i++)
                 {
                     objects[(Type)a[i]] = go.AddComponent((Type)a[i]);
@@ -107,9 +107,8 @@ namespace Host
                 {
                     var obstacle = go.GetComponent<ExplosionObstacle>();
                     Make.Image(Constant.HEALTH_BAR, obstacle.HealthBarObj.transform);
-                    obstacle.ObCell = CellAt(column, row);
+                    obstacle.ObCell = cell;
                 }
-                var cell = CellAt(column, row);
                 cell.IsTrap |= Array.IndexOf(Traps, a[3]) >= 0;
                 cell.IsTakenByGoalTarget |= (Type)a[3] == typeof(PowerUp) || (Type)a[3] == typeof(Loot);
             }

@@ -174,9 +174,7 @@ namespace Host
         {
             var go = Make.Effect(name);
             go.AddComponent<Trap>();
-            go.AddComponent<SphereCollider>().isTrigger = true;
-            go.AddComponent<Rigidbody>().isKinematic = true;
-            return go;
+            return Make.Trigger(go);
         }
 
         /// <summary>
@@ -187,10 +185,7 @@ namespace Host
         {
             var go = Make.Prefab(name);
             var shot = go.AddComponent<MagicProjectileScript>();
-            var trigger = go.AddComponent<SphereCollider>();
-            trigger.isTrigger = true;
-            trigger.radius = 0.5f;
-            go.AddComponent<Rigidbody>().isKinematic = true;
+            Make.Trigger(go).GetComponent<SphereCollider>().radius = 0.5f;
             Make.Fill(shot);
             return go;
         }
