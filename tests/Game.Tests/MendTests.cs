@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using ELVABEX;
 using Host;
@@ -51,13 +52,16 @@ namespace Game.Tests
             var gui = StartBattle();
             Assert.True(gui.AcidBarrelPrefab != null, "the battle scene holds no AcidBarrelPrefab");
             var wizard = HeroOf<Wizard>(gui);
+            // A free cell beside the wizard whose cell beyond, where the push lands, is free too;
+            // the start cells are random, so the wizard first walks where there is one.
+            var cells = gui.CellGrid.Cells;
+            Func<Cell, Cell> pushSpot = w => cells.FirstOrDefault(c => !c.IsTaken && c.GetDistance(w) == 1
+                && cells.Any(d => !d.IsTaken && Vector3.Distance(d.transform.position, c.transform.position * 2 - w.transform.position) < 0.1f));
+            WalkTo(wizard, cells.First(w => !w.IsTaken && pushSpot(w) != null));
+            var cell = pushSpot(wizard.Cell);
             wizard.Magic1 = MagicEnum.ACID_BARREL;
             Click("WizardButton");
             Click("Magic20");
-            // A free cell beside the wizard whose cell beyond, where the push lands, is free too.
-            Vector3 from = wizard.Cell.transform.position;
-            var cell = gui.CellGrid.Cells.First(c => !c.IsTaken && c.GetDistance(wizard.Cell) == 1
-                && gui.CellGrid.Cells.Any(d => !d.IsTaken && Vector3.Distance(d.transform.position, c.transform.position * 2 - from) < 0.1f));
             Click(cell);
             var barrel = cell.UnitOnCell.GetComponent<ExplosionUnit>();
             barrel.PushAway(wizard);
