@@ -18,6 +18,9 @@ public class ExplosionObstacle : MonoBehaviour {
     public Cell ObCell;
 
     private void Start() {
+        // The obstacle stands on its cell until it is destroyed: a move onto it is refused.
+        ObCell.IsTaken = true;
+        ObCell.UnitOnCell = gameObject;
         if (HealthBarObj == null) {
             return;
         }

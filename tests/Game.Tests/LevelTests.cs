@@ -106,6 +106,21 @@ namespace Game.Tests
             Assert.Equal(hp - 1, enemy.CurrentHitPoints);
         }
 
+        // An obstacle stands on its cell: the cell is taken with the obstacle on it, and a hero
+        // sent onto it stays where he is.
+        [Fact]
+        public void ObstacleHoldsItsCell()
+        {
+            var gui = StartLevel("Level01_Minor");
+            var block = Object.FindObjectOfType<StoppableObstacle>().GetComponent<ExplosionObstacle>();
+            Assert.True(block.ObCell.IsTaken);
+            Assert.Same(block.gameObject, block.ObCell.UnitOnCell);
+            var knight = HeroOf<Knight>(gui);
+            var from = knight.Cell;
+            WalkTo(knight, block.ObCell);
+            Assert.Same(from, knight.Cell);
+        }
+
         // A hero walking into the room where a villager is held frees it: the villager may move
         // and follows its rescuer, and the arrow turns to the withdraw point.
         [Fact]
