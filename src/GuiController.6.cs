@@ -563,12 +563,13 @@ public partial class GuiController
 
     /// <summary>
     /// A random free cell of plain ground, away from enemy spawns, for a hero to run to at the
-    /// start of a battle; null when there is none.
+    /// start of a battle; null when there is none. No unit stands on it: the heroes still on their
+    /// spawn cell keep it though the first one to leave has cleared it.
     /// </summary>
     public Cell FetchRandomHeroStartCell(Hero hero)
     {
         if (hero == null || CellGrid == null) return null;
-        List<Cell> cells = CellGrid.Cells.FindAll(c => IsCellFree(c) && c.cellType == CellType.None && !c.IsUnitSpawn);
+        List<Cell> cells = CellGrid.Cells.FindAll(c => IsCellFree(c) && c.cellType == CellType.None && !c.IsUnitSpawn && !CellGrid.Units.Exists(u => u.Cell == c));
         return cells.Count == 0 ? null : cells[_rnd.Next(cells.Count)];
     }
 }

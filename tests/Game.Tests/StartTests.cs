@@ -73,5 +73,23 @@ namespace Game.Tests
             Click(hero);
             Assert.IsType<UnitStateMarkedAsSelected>(hero.UnitState);
         }
+
+        // The heroes leave their spawn cell one after another; once the first has gone, the cell
+        // still holds the others, so no hero draws it as his start cell. Each hero ends on a cell
+        // that holds him.
+        [Fact]
+        public void HeroStartCellIsOneNoUnitStandsOn()
+        {
+            var standing = new List<Cell>();
+            var drawn = new List<Cell>();
+            var gui = StartBattle(equip => EventManager.StartListening("FinishLevelBuild", () =>
+            {
+                var heroes = equip.FetchAllHeroes();
+                standing.AddRange(heroes.Select(h => h.Cell));
+                drawn.AddRange(Enumerable.Range(0, 500).Select(i => equip.FetchRandomHeroStartCell((Hero)heroes.Last())));
+            }));
+            Assert.Empty(drawn.Intersect(standing));
+            Assert.All(gui.FetchAllHeroes(), h => Assert.Same(h.gameObject, h.Cell.UnitOnCell));
+        }
     }
 }
