@@ -505,6 +505,8 @@ namespace ELVABEX
 
                     int baseATK = (unit.AttackFactor > 0) ? unit.AttackFactor : 1;       // Prevent zero
                     unit.AttackFactor = Mathf.RoundToInt(baseATK * factor);
+                    // The elite and boss buffs below scale the unit's own dark-energy factor.
+                    unit.DarkEnergyDamageFactor = GameManager.Instance.FetchDarkEnergy(unit);
                     
                     // Buff Elite and Boss
                     if (GuiController.Instance.TurnCount == 0)
@@ -564,8 +566,11 @@ namespace ELVABEX
                             }
                         }
                     }
-                    // Initialize runs after scaling and buffs, so it sees the final stats.
+                    // Initialize runs after scaling and buffs, so it sees the final stats. It
+                    // fetches the dark-energy factor again, so the scaled one is put back.
+                    int darkEnergy = unit.DarkEnergyDamageFactor;
                     unit.Initialize();
+                    unit.DarkEnergyDamageFactor = darkEnergy;
                     unit.IsJustSpawned = true;
 
                     // 스폰 시 ClimbOutGround 트리거

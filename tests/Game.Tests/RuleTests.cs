@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ELVABEX;
 using TMPro;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -45,6 +46,21 @@ namespace Game.Tests
                 }
             }
             Assert.True(FramesUntil(() => gui.RewardCanvas.gameObject.activeInHierarchy, 30 * 60));
+        }
+
+        // The elite of an elite level carries 1.8 times its kind's dark energy: killing it drains
+        // that much from the bar.
+        [Fact]
+        public void KilledEliteDrainsItsScaledEnergy()
+        {
+            var gui = OpenBattle("Level01_Elite");
+            Click("StartBattle");
+            Assert.True(FramesUntil(() => PlayersTurn(gui), 60 * 30));
+            var bar = HudManager.Instance.DarkEnergyUI_GO.GetComponent<DarkEnergyUI>();
+            int energy = bar.currentEnergy;
+            var elite = gui.FetchAllEnemeies().Single(e => e.IsEliteEnemyBoss);
+            elite.KillByTrap();
+            Assert.Equal(energy - Mathf.RoundToInt(GameManager.Instance.FetchDarkEnergy(elite) * 1.8f), bar.currentEnergy);
         }
 
         // A hero down drops the reputation bar by the hero's factor, once, and the saved
