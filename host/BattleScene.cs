@@ -345,8 +345,9 @@ namespace Host
         }
 
         /// <summary>
-        /// The reward offers: one RewardNode prefab per item, sorted into the lists the level kinds
-        /// draw from; clicking an offer picks it.
+        /// The reward offers: one RewardNode prefab per item, in the lists of its kind (Magics_ hold
+        /// the spells, Relics_ the relics, Potions_ the potion), which the level kinds draw from;
+        /// clicking an offer picks it.
         /// </summary>
         static void Rewards(ELVABEX.RewardCanvas canvas)
         {
@@ -369,7 +370,7 @@ namespace Host
             {
                 if (field.FieldType == typeof(List<RewardNode>))
                 {
-                    field.SetValue(canvas, new List<RewardNode>(nodes));
+                    field.SetValue(canvas, nodes.FindAll(n => field.Name.StartsWith(n.name.Split('_')[1] + "s_")));
                 }
             }
         }
