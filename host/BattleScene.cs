@@ -346,8 +346,8 @@ namespace Host
 
         /// <summary>
         /// The reward offers: one RewardNode prefab per item, in the lists of its kind (Magics_ hold
-        /// the spells, Relics_ the relics, Potions_ the potion), which the level kinds draw from;
-        /// clicking an offer picks it.
+        /// the spells, Relics_ and Equipments_ the relics that the heroes equip, Potions_ the
+        /// potion), which the level kinds draw from; clicking an offer picks it.
         /// </summary>
         static void Rewards(ELVABEX.RewardCanvas canvas)
         {
@@ -370,7 +370,8 @@ namespace Host
             {
                 if (field.FieldType == typeof(List<RewardNode>))
                 {
-                    field.SetValue(canvas, nodes.FindAll(n => field.Name.StartsWith(n.name.Split('_')[1] + "s_")));
+                    field.SetValue(canvas, nodes.FindAll(n => field.Name.StartsWith(n.name.Split('_')[1] + "s_")
+                        || n.name.StartsWith("Reward_Relic_") && field.Name.StartsWith("Equipments_")));
                 }
             }
         }

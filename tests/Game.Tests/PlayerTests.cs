@@ -77,14 +77,13 @@ namespace Game.Tests
             Assert.Equal(new[] { offers.Last().Reward.Item.name }, bag);
         }
 
-        // Each offer comes as the kind of its item, a spell as a spell and a relic as a relic; a
-        // minor level's equipment slots, with no equipment in the scene, offer relics.
+        // Each offer comes as the kind of its item: a spell only as a spell.
         [Fact]
         public void RewardsOfferedAsTheirKind()
         {
             var offers = Win(StartBattle()).GetComponentsInChildren<RewardItem>();
             Assert.NotEmpty(offers);
-            Assert.All(offers, o => Assert.Equal(o.Reward.Item.GetComponent<DummyEquipment>().magic1 == MagicEnum.DEFAULT ? RewardType.Relic : RewardType.Magic, o.rewardType));
+            Assert.All(offers, o => Assert.Equal(o.Reward.Item.GetComponent<DummyEquipment>().magic1 != MagicEnum.DEFAULT, o.rewardType == RewardType.Magic));
         }
 
         // The pause menu's Restart asks first; the confirmation's Restart keeps the difficulty's
