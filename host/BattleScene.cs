@@ -146,7 +146,7 @@ namespace Host
             Make.Button("GameOverMenu", gui.GameOverCanvas.transform, gui.MoveToMainMenu);
 
             gui.HeroAbilityCanvas = Make.Canvas("HeroAbilityCanvas", t);
-            HudParts.Abilities(gui.HeroAbilityCanvas.gameObject.AddComponent<HeroAbilityCanvas>());
+            HudParts.Abilities(gui.HeroAbilityCanvas.gameObject.AddComponent<HeroAbilityCanvas>(), complete);
 
             gui.PauseMenuCanvas = Make.Canvas("PauseMenuCanvas", t);
             var pause = gui.PauseMenuCanvas.gameObject.AddComponent<PauseCanvas>();

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using ELVABEX;
+using Pixelplacement;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,21 +23,28 @@ namespace Host
         /// <summary>
         /// The ability panels of the HeroAbilityCanvas, each with its Ability entries: the wizard's
         /// older panel under WizardAbility, the others under HeroAbilityDisplay. They are hidden, as
-        /// the canvas's Awake leaves them when the scene loads.
+        /// the canvas's Awake leaves them when the scene loads. A hero's unlock button on the
+        /// level-complete screen opens the canvas with that hero's panel, and the close button goes
+        /// back to that screen. The entry under the pointer shows its description in the panel's.
         /// </summary>
-        public static void Abilities(HeroAbilityCanvas canvas)
+        public static void Abilities(HeroAbilityCanvas canvas, LevelComplete complete)
         {
-            canvas.KnightAbility = AbilityPanel("KnightAbility", canvas.transform, Constant.KNIGHT);
-            canvas.WizardAbility = AbilityPanel("WizardAbility", canvas.transform, null);
-            canvas.GiantAbility = AbilityPanel("GiantAbility", canvas.transform, Constant.BARBARIAN);
-            canvas.DrawfAbility = AbilityPanel("DrawfAbility", canvas.transform, Constant.DWARF);
+            canvas.KnightAbility = AbilityPanel("KnightAbility", canvas.transform, Constant.KNIGHT, complete.KnightExpAndLevelInfo);
+            canvas.WizardAbility = AbilityPanel("WizardAbility", canvas.transform, null, complete.WizardExpAndLevelInfo);
+            canvas.GiantAbility = AbilityPanel("GiantAbility", canvas.transform, Constant.BARBARIAN, complete.GiantExpAndLevelInfo);
+            canvas.DrawfAbility = AbilityPanel("DrawfAbility", canvas.transform, Constant.DWARF, complete.DwarfExpAndLevelInfo);
+            Make.Button("AbilityClose", canvas.transform, complete.GetComponent<DisplayObject>().Solo);
         }
 
-        static GameObject AbilityPanel(string name, Transform parent, string heroName)
+        static GameObject AbilityPanel(string name, Transform parent, string heroName, GameObject heroGain)
         {
             var panel = Make.Go(name, parent);
             // Hidden first, so the entries wake with their references set.
             panel.SetActive(false);
+            var unlock = heroGain.GetComponent<HeroGainedExpAndLevel>().UnlockAbilityButton.GetComponent<Button>().onClick;
+            unlock.AddListener(parent.GetComponent<DisplayObject>().Solo);
+            unlock.AddListener(panel.AddComponent<DisplayObject>().Solo);
+            var desc = Make.Add<Text>("AbilityDescText", panel.transform).gameObject;
             for (int i = 1; i <= AbilityEntries; i++)
             {
                 var entry = Make.Image(name + i, panel.transform);
@@ -48,7 +56,10 @@ namespace Host
                 // The name label's text is the localization key that Ability reads in Awake.
                 ability.AbilityNameText = Make.Add<Text>("AbilityNameText", entry.transform).gameObject;
                 ability.AbilityNameText.GetComponent<Text>().text = name + i;
-                ability.AbilityDescText = Make.Add<Text>("AbilityDescText", entry.transform).gameObject;
+                ability.AbilityDescText = desc;
+                var pointer = entry.gameObject.AddComponent<PointerCalls>();
+                pointer.Enter.AddListener(ability.DisplayDesc);
+                pointer.Exit.AddListener(ability.Dehighlight);
             }
             if (heroName != null)
             {

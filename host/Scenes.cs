@@ -444,4 +444,23 @@ namespace Host
             method.Invoke(Target, args);
         }
     }
+
+    /// <summary>
+    /// The scene's event trigger: the pointer entering and leaving the object runs the calls it holds.
+    /// </summary>
+    public class PointerCalls : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+    {
+        public UnityEvent Enter = new UnityEvent();
+        public UnityEvent Exit = new UnityEvent();
+
+        public void OnPointerEnter(PointerEventData eventData)
+        {
+            Enter.Invoke();
+        }
+
+        public void OnPointerExit(PointerEventData eventData)
+        {
+            Exit.Invoke();
+        }
+    }
 }
