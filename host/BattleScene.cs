@@ -217,7 +217,8 @@ namespace Host
             hud.AbilityInfoPanel = Make.Go("AbilityInfoPanel", t);
             Make.Fill(hud.AbilityInfoPanel.AddComponent<AbilityInfo>());
             hud.MagicInfoPanel = Make.Go("HudMagicInfoPanel", t);
-            hud.HeroInfoPanel = Make.Go("HeroInfoPanel", t);
+            // Beside the HUD, which is hidden at load, so the panel's Start runs when the scene loads.
+            hud.HeroInfoPanel = Make.Go("HeroInfoPanel", parent);
             Make.Fill(hud.HeroInfoPanel.AddComponent<HeroInfo>());
 
             hud.HeroActionOrderPanel = Make.Go("HeroActionOrderPanel", t);
