@@ -118,10 +118,16 @@ namespace Host
 
             gui.RelicCanvas = Make.Go("RelicCanvas", t);
             var relics = gui.RelicCanvas.AddComponent<RelicCanvas>();
-            relics.WizardEquipment = Equipment("WizardRelics", relics.transform);
-            relics.KnightEquipment = Equipment("KnightRelics", relics.transform);
-            relics.GiantEquipment = Equipment("BarbarianRelics", relics.transform);
-            relics.DwarfEquipment = Equipment("DwarfRelics", relics.transform);
+            // Its groups hold what the equip step put on each hero: the start button saves the
+            // equipment, then the canvas's own SaveLoad (through its PlayerUI) loads it into them.
+            var relicsUI = gui.RelicCanvas.AddComponent<PlayerUI>();
+            relics.WizardEquipment = relicsUI.WizardEquipment = Equipment("WizardRelics", relics.transform);
+            relics.KnightEquipment = relicsUI.KnightEquipment = Equipment("KnightRelics", relics.transform);
+            relics.GiantEquipment = relicsUI.GiantEquipment = Equipment("BarbarianRelics", relics.transform);
+            relics.DwarfEquipment = relicsUI.DwarfEquipment = Equipment("DwarfRelics", relics.transform);
+            var relicsSave = gui.RelicCanvas.AddComponent<SaveLoad>();
+            relicsSave.ItemPrefabs = new List<StackItem>(Make.ItemPrefabs());
+            t.Find("InventoryCanvas/StartBattle").GetComponent<Button>().onClick.AddListener(relicsSave.Load);
             gui.RelicCanvas.SetActive(false);
 
             gui.LevelCompleteCanvas = Make.Canvas("LevelCompleteCanvas", t);
