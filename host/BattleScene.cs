@@ -216,6 +216,9 @@ namespace Host
             hud.BarbarianAttackDescPanel = Make.Go("BarbarianAttackDescPanel", t);
             hud.AttackInfoPanel = Make.Go("AttackInfoPanel", t);
             Make.Fill(hud.AttackInfoPanel.AddComponent<AttackInfo>());
+            Make.Label("ChanceToHitText", hud.AttackInfoPanel.transform);
+            Make.Label("DamageText", hud.AttackInfoPanel.transform);
+            Make.Label("AttackTargetText", hud.AttackInfoPanel.transform);
             hud.CellDescPanelGO = Make.Go("CellDescPanel", t);
             Make.Fill(hud.CellDescPanelGO.AddComponent<ItemDescriptionPanel>());
             hud.UnitDescPanelGO = Make.Go("UnitDescPanel", t);
