@@ -25,8 +25,8 @@ namespace ELVABEX
       }
 
       // Child texts are found by a substring of their names, so renaming the TMP objects silently
-      // stops them updating.
-      foreach (var text in GetComponentsInChildren<TMP_Text>())
+      // stops them updating. The hidden ones count too: the panel is shown only after they are filled.
+      foreach (var text in GetComponentsInChildren<TMP_Text>(true))
       {
         if (text.name.Contains("ChanceToHitText"))
         {

@@ -353,8 +353,6 @@ namespace ELVABEX
 
         public void DisplayAttackInfoPanel(Unit attacker, Unit defender)
         {
-            // This only fills the panel and never activates it, so it shows only if something else
-            // has made it active.
             if (AttackInfoPanel == null) return;
             var attackInfo = AttackInfoPanel.GetComponent<AttackInfo>();
             attackInfo.Display(attacker, defender);
