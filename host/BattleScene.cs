@@ -118,10 +118,16 @@ namespace Host
 
             gui.RelicCanvas = Make.Go("RelicCanvas", t);
             var relics = gui.RelicCanvas.AddComponent<RelicCanvas>();
-            relics.WizardEquipment = Equipment("WizardRelics", relics.transform);
-            relics.KnightEquipment = Equipment("KnightRelics", relics.transform);
-            relics.GiantEquipment = Equipment("BarbarianRelics", relics.transform);
-            relics.DwarfEquipment = Equipment("DwarfRelics", relics.transform);
+            // Its groups hold what the equip step put on each hero: the start button saves the
+            // equipment, then the canvas's own SaveLoad (through its PlayerUI) loads it into them.
+            var relicsUI = gui.RelicCanvas.AddComponent<PlayerUI>();
+            relics.WizardEquipment = relicsUI.WizardEquipment = Equipment("WizardRelics", relics.transform);
+            relics.KnightEquipment = relicsUI.KnightEquipment = Equipment("KnightRelics", relics.transform);
+            relics.GiantEquipment = relicsUI.GiantEquipment = Equipment("BarbarianRelics", relics.transform);
+            relics.DwarfEquipment = relicsUI.DwarfEquipment = Equipment("DwarfRelics", relics.transform);
+            var relicsSave = gui.RelicCanvas.AddComponent<SaveLoad>();
+            relicsSave.ItemPrefabs = new List<StackItem>(Make.ItemPrefabs());
+            t.Find("InventoryCanvas/StartBattle").GetComponent<Button>().onClick.AddListener(relicsSave.Load);
             gui.RelicCanvas.SetActive(false);
 
             gui.LevelCompleteCanvas = Make.Canvas("LevelCompleteCanvas", t);
@@ -146,7 +152,7 @@ namespace Host
             Make.Button("GameOverMenu", gui.GameOverCanvas.transform, gui.MoveToMainMenu);
 
             gui.HeroAbilityCanvas = Make.Canvas("HeroAbilityCanvas", t);
-            HudParts.Abilities(gui.HeroAbilityCanvas.gameObject.AddComponent<HeroAbilityCanvas>());
+            HudParts.Abilities(gui.HeroAbilityCanvas.gameObject.AddComponent<HeroAbilityCanvas>(), complete);
 
             gui.PauseMenuCanvas = Make.Canvas("PauseMenuCanvas", t);
             var pause = gui.PauseMenuCanvas.gameObject.AddComponent<PauseCanvas>();
@@ -210,6 +216,9 @@ namespace Host
             hud.BarbarianAttackDescPanel = Make.Go("BarbarianAttackDescPanel", t);
             hud.AttackInfoPanel = Make.Go("AttackInfoPanel", t);
             Make.Fill(hud.AttackInfoPanel.AddComponent<AttackInfo>());
+            Make.Label("ChanceToHitText", hud.AttackInfoPanel.transform);
+            Make.Label("DamageText", hud.AttackInfoPanel.transform);
+            Make.Label("AttackTargetText", hud.AttackInfoPanel.transform);
             hud.CellDescPanelGO = Make.Go("CellDescPanel", t);
             Make.Fill(hud.CellDescPanelGO.AddComponent<ItemDescriptionPanel>());
             hud.UnitDescPanelGO = Make.Go("UnitDescPanel", t);
@@ -217,7 +226,8 @@ namespace Host
             hud.AbilityInfoPanel = Make.Go("AbilityInfoPanel", t);
             Make.Fill(hud.AbilityInfoPanel.AddComponent<AbilityInfo>());
             hud.MagicInfoPanel = Make.Go("HudMagicInfoPanel", t);
-            hud.HeroInfoPanel = Make.Go("HeroInfoPanel", t);
+            // Beside the HUD, which is hidden at load, so the panel's Start runs when the scene loads.
+            hud.HeroInfoPanel = Make.Go("HeroInfoPanel", parent);
             Make.Fill(hud.HeroInfoPanel.AddComponent<HeroInfo>());
 
             hud.HeroActionOrderPanel = Make.Go("HeroActionOrderPanel", t);
