@@ -25,11 +25,12 @@ namespace Game.Tests
             Assert.True(gui.RelicCanvas.GetComponent<RelicCanvas>().GiantEquipment.gameObject.activeSelf);
         }
 
-        // Level complete counts the living heroes: a dead holder's treasure relic adds no coins,
-        // and only the living heroes' values are saved for the next battle.
+        // Level complete counts the living heroes: a dead holder's treasure relic adds no coins to
+        // the saved ones, and only the living heroes' values are saved for the next battle.
         [Fact]
         public void LevelCompleteCountsLivingHeroes()
         {
+            ES3.Save("Coins", 40, Constant.ES3_FILE);
             var gui = StartBattle();
             var knight = HeroOf<Knight>(gui);
             var wizard = HeroOf<Wizard>(gui);
@@ -38,7 +39,7 @@ namespace Game.Tests
             knight.KillByTrap();
             Win(gui);
             Click("RewardContinue");
-            Assert.Equal(GameManager.Instance.Coins, ES3.Load("Coins", Constant.ES3_FILE, 0));
+            Assert.Equal(40 + GameManager.Instance.Coins, ES3.Load("Coins", Constant.ES3_FILE, 0));
             Click("LevelCompleteContinue");
             Assert.Equal(knightSavedHp, ES3.Load("KnightCurrentHitPoints", Constant.ES3_FILE, -1));
             Assert.Equal(wizard.CurrentHitPoints, ES3.Load("WizardCurrentHitPoints", Constant.ES3_FILE, -1));
