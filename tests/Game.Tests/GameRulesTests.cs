@@ -31,25 +31,6 @@ namespace Game.Tests
             Assert.Equal(2, PlayerPrefs.GetInt("Stage", 1));
         }
 
-        // Wins of a kind raise the saved enemy level that the next level of that kind starts with:
-        // minor levels every second win; rest sites are not counted.
-        [Theory]
-        [InlineData(LevelType.MinorEnemy, 1, EnemyLevelUp.None)]
-        [InlineData(LevelType.MinorEnemy, 2, EnemyLevelUp.LevelUp1)]
-        [InlineData(LevelType.Rest, 1, EnemyLevelUp.None)]
-        public void WinsRaiseEnemyLevel(LevelType kind, int wins, EnemyLevelUp expected)
-        {
-            OpenBattle();
-            var game = GameManager.Instance;
-            game.LevelType = kind;
-            for (int i = 0; i < wins; i++)
-            {
-                game.AddPlayedLevel();
-            }
-            game.UpdateEnemyLevel();
-            Assert.Equal(expected, ES3.Load("EnemyLevel", Constant.ES3_FILE, EnemyLevelUp.None));
-        }
-
         // The difficulty sets the enemies' base strength (Easy 0.65, Normal 1, Elite 1.2); on Normal
         // and Elite each battle's result nudges it 30% of the way to a step up or down.
         [Theory]

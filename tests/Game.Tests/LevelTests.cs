@@ -123,7 +123,7 @@ namespace Game.Tests
 
         // The heroes walk onto each chest of a treasure level entered from the map (a win saves
         // the map): the HUD counts them, and the last one completes the level's goal, which wins
-        // it.
+        // it; the results screen's total experience holds the chests' 200 each.
         [Fact]
         public void CollectedChestsCompleteTreasureGoal()
         {
@@ -142,6 +142,12 @@ namespace Game.Tests
             Assert.True(won && gui.CellGrid.IsGoalComplete);
             var counter = Object.FindObjectOfType<ChestCollectionInfo>();
             Assert.Equal("3", counter.ChestCollectedNumText.GetComponent<TMPro.TMP_Text>().text);
+
+            Win(gui);
+            Click("RewardContinue");
+            Frames(90);
+            var total = Object.FindObjectOfType<LevelComplete>().TotalExpGainedText.GetComponent<TMPro.TMP_Text>();
+            Assert.Equal((GameManager.Instance.MissionCompleteExp + chests.Length * 200).ToString(), total.text);
         }
     }
 }

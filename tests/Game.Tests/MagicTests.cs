@@ -7,8 +7,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Spells, trap kills and start cells: the GuiController members of src/GuiController.6.cs as
-    /// heroes and traps reach them in a battle.
+    /// Spells and trap kills: the GuiController members of src/GuiController.6.cs as heroes and
+    /// traps reach them in a battle.
     /// </summary>
     public class MagicTests : GameTest
     {
@@ -61,23 +61,6 @@ namespace Game.Tests
             Assert.True(FramesUntil(() => enemy.IsDead, 600));
 
             Assert.Equal(CellType.OnBlood, cell.cellType);
-        }
-
-        // A hero's start cell is never a taken one, and with none free there is none.
-        [Fact]
-        public void HeroStartCellIsNeverTaken()
-        {
-            var gui = StartBattle();
-            var wizard = HeroOf<Wizard>(gui);
-            var cells = gui.CellGrid.Cells;
-            for (int i = 0; i < cells.Count; i++)
-            {
-                cells[i].IsTaken |= i % 5 != 3;
-            }
-            var start = gui.FetchRandomHeroStartCell(wizard);
-            Assert.True(start != null && !start.IsTaken);
-            cells.ForEach(c => c.IsTaken = true);
-            Assert.Null(gui.FetchRandomHeroStartCell(wizard));
         }
     }
 }

@@ -8,8 +8,8 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// Saved hero stats, played-level counters, experience, rest, relics and the Evil
-    /// God's summons, each on the path the game takes.
+    /// Saved hero stats, played-level counters, rest, relics and the Evil God's summons, each on
+    /// the path the game takes.
     /// </summary>
     public class SlipTests : GameTest
     {
@@ -54,19 +54,6 @@ namespace Game.Tests
             SceneManager.LoadScene("Level02_Elite");
             Frames(1);
             Assert.Equal(EnemyLevelUp.LevelUp1, GameManager.Instance.EnemyLevel);
-        }
-
-        // A hero stopped on a chest of a treasure level gains its experience, which the results
-        // screen's total holds.
-        [Fact]
-        public void ChestExperienceCountsInLevelTotal()
-        {
-            var gui = StartLevel("Level01_Treasure");
-            FramesUntil(() => PlayersTurn(gui), 60 * 30);
-            int total = gui.CellGrid.TotalExpGained;
-            WalkTo(HeroNamed(gui, Constant.KNIGHT), CellUnder(Object.FindObjectOfType<GoldCoinsChest>()));
-            Frames(3);
-            Assert.Equal(total + 200, gui.CellGrid.TotalExpGained);
         }
 
         [Fact]
