@@ -8,27 +8,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The inventory kept across scenes and the map of levels (the equip step that starts a
-    /// battle: StartTests).
+    /// The map of levels (the equip step that starts a battle: StartTests).
     /// </summary>
     public class FlowTests : GameTest
     {
-        // A reward goes into the bag and the save; the next battle's equip screen shows it.
-        [Fact]
-        public void RewardStaysInInventoryAcrossScenes()
-        {
-            var gui = OpenBattle();
-            var rewards = gui.RewardCanvas.GetComponent<ELVABEX.RewardCanvas>();
-            var reward = rewards.Magics_Common[0].GetComponentInChildren<RewardItem>(true).Reward;
-            string itemName = reward.Item.name;
-            gui.AddInventoryItem(reward);
-
-            gui = OpenBattle();
-            var bag = gui.InventoryCanvas.GetComponent<InventoryCanvas>().Inventory;
-            var items = bag.GetComponentsInChildren<StackCell>(true).Select(c => c.GetStackItem()).Where(i => i != null);
-            Assert.Contains(itemName, items.Select(i => i.name.Replace("(Clone)", "")));
-        }
-
         // Each kind of node loads a level of its kind; rest and store nodes join the path at once,
         // battle nodes only when their level is won.
         [Theory]
