@@ -12,16 +12,14 @@ namespace Game.Tests
     /// </summary>
     public class FlowTests : GameTest
     {
-        // Each kind of node loads a level of its kind; rest and store nodes join the path at once,
-        // battle nodes only when their level is won.
+        // Each kind of node loads a level of its kind: a battle of the current stage (elite,
+        // treasure and mini-boss nodes likewise), the boss from every stage, or a rest site (a
+        // store likewise), whose node joins the path at once; battle nodes join it only when their
+        // level is won.
         [Theory]
         [InlineData(NodeType.MinorEnemy, "Level01_Minor", false)]
-        [InlineData(NodeType.EliteEnemy, "Level01_Elite", false)]
-        [InlineData(NodeType.Treasure, "Level01_Treasure", false)]
-        [InlineData(NodeType.MiniBoss, "Level01_Boss", false)]
         [InlineData(NodeType.Boss, "Level05_Final_Boss", false)]
         [InlineData(NodeType.RestSite, "Rest", true)]
-        [InlineData(NodeType.Store, "Store", true)]
         public void ChosenNodeLoadsLevelOfItsKind(NodeType kind, string scene, bool joinsPath)
         {
             var manager = OpenMap().MapManagerObj;

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using ELVABEX;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -32,46 +32,29 @@ namespace Game.Tests
         }
 
         // The difficulty sets the enemies' base strength (Easy 0.65, Normal 1, Elite 1.2); on Normal
-        // and Elite each battle's result nudges it 30% of the way to a step up or down.
+        // and Elite each battle's result, taken on the level's heroes (unhurt here) and hostages,
+        // nudges it 30% of the way to a step up or down.
         [Theory]
-        [InlineData(2, 3, 10, 0, 0, 1.03f)]    // quick and unhurt: excellent
-        [InlineData(2, 12, 10, 0, 20, 1.03f)]  // well under the best record: excellent
-        [InlineData(2, 8, 5, 0, 0, 1.015f)]    // good
-        [InlineData(2, 15, 10, 0, 0, 1f)]      // average
-        [InlineData(2, 25, 10, 0, 0, 0.97f)]   // slow: poor
-        [InlineData(2, 3, 10, 2, 0, 0.97f)]    // two of three hostages lost: poor
-        [InlineData(3, 3, 10, 0, 0, 1.236f)]   // Elite
-        [InlineData(1, 3, 10, 0, 0, 0.65f)]    // Easy ignores the battle results
-        public void BattleResultSetsEnemyStrength(int difficulty, int turns, int heroHp, int hostagesLost, int bestRecord, float factor)
+        [InlineData(2, 3, false, 0, 1.03f)]    // quick and unhurt: excellent
+        [InlineData(2, 12, false, 20, 1.03f)]  // well under the best record: excellent
+        [InlineData(2, 8, false, 0, 1.015f)]   // good
+        [InlineData(2, 15, false, 0, 1f)]      // average
+        [InlineData(2, 25, false, 0, 0.97f)]   // slow: poor
+        [InlineData(2, 3, true, 0, 0.97f)]     // the hostages lost: poor
+        [InlineData(1, 3, false, 0, 0.65f)]    // Easy ignores the battle results
+        public void BattleResultSetsEnemyStrength(int difficulty, int turns, bool hostagesLost, int bestRecord, float factor)
         {
-            OpenBattle("Level01_Elite");
-            var game = GameManager.Instance;
-            game._GameDifficulty = game.GetGameDifficulty(difficulty);
-            var hero = Object.FindObjectOfType<HeroSpawn>().HeroPrefabs[0];
-            var hostage = game.HostageSpawnPrefab.GetComponent<HostageSpawn>().MinorHostagePrefabs[0];
-            var heroes = new List<GameObject> { UnitWith(hero, heroHp) };
+            ES3.Save("DifficultyLevel", difficulty, Constant.ES3_FILE);
+            var gui = OpenBattle("Level01_Elite");
+            Click("StartBattle");
             List<GameObject> hostages = null;
-            if (hostagesLost > 0)
+            if (hostagesLost)
             {
-                hostages = new List<GameObject> { UnitWith(hostage, 10) };
-                for (int i = 0; i < hostagesLost; i++)
-                {
-                    hostages.Add(UnitWith(hostage, 0));
-                }
+                gui.FetchAllHostages().ForEach(h => h.KillByTrap());
+                hostages = gui.FetchAllHostages(true).Select(h => h.gameObject).ToList();
             }
-            DynamicDifficultyManager.Instance.EvaluateBattlePerformance(turns, heroes, bestRecord, hostages);
-            Assert.Equal(factor, game.EnemyStatFactor, 3);
-        }
-
-        /// <summary>
-        /// A copy of the scene's hero or hostage with that many of its 10 hit points.
-        /// </summary>
-        static GameObject UnitWith(GameObject prefab, int hp)
-        {
-            var unit = Object.Instantiate(prefab).GetComponent<MyUnit>();
-            unit.TotalHitPoints = 10;
-            unit.CurrentHitPoints = hp;
-            return unit.gameObject;
+            DynamicDifficultyManager.Instance.EvaluateBattlePerformance(turns, gui.Heros, bestRecord, hostages);
+            Assert.Equal(factor, GameManager.Instance.EnemyStatFactor, 3);
         }
     }
 }

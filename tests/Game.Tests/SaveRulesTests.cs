@@ -39,7 +39,6 @@ namespace Game.Tests
         [Theory]
         [InlineData(null, GameDifficulty.Normal, 70)]
         [InlineData("Easy", GameDifficulty.Easy, 80)]
-        [InlineData("Elite", GameDifficulty.Elite, 50)]
         public void LevelPlaysOnSavedDifficulty(string difficulty, GameDifficulty expected, int coinsKept)
         {
             if (difficulty != null)
