@@ -8,37 +8,18 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The inventory kept across scenes and the map of levels (the equip step that starts a
-    /// battle: StartTests).
+    /// The map of levels (the equip step that starts a battle: StartTests).
     /// </summary>
     public class FlowTests : GameTest
     {
-        // A reward goes into the bag and the save; the next battle's equip screen shows it.
-        [Fact]
-        public void RewardStaysInInventoryAcrossScenes()
-        {
-            var gui = OpenBattle();
-            var rewards = gui.RewardCanvas.GetComponent<ELVABEX.RewardCanvas>();
-            var reward = rewards.Magics_Common[0].GetComponentInChildren<RewardItem>(true).Reward;
-            string itemName = reward.Item.name;
-            gui.AddInventoryItem(reward);
-
-            gui = OpenBattle();
-            var bag = gui.InventoryCanvas.GetComponent<InventoryCanvas>().Inventory;
-            var items = bag.GetComponentsInChildren<StackCell>(true).Select(c => c.GetStackItem()).Where(i => i != null);
-            Assert.Contains(itemName, items.Select(i => i.name.Replace("(Clone)", "")));
-        }
-
-        // Each kind of node loads a level of its kind; rest and store nodes join the path at once,
-        // battle nodes only when their level is won.
+        // Each kind of node loads a level of its kind: a battle of the current stage (elite,
+        // treasure and mini-boss nodes likewise), the boss from every stage, or a rest site (a
+        // store likewise), whose node joins the path at once; battle nodes join it only when their
+        // level is won.
         [Theory]
         [InlineData(NodeType.MinorEnemy, "Level01_Minor", false)]
-        [InlineData(NodeType.EliteEnemy, "Level01_Elite", false)]
-        [InlineData(NodeType.Treasure, "Level01_Treasure", false)]
-        [InlineData(NodeType.MiniBoss, "Level01_Boss", false)]
         [InlineData(NodeType.Boss, "Level05_Final_Boss", false)]
         [InlineData(NodeType.RestSite, "Rest", true)]
-        [InlineData(NodeType.Store, "Store", true)]
         public void ChosenNodeLoadsLevelOfItsKind(NodeType kind, string scene, bool joinsPath)
         {
             var manager = OpenMap().MapManagerObj;

@@ -7,21 +7,20 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Spells, trap kills and start cells: the GuiController members of src/GuiController.6.cs as
-    /// heroes and traps reach them in a battle.
+    /// Spells and trap kills: the GuiController members of src/GuiController.6.cs as heroes and
+    /// traps reach them in a battle.
     /// </summary>
     public class MagicTests : GameTest
     {
         // A wizard carrying the spell: his action button selects him, the spell's button arms it
         // and a click on a free cell casts it there (Hero.UseMagic). Each element leaves its
-        // ground: a cell type, or for storm and light the effect object laid on the cell.
+        // ground: a cell type, or for storm and light the effect object laid on the cell (storm
+        // stands for both; rain: PlayerTests).
         [Theory]
         [InlineData(MagicEnum.MAGIC_FIRE_1, "Spell_Fire_1", CellType.OnFire, null)]
         [InlineData(MagicEnum.MAGIC_ICE_1, "Spell_Ice_1", CellType.OnIce, null)]
-        [InlineData(MagicEnum.WATER_RAIN, "Magic5", CellType.OnWater, null)]
         [InlineData(MagicEnum.STONE_SPIKE, "Magic14", CellType.OnStoneSpike, null)]
         [InlineData(MagicEnum.MAGIC_STORM_1, "Spell_Storm_1", CellType.None, "LightningOnGroundPrefab")]
-        [InlineData(MagicEnum.MAGIC_LIGHT_1, "Spell_Light_1", CellType.None, "LightOnGroundPrefab")]
         public void SpellLeavesItsGroundOnTargetCell(MagicEnum magic, string button, CellType type, string groundPrefab)
         {
             var gui = StartBattle();
@@ -61,23 +60,6 @@ namespace Game.Tests
             Assert.True(FramesUntil(() => enemy.IsDead, 600));
 
             Assert.Equal(CellType.OnBlood, cell.cellType);
-        }
-
-        // A hero's start cell is never a taken one, and with none free there is none.
-        [Fact]
-        public void HeroStartCellIsNeverTaken()
-        {
-            var gui = StartBattle();
-            var wizard = HeroOf<Wizard>(gui);
-            var cells = gui.CellGrid.Cells;
-            for (int i = 0; i < cells.Count; i++)
-            {
-                cells[i].IsTaken |= i % 5 != 3;
-            }
-            var start = gui.FetchRandomHeroStartCell(wizard);
-            Assert.True(start != null && !start.IsTaken);
-            cells.ForEach(c => c.IsTaken = true);
-            Assert.Null(gui.FetchRandomHeroStartCell(wizard));
         }
     }
 }

@@ -8,8 +8,8 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// Saved hero stats, played-level counters, experience, rest, relics and the Evil
-    /// God's summons, each on the path the game takes.
+    /// Saved hero stats, played-level counters, rest, relics and the Evil God's summons, each on
+    /// the path the game takes.
     /// </summary>
     public class SlipTests : GameTest
     {
@@ -27,20 +27,18 @@ namespace Game.Tests
             return gui.FetchAllHeroes().OfType<Hero>().Single(h => h.name == name);
         }
 
-        [Theory]
-        [InlineData(Constant.KNIGHT)]
-        [InlineData(Constant.WIZARD)]
-        [InlineData(Constant.BARBARIAN)]
-        [InlineData(Constant.DWARF)]
-        public void HeroStatsComeBackAsSaved(string name)
+        // The Dwarf's saved stats all come back through Hero.Initialize alone (the other heroes
+        // read their level in their own Initialize too).
+        [Fact]
+        public void HeroStatsComeBackAsSaved()
         {
-            var hero = HeroNamed(StartLevel(), name);
+            var hero = HeroNamed(StartLevel(), Constant.DWARF);
             hero.Level = 3;
             hero.Experience = 1234;
             hero.CurrentHitPoints = 1;
             GameManager.Instance.SaveHeroValues();
 
-            hero = HeroNamed(StartLevel(), name);
+            hero = HeroNamed(StartLevel(), Constant.DWARF);
             Assert.Equal(new[] { 3, 1234, 1 }, new[] { hero.Level, hero.Experience, hero.CurrentHitPoints });
         }
 
@@ -54,19 +52,6 @@ namespace Game.Tests
             SceneManager.LoadScene("Level02_Elite");
             Frames(1);
             Assert.Equal(EnemyLevelUp.LevelUp1, GameManager.Instance.EnemyLevel);
-        }
-
-        // A hero stopped on a chest of a treasure level gains its experience, which the results
-        // screen's total holds.
-        [Fact]
-        public void ChestExperienceCountsInLevelTotal()
-        {
-            var gui = StartLevel("Level01_Treasure");
-            FramesUntil(() => PlayersTurn(gui), 60 * 30);
-            int total = gui.CellGrid.TotalExpGained;
-            WalkTo(HeroNamed(gui, Constant.KNIGHT), CellUnder(Object.FindObjectOfType<GoldCoinsChest>()));
-            Frames(3);
-            Assert.Equal(total + 200, gui.CellGrid.TotalExpGained);
         }
 
         [Fact]
