@@ -25,7 +25,8 @@ namespace Host
         /// older panel under WizardAbility, the others under HeroAbilityDisplay. They are hidden, as
         /// the canvas's Awake leaves them when the scene loads. A hero's unlock button on the
         /// level-complete screen opens the canvas with that hero's panel, and the close button goes
-        /// back to that screen. The entry under the pointer shows its description in the panel's.
+        /// back to that screen. The entry under the pointer shows its description in the panel's one
+        /// description text.
         /// </summary>
         public static void Abilities(HeroAbilityCanvas canvas, LevelComplete complete)
         {
