@@ -319,8 +319,9 @@ namespace ELVABEX
         MagicProjectileScript magic = projectile.GetComponent<MagicProjectileScript>();
         if (magic == null)
         {
-          // Without a MagicProjectileScript this returns before the destroy timer and the streak
-          // check below, so the projectile is never destroyed and no kill message shows.
+          // Without a MagicProjectileScript this returns before the streak check below, so no
+          // kill message shows.
+          Destroy(projectile, hitTime + 0.5f);
           return;
         }
         // hit is never assigned in this class, so impactNormal gets the default RaycastHit normal.
