@@ -67,11 +67,13 @@ namespace ELVABEX
                 break;
             case (7):
                 TotalHitPoints = 9;
+                DefenceFactor = 1;
                 AttackFactor = 4;
                 MovementPoints = 5;
                 break;
             case (8):
                 TotalHitPoints = 10;
+                DefenceFactor = 1;
                 AttackFactor = 4;
                 MovementPoints = 5;
                 break;
