@@ -56,8 +56,8 @@ namespace ELVABEX
         }
         public void SetDefaultCursor()
         {
-            // A null sprite leaves the image active with no sprite assigned.
-            SetCursor(null);
+            // The default cursor is the system pointer, so the image cursor is hidden.
+            HideImageCursor();
         }
 
         /// <summary>
