@@ -447,6 +447,8 @@ namespace ELVABEX
                     // Dark energy is reduced once for each blocked cell, whether or not a unit was
                     // found on it.
                     HudManager.Instance.ReduceDarkEnergy(5);
+                    cells[i].IsAboutToSpawn = false; // 스폰 보류 중 상태 해제
+                    cells[i].IsUnitSpawn = false;
 
                 }
                 else // 유닛 스폰 가능
