@@ -154,9 +154,11 @@ namespace ELVABEX
             {
                 // Only the right door's completion turns the shoulder camera off, so it stays on
                 // if RightDoor is unset.
+                var openingCam = ShoulderCam;
                 RightDoor.transform.DOLocalRotate(new Vector3(0, RightDoorRotateLocalAngel, 0), doorOpenWaitTime).OnComplete(() =>
                 {
-                    ShoulderCam.TurnOffShoulderCamera();
+                    if (openingCam != null)
+                        openingCam.TurnOffShoulderCamera();
                 });
             }
             if (doPlayDoorOpenMusic)
