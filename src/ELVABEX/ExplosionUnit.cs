@@ -25,6 +25,8 @@ public class ExplosionUnit : MyUnit {
 
     private bool onFire = false;
 
+    private bool effectScheduled = false;
+
     public bool IsFlamable = true;
 
     public override void Defend(Unit attacker, int damage) {
@@ -52,7 +54,7 @@ public class ExplosionUnit : MyUnit {
 
     public override void PushAway(Cell cell, int dist = 1) {
         base.PushAway(cell, dist);
-        // Each push schedules the effect, so pushing twice schedules it twice.
+        // Each push requests the effect; it is scheduled only once.
         ShowEffectAfterExplosion();
     }
     public override void PushAway(Unit attacker, int dist = 1) {
@@ -65,6 +67,10 @@ public class ExplosionUnit : MyUnit {
     /// matching effect.
     /// </summary>
     private void ShowEffectAfterExplosion() {
+        if (effectScheduled || IsExploded) {
+            return;
+        }
+        effectScheduled = true;
         if (GetComponent<ExplosionBarrel>() != null) {
             Timing.RunCoroutine(TriggerExplosion());
         }
