@@ -367,6 +367,9 @@ namespace ELVABEX
         case EnemyLevelUp.LevelUp8:
           this.LevelUpFactor = 2.6f;
           break;
+        case EnemyLevelUp.LevelUp9:
+          this.LevelUpFactor = 2.8f;
+          break;
         case EnemyLevelUp.None:
           break;
       }
