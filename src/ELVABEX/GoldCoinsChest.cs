@@ -55,6 +55,7 @@ namespace ELVABEX
                     Destroy(gameObject, 0.5f);
                 }
                 isCollected = true;
+                GuiController.Instance.NumOfChestCollected++;
                 if(OnChestCollected != null)
                 {
                     OnChestCollected.Invoke(this, null);
@@ -75,8 +76,6 @@ namespace ELVABEX
             if (other.gameObject.tag == "Player")
             {
                 hitHero = other.gameObject.GetComponent<Hero>();
-                // Counted on every entry, so re-entering the trigger counts again.
-                GuiController.Instance.NumOfChestCollected++;
             }
         }
     }
