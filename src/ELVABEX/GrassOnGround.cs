@@ -155,7 +155,8 @@ namespace ELVABEX
                 if (hero.HeroName.Contains("Wizard"))
                 {
                     go = Instantiate(BurnGrassEffectPrefab, new Vector3(mu.transform.position.x, mu.transform.position.y, mu.transform.position.z), mu.transform.rotation * Quaternion.Euler(270, 0, 0));
-                    GameObject parentGO = mu.GetComponentInChildren<AnimationEventHandler>().gameObject;
+                    var handler = mu.GetComponentInChildren<AnimationEventHandler>();
+                    GameObject parentGO = handler != null ? handler.gameObject : null;
                     if (parentGO != null)
                     {
                         go.transform.parent = parentGO.transform;
