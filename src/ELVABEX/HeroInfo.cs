@@ -20,10 +20,13 @@ namespace ELVABEX
 
         [SerializeField] public Image AvartarImg;
 
+        private bool _displayed;
+
         private void Start()
         {
-            // If Display runs before this Start, this call hides the panel again.
-            gameObject.SetActive(false);
+            // If Display runs before this Start, the panel stays shown.
+            if (!_displayed)
+                gameObject.SetActive(false);
         }
 
         public void Display(Hero hero)
@@ -47,6 +50,7 @@ namespace ELVABEX
             AvartarImg.sprite = hero.AvartarImg;
 
             // Shown only after every field is filled.
+            _displayed = true;
             gameObject.SetActive(true);
         }
 
