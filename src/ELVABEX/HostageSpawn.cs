@@ -231,12 +231,12 @@ namespace ELVABEX
             for (int i = 0; i < SpawnThreshHold - hostageUnitsCount; i++)
             {
                 Cell cell = FindSpawnCell();
-                // Stops on the first failure, leaving the cells already reserved marked
-                // IsAboutToSpawn with nothing spawned on them.
+                // Stops on the first failure; the cells already reserved are still spawned on
+                // below.
                 if (cell == null)
                 {
                     Debug.LogWarning("[HostageSpawn] No available cell found for hostage spawn.");
-                    return;
+                    break;
                 }
                 cells.Add(cell);
             }
@@ -284,6 +284,8 @@ namespace ELVABEX
                         }
                     }
                     HudManager.Instance.ReduceDarkEnergy(5);
+                    cells[hostage_index].IsAboutToSpawn = false;
+                    cells[hostage_index].IsUnitSpawn = false;
                     continue;
                 }
 
