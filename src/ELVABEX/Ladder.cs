@@ -18,7 +18,7 @@ namespace ELVABEX
         }
 
         /// <summary>
-        /// The rollback runs for the stored hitUnit on any exit and clears the one-unit lock taken
+        /// The rollback runs when the stored hitUnit itself exits and clears the one-unit lock taken
         /// in OnTriggerEnter.
         /// </summary>
         void OnTriggerExit(Collider other)
@@ -27,6 +27,9 @@ namespace ELVABEX
                 return;
 
             if (!_isTrigger)
+                return;
+
+            if (other.gameObject != hitUnit.gameObject)
                 return;
 
             // Normal speed and range come back only when the unit leaves within 1 unit above the
