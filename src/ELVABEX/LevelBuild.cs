@@ -17,6 +17,11 @@ namespace ELVABEX
             EventManager.StartListening("FinishEquip", StartBuild);
         }
 
+        void OnDestroy()
+        {
+            EventManager.StopListening("FinishEquip", StartBuild);
+        }
+
         private void StartBuild()
         {
             InputManager.Instance.ResetForInput();
