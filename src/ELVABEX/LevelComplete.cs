@@ -33,6 +33,12 @@ namespace ELVABEX
 
         private List<GameObject> players;
 
+        private bool rewardsApplied;
+        private bool repeatDisplay;
+        private Point rewardedPoint;
+        private int loadedCoins;
+        private int loadedReputation;
+
         public void Display()
         {
             MapManager manager = MapPlayerTracker.Instance.mapManager;
@@ -50,11 +56,20 @@ namespace ELVABEX
             // Experience must be computed first because UpdateHeroExpAndLevel reads totalExpGained
             // and humanPlayerCount. If the early return in UpdateTotalGainedExp fires, both stay
             // at their previous values.
+            // A repeated Display for the same node reuses the totals loaded the first time and
+            // gives no experience again.
+            repeatDisplay = rewardsApplied && Equals(tempCurrentPoint, rewardedPoint);
+            rewardsApplied = true;
+            rewardedPoint = tempCurrentPoint;
+
             players = Singleton<GuiController>.Instance.Heros;
             UpdateTotalGainedExp();
             UpdateTotalCoins();
             UpdateTotalReputation();
-            UpdateHeroExpAndLevel();
+            if (!repeatDisplay)
+            {
+                UpdateHeroExpAndLevel();
+            }
         }
 
         private void UpdateHeroExpAndLevel()
@@ -159,7 +174,11 @@ namespace ELVABEX
             }
 
             // The saved coin count defaults to 0 when the key is missing.
-            int startCoins = ES3.Load<int>("Coins", "elvabex.es3", 0);
+            if (!repeatDisplay)
+            {
+                loadedCoins = ES3.Load<int>("Coins", "elvabex.es3", 0);
+            }
+            int startCoins = loadedCoins;
 
             // A living hero carrying the relic treasure adds 10 coins on top of the saved amount,
             // so the counter also starts from that raised value.
@@ -238,7 +257,11 @@ namespace ELVABEX
 
             // Reputation starts at 50 when nothing has been saved yet. The relic adds 5 before the
             // level's gain is added.
-            int startReputation = ES3.Load<int>("Reputation", "elvabex.es3", 50);
+            if (!repeatDisplay)
+            {
+                loadedReputation = ES3.Load<int>("Reputation", "elvabex.es3", 50);
+            }
+            int startReputation = loadedReputation;
 
             if (IsRelicTreasureReputationEnable())
             {
