@@ -24,9 +24,9 @@ namespace ELVABEX
                 foreach (var level in Levels)
                     level.gameObject.SetActive(false);
 
-                // Clamped to real level scenes, 1 to last build index. Levels[i] stands for build
-                // index i + 1, so the saved scene is shown at i = saved - 1.
-                levelToContinueIndex = Mathf.Clamp(levelToContinueIndex, 1, SceneManager.sceneCountInBuildSettings - 1);
+                // Clamped to real level scenes, 1 to the last build index that has an entry in Levels.
+                // Levels[i] stands for build index i + 1, so the saved scene is shown at i = saved - 1.
+                levelToContinueIndex = Mathf.Clamp(levelToContinueIndex, 1, Mathf.Min(SceneManager.sceneCountInBuildSettings - 1, Levels.Length));
                 currentLevel = levelToContinueIndex - 1;
                 // On open, the saved level is always shown unlocked.
                 ShowLevel(Levels[currentLevel], false);
