@@ -56,6 +56,7 @@ namespace ELVABEX
                         Destroy(effect.gameObject);
                 }
             }
+            lockedUnits.Clear();
         }
 
         public void Lock(MyUnit targetUnit)
