@@ -50,6 +50,31 @@ namespace ELVABEX
             return this.colliders;
         }
 
+        /// <summary>
+        /// Deactivating the patch fires no trigger exit, so units still inside are released here.
+        /// They are tracked again through trigger enter when the patch is active again.
+        /// </summary>
+        private void OnDisable()
+        {
+            foreach (var col in colliders)
+            {
+                if (col == null)
+                {
+                    continue;
+                }
+
+                var unit = col.GetComponent<MyUnit>();
+                if (unit != null)
+                {
+                    unit.UnitAttacked -= HitUnit_UnitAttacked;
+                    unit.UnitGetHitByProjectile -= HitUnit_UnitGetHitByProjectile;
+                    unit.IsFlamable = false;
+                }
+            }
+
+            colliders.Clear();
+        }
+
         void Start()
         {
             if(OnFireEffectParticleObj!=null)
