@@ -123,13 +123,18 @@ namespace ELVABEX
             int halfTotal = originalTotalEnergy / 2;
             if (halfTotal < 25)
                 halfTotal = 25;
+            EnergyBar.GetComponent<Image>().DOKill();
             if (currentEnergy < halfTotal)
             {
                 // Color when lower than a half
                 EnergyBar.GetComponent<Image>().color = originalColor;
-                // Yoyo with -1 loops pulses toward semi-transparent yellow indefinitely, and each
-                // call starts another looping tween.
+                // Yoyo with -1 loops pulses toward semi-transparent yellow indefinitely, replacing
+                // any earlier colour tween.
                 EnergyBar.GetComponent<Image>().DOColor(new Color(1f, 0.87f, 0.07f, 0.5f), 0.5f).SetLoops(-1, DG.Tweening.LoopType.Yoyo);
+            }
+            else
+            {
+                EnergyBar.GetComponent<Image>().color = originalColor;
             }
         }
 

@@ -124,6 +124,12 @@ namespace DG.Tweening
                 (a, b, t) => new Vector2(Lerp(a.x, b.x, t), Lerp(a.y, b.y, t)));
         }
 
+        // Kills the running tweens of that component, without completing them.
+        public static int DOKill(this Component target)
+        {
+            return DOTween.Kill(target);
+        }
+
         public static Tweener DOColor(this Image target, Color endValue, float duration)
         {
             return To(target, duration, () => target.color, c => target.color = c, endValue, Lerp);
