@@ -16,6 +16,11 @@ namespace ELVABEX
             AppplyBuff();
         }
 
+        void OnDestroy()
+        {
+            Singleton<GuiController>.Instance.CellGrid.TurnEnded -= CellGrid_TurnEnded;
+        }
+
         private void CellGrid_TurnEnded(object sender, System.EventArgs e)
         {
             AppplyBuff();
