@@ -223,11 +223,12 @@ namespace ELVABEX
             {
                 yield return float.NegativeInfinity;
             }
+            MyUnit unit = hitUnit;
             // The body stays visible for 0.25 s before the burst and deactivation.
             yield return Timing.WaitForSeconds(0.25f);            
-            hitUnit.Cell.ClearCellStatus();
-            GuiController.Instance.ShowBloodAndBoneExplosionEffect(hitUnit.gameObject.transform.position);
-            hitUnit.gameObject.SetActive(false);
+            unit.Cell.ClearCellStatus();
+            GuiController.Instance.ShowBloodAndBoneExplosionEffect(unit.gameObject.transform.position);
+            unit.gameObject.SetActive(false);
         }
     }
 }
