@@ -24,8 +24,8 @@ namespace ELVABEX
             }
             var level = heroObj.GetComponent<Hero>().Level;
             // Level n enables the first n abilities and hides the rest; a level above
-            // abilities.Length would index past the array.
-            for(int i = 0; i < level; i++)
+            // abilities.Length enables all of them.
+            for(int i = 0; i < level && i < abilities.Length; i++)
             {
                 abilities[i].gameObject.SetActive(true);
             }
