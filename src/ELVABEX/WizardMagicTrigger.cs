@@ -315,6 +315,7 @@ namespace ELVABEX
             if (hero.isLight_8_Added && !hero.isLight_8_Used) Spell_Light_8.SetActive(true);
             if (hero.isLight_9_Added && !hero.isLight_9_Used) Spell_Light_9.SetActive(true);
             if (hero.isLight_10_Added && !hero.isLight_10_Used) Spell_Light_10.SetActive(true);
+            if (hero.isLight_11_Added && !hero.isLight_11_Used) Spell_Light_11.SetActive(true);
 
             if (hero.isRainMagicAdded && !hero.isRainMagicUsed) Magic5.SetActive(true);
             if (hero.isIceConeMagicAdded && !hero.isIceConeMagicUsed) Magic6.SetActive(true);
@@ -338,18 +339,16 @@ namespace ELVABEX
             if (hero.isBladeTrapAdded && !hero.isBladeTrapUsed) Magic24.SetActive(true);
             if (hero.isCutterTrapAdded && !hero.isCutterTrapUsed) Magic25.SetActive(true);
 
-            if (hero.isFire_1_Added && !hero.isFire_1_Used) Spell_Fire_1.SetActive(true);
-            if (hero.isFire_2_Added && !hero.isFire_2_Used) Spell_Fire_2.SetActive(true);
-            if (hero.isFire_3_Added && !hero.isFire_3_Used) Spell_Fire_3.SetActive(true);
-            if (hero.isFire_4_Added && !hero.isFire_4_Used) Spell_Fire_4.SetActive(true);
-            if (hero.isFire_5_Added && !hero.isFire_5_Used) Spell_Fire_5.SetActive(true);
-            if (hero.isFire_6_Added && !hero.isFire_6_Used) Spell_Fire_6.SetActive(true);
-            if (hero.isFire_7_Added && !hero.isFire_7_Used) Spell_Fire_7.SetActive(true);
-            if (hero.isFire_8_Added && !hero.isFire_8_Used) Spell_Fire_8.SetActive(true);
-            if (hero.isFire_9_Added && !hero.isFire_9_Used) Spell_Fire_9.SetActive(true);
-            if (hero.isFire_10_Added && !hero.isFire_10_Used) Spell_Fire_10.SetActive(true);
-            if (hero.isFire_11_Added && !hero.isFire_11_Used) Spell_Fire_11.SetActive(true);
-            if (hero.isFire_12_Added && !hero.isFire_12_Used) Spell_Fire_12.SetActive(true);
+            if (hero.isNature_1_Added && !hero.isNature_1_Used) Spell_Nature_1.SetActive(true);
+            if (hero.isNature_2_Added && !hero.isNature_2_Used) Spell_Nature_2.SetActive(true);
+            if (hero.isNature_3_Added && !hero.isNature_3_Used) Spell_Nature_3.SetActive(true);
+            if (hero.isNature_4_Added && !hero.isNature_4_Used) Spell_Nature_4.SetActive(true);
+            if (hero.isNature_5_Added && !hero.isNature_5_Used) Spell_Nature_5.SetActive(true);
+            if (hero.isNature_6_Added && !hero.isNature_6_Used) Spell_Nature_6.SetActive(true);
+            if (hero.isNature_7_Added && !hero.isNature_7_Used) Spell_Nature_7.SetActive(true);
+            if (hero.isNature_8_Added && !hero.isNature_8_Used) Spell_Nature_8.SetActive(true);
+            if (hero.isNature_9_Added && !hero.isNature_9_Used) Spell_Nature_9.SetActive(true);
+            if (hero.isNature_10_Added && !hero.isNature_10_Used) Spell_Nature_10.SetActive(true);
         }
         #region Barbarian Magic
         /// <summary>

@@ -14,13 +14,14 @@ namespace Game.Tests
     {
         // A wizard carrying the spell: his action button selects him, the spell's button arms it
         // and a click on a free cell casts it there (Hero.UseMagic). Each element leaves its
-        // ground: a cell type, or for storm and light the effect object laid on the cell (storm
-        // stands for both; rain: PlayerTests).
+        // ground: a cell type, or for storm, light and nature the effect object laid on the cell
+        // (storm stands for light; rain: PlayerTests).
         [Theory]
         [InlineData(MagicEnum.MAGIC_FIRE_1, "Spell_Fire_1", CellType.OnFire, null)]
         [InlineData(MagicEnum.MAGIC_ICE_1, "Spell_Ice_1", CellType.OnIce, null)]
         [InlineData(MagicEnum.STONE_SPIKE, "Magic14", CellType.OnStoneSpike, null)]
         [InlineData(MagicEnum.MAGIC_STORM_1, "Spell_Storm_1", CellType.None, "LightningOnGroundPrefab")]
+        [InlineData(MagicEnum.MAGIC_NATURE_1, "Spell_Nature_1", CellType.None, "NatureOnGroundPrefab")]
         public void SpellLeavesItsGroundOnTargetCell(MagicEnum magic, string button, CellType type, string groundPrefab)
         {
             var gui = StartBattle();
