@@ -166,6 +166,8 @@ public partial class GuiController : Singleton<GuiController>
             pos = item.transform.position;
             offset = new Vector3(0, 1f, 0);
             pos = pos + offset;
+            Timing.RunCoroutine(DisableCollider(fx_clone.GetComponent<Collider>(), 2f));
+            Destroy(fx_clone, 5.0f);
             fx_clone = Instantiate(IceFreezeOnGroundPrefab, pos, Quaternion.identity);
         }
 
