@@ -1289,7 +1289,7 @@ public class Hero : MyUnit
 
     /// <summary>
     /// Cancels any chosen but uncast spell and removes the range preview. The Storm, Light and
-    /// Nature Applied flags are not cleared here.
+    /// Nature Applied flags are cleared here as well.
     /// </summary>
     public void ResetMagicAppliedStatus()
     {
@@ -1348,6 +1348,38 @@ public class Hero : MyUnit
         this.isIce_10_Applied = false;
         this.isIce_11_Applied = false;
         this.isIce_12_Applied = false;
+        this.isStorm_1_Applied = false;
+        this.isStorm_2_Applied = false;
+        this.isStorm_3_Applied = false;
+        this.isStorm_4_Applied = false;
+        this.isStorm_5_Applied = false;
+        this.isStorm_6_Applied = false;
+        this.isStorm_7_Applied = false;
+        this.isStorm_8_Applied = false;
+        this.isStorm_9_Applied = false;
+        this.isStorm_10_Applied = false;
+        this.isLight_1_Applied = false;
+        this.isLight_2_Applied = false;
+        this.isLight_3_Applied = false;
+        this.isLight_4_Applied = false;
+        this.isLight_5_Applied = false;
+        this.isLight_6_Applied = false;
+        this.isLight_7_Applied = false;
+        this.isLight_8_Applied = false;
+        this.isLight_9_Applied = false;
+        this.isLight_10_Applied = false;
+        this.isLight_11_Applied = false;
+        this.isNature_1_Applied = false;
+        this.isNature_2_Applied = false;
+        this.isNature_3_Applied = false;
+        this.isNature_4_Applied = false;
+        this.isNature_5_Applied = false;
+        this.isNature_6_Applied = false;
+        this.isNature_7_Applied = false;
+        this.isNature_8_Applied = false;
+        this.isNature_9_Applied = false;
+        this.isNature_10_Applied = false;
+        this.isNature_11_Applied = false;
     }
 
     /// <summary>
@@ -1530,7 +1562,7 @@ public class Hero : MyUnit
                 this.isIceHealMagicApplied = true;
                 break;
             case MagicEnum.DIRT_ROCK:
-                this.isRockApplied = true;
+                this.isRockMagicApplied = true;
                 break;
             case MagicEnum.OIL:
                 this.isOilMagicApplied = true;
@@ -2640,6 +2672,16 @@ public class Hero : MyUnit
         InputManager.Instance.IsMagicMode = false;
         Singleton<GuiController>.Instance.HideMagicPanel(this.HeroName);
         this.TriggerAnimation("Boost");
+        // A trap or barrel chosen for a taken cell is dropped before any relic effect runs.
+        if (!this.isRainMagicApplied && !this.isIgnitMagicApplied && !this.isMeteorshowMagicApplied_lvl1
+            && (this.isExplosiveTrapMagicApplied || this.isOilBarrelMagicApplied || this.isWaterBarrelMagicApplied
+                || this.isAcidBarrelMagicApplied || this.isSawTrapApplied || this.isSpearTrapApplied
+                || this.isGrinderTrapApplied || this.isBladeTrapApplied || this.isCutterTrapApplied)
+            && this.MagicTargetCell.IsTaken)
+        {
+            InputManager.Instance.ResetForInput();
+            return;
+        }
         Hero.magicCount += 1;
 
         //Relic - Magic
@@ -2718,7 +2760,7 @@ public class Hero : MyUnit
             List<MyUnit> enemyList = Singleton<GuiController>.Instance.FetchAllEnemeies();
             // Picks one enemy uniformly at random. Range's upper bound is exclusive, so the index
             // stays within Count.
-            MyUnit enemy = enemyList[UnityEngine.Random.Range(0, enemyList.Count)];
+            MyUnit enemy = enemyList.Count > 0 ? enemyList[UnityEngine.Random.Range(0, enemyList.Count)] : null;
             if(enemy != null)
             {
                 enemy.CurrentHitPoints -= 3;
