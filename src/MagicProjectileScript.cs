@@ -205,10 +205,12 @@ public class MagicProjectileScript : MonoBehaviour {
                 else {
                     // Only barrels and explosive soldiers deal area damage. Any Destructible
                     // explosion unit still explodes and spills by barrel type.
+                    bool exploded = false;
                     if (exUnit.GetComponent<ExplosionBarrel>() != null ||
                         exUnit.GetComponent<ExplosiveSoldier>() != null) {
                         
                         TriggerExplosionDamage(exUnit);
+                        exploded = exUnit.GetComponent<Tower>() == null;
                     }
                 
                     DestroyIt.Destructible dest = exUnit.GetComponent<DestroyIt.Destructible>();
@@ -230,7 +232,9 @@ public class MagicProjectileScript : MonoBehaviour {
                             GuiController.Instance.ShowWaterExplosionEffect(exUnit.transform.position);
                         }
 
-                        TriggerExplosion(dest);
+                        if (!exploded) {
+                            TriggerExplosion(dest);
+                        }
                     }
                 }
             }
