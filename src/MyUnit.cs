@@ -694,6 +694,21 @@ public class MyUnit : Unit
             }
         }
 
+        var rangeCells = FetchAttackRangeCells();
+        if (rangeCells != null)
+        {
+            foreach (Cell cell in rangeCells)
+            {
+                if (cell == null || cell.UnitOnCell == null) continue;
+                MyUnit rangeUnit = cell.UnitOnCell.GetComponent<MyUnit>();
+                if (rangeUnit != null && rangeUnit != this)
+                {
+                    rangeUnit.ShowHpAndLuckNumber(false);
+                    rangeUnit.UpdateStatus();
+                }
+            }
+        }
+
         base.OnMouseExit();
 
     }
