@@ -184,7 +184,10 @@ public class NaiveAiPlayer : Player
                         Singleton<GuiController>.Instance.DisplayEnemyAttackRange(unit, attackRange, false);
                     }
 
-                    unit.GetComponent<MyUnit>().HighlightUnit(false);
+                    if (unitAfterAttack != null)
+                    {
+                        unitAfterAttack.HighlightUnit(false);
+                    }
                 }
             }
 
