@@ -1198,6 +1198,7 @@ public abstract class Unit : MonoBehaviour {
 			return;
 		}
 		int totalCost = path.Sum(h => h.MovementCost);
+		var sourceCell = this.Cell;
 		// Occupancy moves to the destination before the tween starts, so grid queries see the unit
 		// at its new cell while it is still walking.
 		this.Cell.IsTaken = false;
@@ -1214,7 +1215,7 @@ public abstract class Unit : MonoBehaviour {
 		}
 
 		if (UnitMoved != null) {
-			UnitMoved(this, new MovementEventArgs(this.Cell, destinationCell, path));
+			UnitMoved(this, new MovementEventArgs(sourceCell, destinationCell, path));
 		}
 	}
 
