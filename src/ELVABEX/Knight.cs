@@ -75,6 +75,7 @@ namespace ELVABEX
                     break;
                 case 5:
                     TotalHitPoints = 4;
+                    DefenceFactor = 2;
                     AttackFactor = 2;
                     break;
                 case 6:
@@ -85,11 +86,13 @@ namespace ELVABEX
                     break;
                 case 7:
                     TotalHitPoints = 5;
+                    DefenceFactor = 2;
                     AttackFactor = 3;
                     MovementPoints = 5;
                     break;
                 case 8:
                     TotalHitPoints = 6;
+                    DefenceFactor = 2;
                     AttackFactor = 3;
                     MovementPoints = 5;
                     break;
