@@ -7,8 +7,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Spells and trap kills: the GuiController members of src/GuiController.6.cs as heroes and
-    /// traps reach them in a battle.
+    /// Spells and trap kills: the GuiController members of src/GuiController.MagicTrapsGrounds.cs
+    /// as heroes and traps reach them in a battle.
     /// </summary>
     public class MagicTests : GameTest
     {
