@@ -372,7 +372,7 @@ public partial class GuiController : Singleton<GuiController>
     public int TurnCount;   // æµç¨æ°
     private static bool doApplyCloseUp; // æ¯å¦æ§è¡è¿æ¯ç¹å
 
-    private GameObject s;
+    private GameObject helperObject;
     private Tween flashingTween;
     private bool isDrawing = false;
     private bool isCursorMoving = false;
@@ -439,7 +439,7 @@ public partial class GuiController : Singleton<GuiController>
     void Awake()
     {
         // An empty helper object is created on every Awake and kept in the field.
-        s = new GameObject();
+        helperObject = new GameObject();
 
         // ç¹å®çª¥æ¥ç®æ 
         GameObject cellGridGo = GameObject.FindGameObjectWithTag("CellGrid");

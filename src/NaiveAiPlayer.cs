@@ -372,8 +372,8 @@ public class NaiveAiPlayer : Player
                 }
                 else
                 {
-                    var hh = attackRange.Where(cell => cell.GetNeighbours(_cellGrid.Cells).Count < 6).ToList();
-                    attackRange = hh.OrderBy(h => _rnd.Next()).ToList();
+                    var edgeCells = attackRange.Where(cell => cell.GetNeighbours(_cellGrid.Cells).Count < 6).ToList();
+                    attackRange = edgeCells.OrderBy(h => _rnd.Next()).ToList();
                 }
 
                 // The list is shuffled again, so the order from the branch above does not survive;

@@ -56,10 +56,10 @@ namespace ELVABEX
         {
             if (this == null)
                 return;
-            // Counts turn starts. Once vu reaches 3 the tile expires, and this repeats on every
-            // later turn start.
-            vu++;
-            if (vu >= 3)
+            // Counts turn starts. Once turnsElapsed reaches 3 the tile expires, and this repeats on
+            // every later turn start.
+            turnsElapsed++;
+            if (turnsElapsed >= 3)
             {
                 // Sinking to y 0.6 and disabling the sphere collider stops further trigger
                 // callbacks from this tile.

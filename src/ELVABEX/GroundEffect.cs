@@ -10,7 +10,7 @@ namespace ELVABEX
     public class GroundEffect : MonoBehaviour
     {
         
-        protected int vu;
+        protected int turnsElapsed;
         [Tooltip("How many turns ground effect last")]
         [Range(1, 1000)]
         public int Duraton = 1;
@@ -48,8 +48,8 @@ namespace ELVABEX
                 return;
 
             // One call per turn; with Duraton 1, the second call removes the effect.
-            vu++;
-            if (vu > Duraton)
+            turnsElapsed++;
+            if (turnsElapsed > Duraton)
             {
                 var moveTarget = new Vector3(gameObject.transform.position.x, -1, gameObject.transform.position.z);
                 gameObject.transform.DOMove(moveTarget, 1);
