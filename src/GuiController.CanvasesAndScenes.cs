@@ -535,7 +535,7 @@ using ELVABEX;
 
         public void ShowLevelSelectionScene()
         {
-            MoveToScene(1);
+            MoveToScene(Constant.LEVEL_SELECTION_SCENE_INDEX);
         }
 
         public void MoveToNextLevel()
@@ -548,7 +548,7 @@ using ELVABEX;
                 var nextIndex = SceneManager.GetActiveScene().buildIndex + 1;
                 if (nextIndex >= count)
                 {
-                    nextIndex = 0;
+                    nextIndex = Constant.MAIN_MENU_SCENE;
                 }
 
                 MoveToScene(nextIndex);
@@ -557,7 +557,7 @@ using ELVABEX;
 
         public void MoveToMainMenu()
         {
-            MoveToScene(0);
+            MoveToScene(Constant.MAIN_MENU_SCENE);
         }
 
         public void MoveToScene(int buildIndex)

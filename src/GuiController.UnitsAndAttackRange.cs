@@ -589,11 +589,11 @@ public partial class GuiController : Pixelplacement.Singleton<GuiController>
 		foreach (Unit unit in GuiController.Instance.CellGrid.Units)
 		{
 			// Players 0 and 2 are treated as allies, so neither marks the other as attackable.
-			if (unit.PlayerNumber == 0 && heroUnit.PlayerNumber == 2)
+			if (unit.PlayerNumber == Constant.PLAYER_NUMBER && heroUnit.PlayerNumber == Constant.ALLY_PLAYER_NUMBER)
 			{
 				continue;
 			}
-			else if (unit.PlayerNumber == 2 && heroUnit.PlayerNumber == 0)
+			else if (unit.PlayerNumber == Constant.ALLY_PLAYER_NUMBER && heroUnit.PlayerNumber == Constant.PLAYER_NUMBER)
 			{
 				continue;
 			}

@@ -694,7 +694,7 @@ public partial class GuiController : Singleton<GuiController>
     {
         // Only player 1 units that were not spawned this turn are counted; SpawnOrder gives the
         // base order before the neighbour sort.
-        List<MyUnit> myUnits = CellGrid.Units.FindAll(u => u.PlayerNumber.Equals(1)).OfType<MyUnit>()
+        List<MyUnit> myUnits = CellGrid.Units.FindAll(u => u.PlayerNumber.Equals(Constant.ENEMY_PLAYER_NUMBER)).OfType<MyUnit>()
                             .Where(u => u.IsJustSpawned == false)
                             .OrderBy(u => u.SpawnOrder)
                             .ToList();

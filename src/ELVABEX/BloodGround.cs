@@ -59,7 +59,7 @@ namespace ELVABEX
             // Counts turn starts. Once turnsElapsed reaches 3 the tile expires, and this repeats on
             // every later turn start.
             turnsElapsed++;
-            if (turnsElapsed >= 3)
+            if (turnsElapsed >= Constant.BLOOD_EFFECT_LAST_TURN)
             {
                 // Sinking to y 0.6 and disabling the sphere collider stops further trigger
                 // callbacks from this tile.

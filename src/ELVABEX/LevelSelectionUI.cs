@@ -15,7 +15,7 @@ namespace ELVABEX
         {
             // Build index 0 is the main menu, per LevelSelect.
             if (LooaderManager.Instance != null)
-                LooaderManager.Instance.MoveToScene(0);
+                LooaderManager.Instance.MoveToScene(Constant.MAIN_MENU_SCENE);
         }
     }
 }
