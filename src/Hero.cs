@@ -903,7 +903,7 @@ public class Hero : MyUnit
             {
                 // Float division. For example, 4/10 HP gives 0.4, which is below 0.5 and grants
                 // the buff, while 5/10 does not.
-                if((float)this.CurrentHitPoints / (float)this.TotalHitPoints < 0.5)
+                if((float)this.CurrentHitPoints / this.TotalHitPoints < 0.5)
                 {
                     AttackBuff attackBuff = new AttackBuff(relicBuffDuration, 1);
                     this.Buffs.Add(attackBuff);

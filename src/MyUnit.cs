@@ -1430,7 +1430,7 @@ public class MyUnit : Unit
                 }
                 // Fraction of luck left. For example, 3 of 6 gives a scale of 0.5. Negative luck
                 // is clamped to 0 first, so the bar never scales below zero.
-                img.transform.DOScaleX((float)LuckHitPoints / (float)TotalLuckHitPoints, 0.5f);
+                img.transform.DOScaleX((float)LuckHitPoints / TotalLuckHitPoints, 0.5f);
             }
         }
     }
@@ -1502,13 +1502,13 @@ public class MyUnit : Unit
                 {
                     if (predictionDamage > 0)
                     {
-                        img.transform.DOScaleX((float)hp / (float)TotalHitPoints, 0.5f);
+                        img.transform.DOScaleX((float)hp / TotalHitPoints, 0.5f);
                     }
                     else
                     {
                         // A duration of 0 snaps the bar with no animation when there is no
                         // prediction.
-                        img.transform.DOScaleX((float)hp / (float)TotalHitPoints, 0f);
+                        img.transform.DOScaleX((float)hp / TotalHitPoints, 0f);
                     }
                 }
 
@@ -1527,7 +1527,7 @@ public class MyUnit : Unit
                         {
                             colorChange.SetLoops(-1, LoopType.Yoyo);
                         }
-                        img.transform.DOScaleX((float)CurrentHitPoints / (float)TotalHitPoints, 0.5f);
+                        img.transform.DOScaleX((float)CurrentHitPoints / TotalHitPoints, 0.5f);
                     }
                     else
                     {
@@ -1541,7 +1541,7 @@ public class MyUnit : Unit
                             colorChange = null;
                         }
                         img.DOColor(new Color(1f, 1f, 1f), 0.5f);
-                        img.transform.DOScaleX((float)hp / (float)TotalHitPoints, 0f);
+                        img.transform.DOScaleX((float)hp / TotalHitPoints, 0f);
                     }
                 }
             }

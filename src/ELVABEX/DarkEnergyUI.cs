@@ -92,7 +92,7 @@ namespace ELVABEX
         {
             yield return Timing.WaitForSeconds(1f);
             // With 50 of 100 left the bar scales to 0.5 on X.
-            float remainRatio = (float)currentEnergy / (float)originalTotalEnergy;
+            float remainRatio = (float)currentEnergy / originalTotalEnergy;
 
             if (DarkEnergyBar != null)
             {

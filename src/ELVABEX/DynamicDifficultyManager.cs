@@ -123,7 +123,7 @@ namespace ELVABEX
                 // toward the average. A hero at 3 of 10 hit points has lost 0.7.
                 if (maxHP > 0)
                 {
-                    float healthLossPercentage = 1.0f - ((float)currentHP / (float)maxHP);
+                    float healthLossPercentage = 1.0f - ((float)currentHP / maxHP);
                     totalHealthLoss += healthLossPercentage;
                     validHeroCount++;
                 }
@@ -166,7 +166,7 @@ namespace ELVABEX
             // 防止除以零
             if (totalValidHostages <= 0) return 1.0f;
             
-            return (float)survivedCount / (float)totalValidHostages;
+            return (float)survivedCount / totalValidHostages;
         }
         
         

@@ -79,7 +79,7 @@ public class ExplosionObstacle : MonoBehaviour {
                 }
                 // Every child Image named "HealthBar" is scaled; totalHit must be nonzero or the
                 // ratio is not finite.
-                img.transform.DOScaleX((float)currentHit / (float)totalHit, barUpdateTime);
+                img.transform.DOScaleX((float)currentHit / totalHit, barUpdateTime);
             }
         }
     }

@@ -294,12 +294,12 @@ namespace ELVABEX
       // Rewards are scaled twice: first by difficulty here, then by LevelUpFactor below. Each cast
       // truncates. For example, Elite with 15 coins gives 18, and at LevelUp2 that becomes 25.
       float factor = this.GetRewardFactorByDifficulty();
-      Coins = (int)((float)Coins * factor);
-      Reputation = (int)((float)Reputation * factor);
-      MissionCompleteExp = (int)((float)MissionCompleteExp * factor);
+      Coins = (int)(Coins * factor);
+      Reputation = (int)(Reputation * factor);
+      MissionCompleteExp = (int)(MissionCompleteExp * factor);
       // LevelTotalEnergy is scaled by difficulty here, and SetDarkEnergyByDifficuty in Start
       // scales it by difficulty again. On Easy, 65 becomes 52 here and 41 after that second step.
-      LevelTotalEnergy = (int)((float)LevelTotalEnergy * factor);
+      LevelTotalEnergy = (int)(LevelTotalEnergy * factor);
 
       // This runs after the branches above because UpdateEnemyLevel reads LevelType to decide
       // whether the enemy level rises. It must also run before the switch below, which turns
@@ -373,10 +373,10 @@ namespace ELVABEX
         case EnemyLevelUp.None:
           break;
       }
-      Coins = (int)((float)Coins * LevelUpFactor);
-      Reputation = (int)((float)Reputation * LevelUpFactor);
-      MissionCompleteExp = (int)((float)MissionCompleteExp * LevelUpFactor);
-      LevelTotalEnergy = (int)((float)LevelTotalEnergy * LevelUpFactor);
+      Coins = (int)(Coins * LevelUpFactor);
+      Reputation = (int)(Reputation * LevelUpFactor);
+      MissionCompleteExp = (int)(MissionCompleteExp * LevelUpFactor);
+      LevelTotalEnergy = (int)(LevelTotalEnergy * LevelUpFactor);
     }
 
     /// <summary>
@@ -387,12 +387,12 @@ namespace ELVABEX
       switch (this._GameDifficulty)
       {
         case GameDifficulty.Easy:
-          this.LevelTotalEnergy = (int)((float)this.LevelTotalEnergy * 0.8f);
+          this.LevelTotalEnergy = (int)(this.LevelTotalEnergy * 0.8f);
           break;
         case GameDifficulty.Normal:
           break;
         case GameDifficulty.Elite:
-          this.LevelTotalEnergy = (int)((float)this.LevelTotalEnergy * 1.2f);
+          this.LevelTotalEnergy = (int)(this.LevelTotalEnergy * 1.2f);
           break;
       }
     }
@@ -527,8 +527,7 @@ namespace ELVABEX
     /// </summary>
     public int FetchHeroReputation()
     {
-      int value = (int)(5 * this.LevelUpFactor);
-      return value;
+      return (int)(Constant.HERO_DEFAULT_REPUTATION * this.LevelUpFactor);
     }
 
     /// <summary>
@@ -537,10 +536,9 @@ namespace ELVABEX
     /// </summary>
     public int FetchHostageReputation()
     {
-      int baseValue = 7;
+      int baseValue = Constant.HOSTAGE_DEFAULT_REPUTATION;
       float difficultyFactor = 1.0f + (LevelUpFactor - 1.0f) * 0.4f;
-      int value = Mathf.Max(1, (int)(baseValue * difficultyFactor));
-      return value;
+      return Mathf.Max(1, (int)(baseValue * difficultyFactor));
     }
 
     /// <summary>
@@ -570,7 +568,7 @@ namespace ELVABEX
           break;
       }
 
-      value = (int)((float)value * this.LevelUpFactor);
+      value = (int)(value * this.LevelUpFactor);
       return value;
     }
 
@@ -606,8 +604,7 @@ namespace ELVABEX
     public int FetchRandomFactor()
     {
       UnityEngine.Random.InitState((int)System.DateTime.Now.Ticks);
-      int value = UnityEngine.Random.Range(1, 100);
-      return value;
+      return UnityEngine.Random.Range(1, 100);
     }
 
     /// <summary>
@@ -860,7 +857,7 @@ namespace ELVABEX
     public void LoseCoins()
     {
       int curCoins = ES3.Load<int>("Coins", "elvabex.es3", 0);
-      int penaltyCoins = (int)((float)curCoins * this.PenaltyPercentage);
+      int penaltyCoins = (int)(curCoins * this.PenaltyPercentage);
       ES3.Save<int>("Coins", penaltyCoins, "elvabex.es3");
     }
 
@@ -870,7 +867,7 @@ namespace ELVABEX
     public void LoseReputation()
     {
       int curReputation = ES3.Load<int>("Reputation", "elvabex.es3", 50);
-      int penaltyReputation = (int)((float)curReputation * 0.5f);
+      int penaltyReputation = (int)(curReputation * 0.5f);
       ES3.Save<int>("Reputation", penaltyReputation, "elvabex.es3");
     }
 
@@ -895,16 +892,16 @@ namespace ELVABEX
       }
       else if (curReputation <= 150)
       {
-        float progress = (float)(curReputation - 50) / 100f;
+        float progress = (curReputation - 50) / 100f;
         penaltyPercentage = 0.15f + (progress * 0.05f);
       }
       else
       {
-        float progress = Mathf.Clamp01((float)(curReputation - 150) / 150f);
+        float progress = Mathf.Clamp01((curReputation - 150) / 150f);
         penaltyPercentage = 0.20f + (progress * 0.05f);
       }
       
-      int penaltyAmount = Mathf.Max(3, (int)((float)curReputation * penaltyPercentage));
+      int penaltyAmount = Mathf.Max(3, (int)(curReputation * penaltyPercentage));
       int penaltyReputation = Mathf.Max(1, curReputation - penaltyAmount);
       
       ES3.Save<int>("Reputation", penaltyReputation, "elvabex.es3");
@@ -933,16 +930,16 @@ namespace ELVABEX
       }
       else if (curReputation <= 150)
       {
-        float progress = (float)(curReputation - 50) / 100f;
+        float progress = (curReputation - 50) / 100f;
         penaltyPercentage = 0.25f + (progress * 0.05f);
       }
       else
       {
-        float progress = Mathf.Clamp01((float)(curReputation - 150) / 150f);
+        float progress = Mathf.Clamp01((curReputation - 150) / 150f);
         penaltyPercentage = 0.30f + (progress * 0.05f);
       }
       
-      int penaltyAmount = Mathf.Max(5, (int)((float)curReputation * penaltyPercentage));
+      int penaltyAmount = Mathf.Max(5, (int)(curReputation * penaltyPercentage));
       int penaltyReputation = Mathf.Max(1, curReputation - penaltyAmount);
       
       ES3.Save<int>("Reputation", penaltyReputation, "elvabex.es3");

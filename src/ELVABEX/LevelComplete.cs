@@ -313,10 +313,9 @@ namespace ELVABEX
                 return 0;
             }
 
-            int avgRewardPerPlayer = Mathf.RoundToInt((float)totalExp / (float)playersCount);
+            int avgRewardPerPlayer = Mathf.RoundToInt((float)totalExp / playersCount);
             float randomFactor = UnityEngine.Random.Range(0.8f, 1.2f);
-            var gainedExpHero = Mathf.RoundToInt(avgRewardPerPlayer * randomFactor);
-            return gainedExpHero;
+            return Mathf.RoundToInt(avgRewardPerPlayer * randomFactor);
         }
 
         /// <summary>

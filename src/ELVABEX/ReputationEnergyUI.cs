@@ -100,7 +100,7 @@ namespace ELVABEX
             else
                 this.originalTotalEnergy = this.currentEnergy;
 
-            float percent = (float)currentEnergy / (float)originalTotalEnergy;
+            float percent = (float)currentEnergy / originalTotalEnergy;
             if (EnergyBar != null)
             {
                 // animate the energy bar
