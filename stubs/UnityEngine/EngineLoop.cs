@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: not a Unity type. The host runs frames with it (see DESIGN.md).
+// Stand-in for the Unity player loop: not a Unity type. The host runs frames with it.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -8,13 +8,13 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Mended calls (the joined GuiController, FetchAllHeroes, the barrels' spills) as the
-    /// battle's jobs reach them.
+    /// The relic panel, the living heroes at level complete (FetchAllHeroes) and the barrels'
+    /// spills as the battle's jobs reach them.
     /// </summary>
-    public class MendTests : GameTest
+    public class BattleTests : GameTest
     {
-        // A hero's action button opens the relic panel (GuiController.ShowRelic, in the joined
-        // class) with that hero's relics.
+        // A hero's action button opens the relic panel (GuiController.ShowRelic) with that hero's
+        // relics.
         [Fact]
         public void HeroButtonOpensRelicPanel()
         {

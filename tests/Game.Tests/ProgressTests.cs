@@ -11,7 +11,7 @@ namespace Game.Tests
     /// Saved hero stats, played-level counters, rest, relics and the Evil God's summons, each on
     /// the path the game takes.
     /// </summary>
-    public class SlipTests : GameTest
+    public class ProgressTests : GameTest
     {
         // Opens a battle and presses the equip screen's start button: HeroSpawn clones each hero
         // prefab ("Knight(Clone)") and initialises it.
