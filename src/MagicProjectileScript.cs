@@ -209,8 +209,7 @@ public class MagicProjectileScript : MonoBehaviour {
                     if (exUnit.GetComponent<ExplosionBarrel>() != null ||
                         exUnit.GetComponent<ExplosiveSoldier>() != null) {
                         
-                        TriggerExplosionDamage(exUnit);
-                        exploded = exUnit.GetComponent<Tower>() == null;
+                        exploded = TriggerExplosionDamage(exUnit);
                     }
                 
                     DestroyIt.Destructible dest = exUnit.GetComponent<DestroyIt.Destructible>();
@@ -455,14 +454,17 @@ public class MagicProjectileScript : MonoBehaviour {
         }
     }
     
-    private void TriggerExplosionDamage(ExplosionUnit explosionUnit) {
+    /// <summary>
+    /// True when the unit exploded here, so the caller doesn't explode it again.
+    /// </summary>
+    private bool TriggerExplosionDamage(ExplosionUnit explosionUnit) {
         if (explosionUnit == null) {
-            return;    
+            return false;
         }
 
         // Towers never deal area damage, burn or explode through this path.
         if (explosionUnit.GetComponent<Tower>() != null) {
-            return;
+            return false;
         }
         DamageObstaclesAround(explosionUnit);
         GuiController.Instance.DamageUnitAround(explosionUnit, 1);
@@ -486,5 +488,6 @@ public class MagicProjectileScript : MonoBehaviour {
             // Frees the cell once the destructible is damaged, so the cell can be occupied again.
             explosionUnit.Cell.IsTaken = false;
         }
+        return true;
     }
 }
