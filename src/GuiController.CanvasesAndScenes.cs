@@ -309,7 +309,6 @@ using ELVABEX;
                 return;
             }
             HudCanvas.SetActive(false);
-            HudCanvas.Solo();
         }
 
 
