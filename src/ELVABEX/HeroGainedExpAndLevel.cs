@@ -155,7 +155,10 @@ namespace ELVABEX
             UpdateCurrentLevel(heroUnit.Level);
 
             yield return new WaitForSeconds(0.5f);
-            UnlockAbilityButton.SetActive(true);
+            if (UnlockAbilityButton != null)
+            {
+                UnlockAbilityButton.SetActive(true);
+            }
             if (LevelUpEffect != null)
             {
                 var particle = LevelUpEffect.GetComponent<ParticleSystem>();
