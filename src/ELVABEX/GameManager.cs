@@ -1026,7 +1026,7 @@ namespace ELVABEX
     }
 
     /// <summary>
-    /// When HP is already full the method returns and saves nothing, for gains and losses alike.
+    /// When HP is already full a gain returns and saves nothing.
     /// Otherwise the result stays between 1 and the total. The current HP defaults to the total
     /// when it has never been saved.
     /// </summary>
@@ -1034,7 +1034,7 @@ namespace ELVABEX
     {
       int wizardTotalHP = ES3.Load<int>("WizardTotalHitPoints", "elvabex.es3", 3);
       int wizardCurHP = ES3.Load<int>("WizardCurrentHitPoints", "elvabex.es3", wizardTotalHP);
-      if (wizardTotalHP == wizardCurHP) return;
+      if (wizardTotalHP == wizardCurHP && hp >= 0) return;
       
       int result = wizardCurHP + hp;
       if (result <= 0) result = 1;
@@ -1051,7 +1051,7 @@ namespace ELVABEX
     {
       int knightTotalHP = ES3.Load<int>("KnightTotalHitPoints", "elvabex.es3", 4);
       int knightCurHP = ES3.Load<int>("KnightCurrentHitPoints", "elvabex.es3", knightTotalHP);
-      if (knightTotalHP == knightCurHP) return;
+      if (knightTotalHP == knightCurHP && hp >= 0) return;
       
       int result = knightCurHP + hp;
       if (result > knightTotalHP) result = knightTotalHP;
@@ -1063,7 +1063,7 @@ namespace ELVABEX
     {
       int barbarianTotalHP = ES3.Load<int>("BarbarianTotalHitPoints", "elvabex.es3", 4);
       int barbarianCurHP = ES3.Load<int>("BarbarianCurrentHitPoints", "elvabex.es3", barbarianTotalHP);
-      if (barbarianTotalHP == barbarianCurHP) return;
+      if (barbarianTotalHP == barbarianCurHP && hp >= 0) return;
       
       int result = barbarianCurHP + hp;
       if (result > barbarianTotalHP) result = barbarianTotalHP;
