@@ -112,7 +112,7 @@ namespace ELVABEX
             }
 
             // isOnFire is set inside MakeDamage by a Wizard hit, so this runs in the same call and
-            // on every later hit, since nothing resets it.
+            // is reset for the next hit.
             if (isOnFire)
             {
                 foreach (var col in colliders.FindAll(n => n != null))
@@ -134,6 +134,7 @@ namespace ELVABEX
                         break;
                     }
                 }
+                isOnFire = false;
             }
         }
 

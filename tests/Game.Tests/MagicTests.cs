@@ -7,8 +7,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Spells and trap kills: the GuiController members of src/GuiController.MagicTrapsGrounds.cs
-    /// as heroes and traps reach them in a battle.
+    /// Spells, trap kills and burning grass: the GuiController members of
+    /// src/GuiController.MagicTrapsGrounds.cs as heroes and traps reach them in a battle.
     /// </summary>
     public class MagicTests : GameTest
     {
@@ -61,6 +61,28 @@ namespace Game.Tests
             Assert.True(FramesUntil(() => enemy.IsDead, 600));
 
             Assert.Equal(CellType.OnBlood, cell.cellType);
+        }
+
+        // The wizard's bolt hitting an enemy in grass sets the grass alight on its cell
+        // (GrassOnGround); once that fire is out, the knight's hit there lights nothing.
+        [Fact]
+        public void WizardHitSetsGrassAlightOnce()
+        {
+            var gui = StartBattle();
+            var enemy = gui.FetchAllEnemeies()[0];
+            enemy.CurrentHitPoints = 100;
+            var cell = enemy.Cell;
+            gui.ShowGrassOnBuild(cell);
+            // The tile lies flat on the cell; its trigger is raised to the enemy's body here.
+            Object.FindObjectOfType<GrassOnGround>().transform.position = enemy.transform.position;
+            Frames(1);
+            enemy.GetHitByProjectile(HeroOf<Wizard>(gui));
+            Assert.Equal(CellType.OnFire, cell.cellType);
+
+            cell.cellType = CellType.None;
+            enemy.GetHitByProjectile(HeroOf<Knight>(gui));
+            Frames(1);
+            Assert.Equal(CellType.None, cell.cellType);
         }
     }
 }
